@@ -1,0 +1,43 @@
+using System;
+using UnityEngine.Advertisements;
+
+public class BFAdsController: UIBaseDialogHandler
+{
+    public static bool IsAdvertisementReady()
+    {
+        return Advertisement.IsReady();
+    }
+
+    /// <summary>
+    /// Shows a Unity ad and reports true only when the video was watched to the end. Skipped and
+    /// failed results both report false.
+    /// </summary>
+    public static void ShowUnityAds(Action<bool> callback)
+    {
+        var options = new ShowOptions();
+        options.resultCallback = delegate(ShowResult result) {
+            bool ruby = false;
+            switch (result)
+            {
+                case ShowResult.Finished:
+                    ruby = true;
+                    break;
+                case ShowResult.Skipped:
+                    ruby = false;
+                    break;
+                case ShowResult.Failed:
+                    ruby = false;
+                    break;
+
+            }
+
+            // The callback is optional.
+            if (callback != null)
+            {
+                callback(ruby);
+            }
+        };
+
+        Advertisement.Show(options);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton with no members of its own; only the SingletonMono base applies.
+/// </summary>
+public class FHCardPayment : SingletonMono<FHCardPayment>
+{
+    
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum RankingFilter {
+	/// <summary>
+	/// Values are sent as numbers and match ResultRankType.
+	/// </summary>
+	LocalFilter = 0, 
+	GlobalFilter = 1
+}
