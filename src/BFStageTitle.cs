@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 
-public enum TitleType {
-    StageType,
-    StartType
-}
-
 public class BFStageTitle : MonoBehaviour
 {
 

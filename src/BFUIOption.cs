@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using FH;
-using FHHttpClient;
+using static FHHttpClient;
 
 
 /// <summary>

@@ -367,7 +367,7 @@ public class BFUIShopController : UIBaseDialogHandler
                     {
                         if (!string.IsNullOrEmpty(nickname))
                         {
-                            ShopChestItem chestItem = ConfigManager.configChestShop.GetChestShopItemByID(item.value);
+                            ConfigChestShopRecord chestItem = ConfigManager.configChestShop.GetChestShopItemByID(item.value);
                             int nameid = chestItem.nameid;
                             message = ManualSingletonMono<FHLocalization>.instance.GetString(1029, ManualSingletonMono<FHLocalization>.instance.GetString(nameid), nickname);
                         }

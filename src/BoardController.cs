@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using FH;
-using FHHttpClient;
+using static FHHttpClient;
 using UnityEngine;
 
 public class BoardController : MonoBehaviour

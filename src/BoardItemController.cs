@@ -1,5 +1,5 @@
 using System;
-using FHHttpClient;
+using static FHHttpClient;
 using UnityEngine;
 
 public class BoardItemController : MonoBehaviour

@@ -1,5 +1,5 @@
 using FH;
-using FHHttpClient;
+using static FHHttpClient;
 using UnityEngine;
 
 public class EditBoardController : MonoBehaviour

@@ -38,7 +38,7 @@ public class FHBullet : MonoBehaviour
 
     private float startFireTime = 0;
 
-    public void BFSetup(FHGun gun, float speed, float aoe, int betMultiplier, FHFish fishTarget, float fTime)
+    public void BFSetup(FHGun gun, float speed, float aoe, int betMultiplier, FHFish fishTarget, float fTime = 0)
     {
         // Back-dates the launch by fTime so a shot fired remotely starts where it would be after
         // that much network delay.

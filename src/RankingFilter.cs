@@ -5,5 +5,6 @@ public enum RankingFilter {
 	/// Values are sent as numbers and match ResultRankType.
 	/// </summary>
 	LocalFilter = 0, 
-	GlobalFilter = 1
+	GlobalFilter = 1,
+	FriendFilter = 2
 }

@@ -12,7 +12,7 @@ namespace ZalteVo
 	{
 		static public NativeMessageListener instance{ get; private set; }
 
-		void OnAwake()
+		void Awake()
 		{
 			// The object must be named ZalteVoSystem; any other name throws here.
 			if (name != "ZalteVoSystem")

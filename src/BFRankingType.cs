@@ -1,0 +1,6 @@
+public enum BFRankingType
+{
+    Friend,
+    Local,
+    Global
+}

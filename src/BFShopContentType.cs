@@ -1,0 +1,10 @@
+public enum BFShopContentType
+{
+    None = 0,
+    SelectCoinPack,
+    SelectHeartPack,
+    SelectRubyPack,
+    SelectChestPack,
+    SelectPackagePack,
+    SelectSpecialPack
+}

@@ -1,0 +1,3 @@
+public enum COOLTIME {
+	NONE, ACTION, DISABLE
+}

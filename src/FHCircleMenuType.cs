@@ -1,0 +1,5 @@
+public enum FHCircleMenuType
+{
+    None,
+    GoldPacks
+}

@@ -1,0 +1,5 @@
+public class GunUpgradeData
+{
+    public GunData data;
+    public ConfigGunUpgradeRecord upgradeData;
+}

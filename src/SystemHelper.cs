@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class SystemHelper
+{
+    public static string deviceUniqueID
+    {
+        get { return SystemInfo.deviceUniqueIdentifier; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZalteVo.Loader
+{
+    public interface IStatusLoader
+    {
+        bool isDone { get; }
+        float progress { get; }
+    }
+}

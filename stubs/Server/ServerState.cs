@@ -1,0 +1,118 @@
+// Stand-in for the game's server: the in-memory state (accounts with profile, gold, ruby, hearts, guns and gift box; board; shop; logs).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ServerStandIn
+{
+    public class Gun { public int id; public int count = 1; public long expireTime; }
+
+    public class Gift
+    {
+        public int id; public int type; public long value; public long expireTime; public string from = "";
+        public MiniGame game;
+    }
+
+    public class MiniGame { public long gold; public int count; public bool over; }
+
+    public class BoardPost
+    {
+        public int id; public int boardType; public string memberID = ""; public string content = "";
+        public string createDate = ""; public string reply = ""; public string replyDate = ""; public bool userSeen;
+    }
+
+    public class Account
+    {
+        public string memberID, sig = "", email = "", password = "", fbId = "", kjId = "", deviceId = "";
+        public string user_name = "", avatar = "", countryCode = "";
+        public int avatarType, user_name_changed, level = 1, trophy, stageLevel = 1, playStage = 1, currentGunID = 1, invitedRewards;
+        public long xp;
+        public long gold = 1000, ruby = 0;
+        public int heart = 5;
+        public DateTime heartRefillAt = DateTime.MinValue;
+        public DateTime nextGemAt = DateTime.MinValue;
+        public bool finishTutorialGun, isPurchased, firstRewardTaken;
+        public DateTime lastLoginDay = DateTime.MinValue;
+        public List<Gun> guns = new List<Gun> { new Gun { id = 1 } };
+        public List<Gift> gifts = new List<Gift>();
+    }
+
+    public class ShopEntry
+    {
+        public int id, itemType, value, bonus, price, chest; public string IAPid = ""; public bool item_enable = true;
+        public int min_gold; public List<int[]> chestGuns = new List<int[]>();
+    }
+
+    public class LogEntry { public string memberID, type, time, data; }
+
+    public class ServerState
+    {
+        public readonly object Lock = new object();
+        public Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        public List<BoardPost> Board = new List<BoardPost>();
+        public List<ShopEntry> Shop = new List<ShopEntry>();
+        public HashSet<int> EventShopTypes = new HashSet<int>();
+        public List<LogEntry> Logs = new List<LogEntry>();
+        public List<string> Notices = new List<string>();
+        public string Version = "1.0";
+        public string AppStoreID = "";
+        public string CountryCode = "US";
+        public string RefUrl = "";
+        public int MaxHeart = 5;
+        public TimeSpan HeartRefill = TimeSpan.FromMinutes(10);
+        public TimeSpan GemEvery = TimeSpan.FromHours(4);
+        public long StartGold = 1000, DailyBonus = 1000, FirstLoginReward = 1000;
+        public Func<int> Card = () => Random.Shared.Next(2, 14);
+        int nextId = 100;
+
+        public int NextId() { return nextId++; }
+
+        public ServerState()
+        {
+            int[][] packs = {
+                new[] { 1, 10000, 0, 10 }, new[] { 1, 60000, 5000, 50 }, new[] { 2, 5, 0, 5 }, new[] { 2, 30, 3, 25 },
+                new[] { 3, 100, 0, 0 }, new[] { 3, 500, 50, 0 }, new[] { 4, 11, 0, 30 }, new[] { 4, 12, 0, 60 }, new[] { 4, 13, 0, 100 },
+                new[] { 6, 14, 0, 150 } };
+            foreach (var p in packs)
+            {
+                bool chest = p[0] == 4 || p[0] == 6;
+                Shop.Add(new ShopEntry { id = NextId(), itemType = p[0], value = p[1], bonus = p[2], price = p[3],
+                    IAPid = p[0] == 3 ? "ruby_" + p[1] : "", min_gold = chest ? (p[1] - 10) * 1000 : 0,
+                    chestGuns = chest ? new List<int[]> { new[] { p[1] % 3 + 1, 1 } } : new List<int[]>() });
+            }
+            Shop.Add(new ShopEntry { id = 1, itemType = 5, value = 100, chest = 11, IAPid = "package_1" });
+            Shop.Add(new ShopEntry { id = 2, itemType = 5, value = 300, chest = 13, IAPid = "package_2" });
+        }
+
+        public Account NewAccount()
+        {
+            var a = new Account { memberID = NextId().ToString(), gold = StartGold, heart = MaxHeart };
+            a.user_name = "Guest" + a.memberID;
+            Accounts[a.memberID] = a;
+            return a;
+        }
+
+        public Account Find(Func<Account, bool> f) { return Accounts.Values.FirstOrDefault(f); }
+        public Account ByName(string name) { return Find(a => string.Equals(a.user_name, name, StringComparison.OrdinalIgnoreCase)); }
+
+        /// <summary>One heart back per HeartRefill while below MaxHeart; heartRefillAt is when the next one comes.</summary>
+        public void RefillHearts(Account a)
+        {
+            var now = DateTime.UtcNow;
+            if (a.heart < MaxHeart && a.heartRefillAt == DateTime.MinValue) a.heartRefillAt = now + HeartRefill;
+            while (a.heart < MaxHeart && a.heartRefillAt <= now)
+            {
+                a.heart++;
+                a.heartRefillAt += HeartRefill;
+            }
+            if (a.heart >= MaxHeart) a.heartRefillAt = DateTime.MinValue;
+        }
+
+        public void RemoveExpiredGuns(Account a)
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            a.guns.RemoveAll(g => g.expireTime > 0 && g.expireTime <= now);
+            if (!a.guns.Any(g => g.id == a.currentGunID)) a.currentGunID = a.guns.Count > 0 ? a.guns[0].id : 1;
+        }
+    }
+}
