@@ -133,6 +133,11 @@ public class BFNotificationManager : SingletonMono<BFNotificationManager>
         LocalNotificationManager.Send(type, delay, title, message);
     }
 
+    void OnApplicationPause(bool pauseStatus)
+    {
+        CheckToAddNotification(pauseStatus);
+    }
+
     public void CheckToAddNotification(bool pauseStatus)
     {
         Debug.LogWarning("check to add notification");

@@ -23,6 +23,16 @@ public class TotalGiftResponse : HttpResponse
     public int total;
 }
 
+/// <summary>The account's totals after a gift is taken; a chest gift also carries what it gives.</summary>
+[Serializable]
+public class ReceiveGiftResponse : HttpResponse
+{
+    public long gold;
+    public long ruby;
+    public int heart;
+    public ChestItemData chest;
+}
+
 /// <summary>What an opened chest gives: gold first, then the gun cards.</summary>
 [Serializable]
 public class ChestItemData

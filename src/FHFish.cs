@@ -10,11 +10,21 @@ public class FHFish : MonoBehaviour {
     public FHFishState state = FHFishState.Swimming;
     [HideInInspector]
     public GameObject particle;
+    [HideInInspector]
+    public int hitCount;
 
     public Transform _transform { get; private set; }
 
     void Awake() {
         _transform = transform;
+    }
+
+    /// <summary>
+    /// Told by the gun whose bullet hit it (or hit near it): keeps the bet it was hit at.
+    /// </summary>
+    public void OnHit(FHBullet bullet) {
+        betMultiplier = bullet.betMultiplier;
+        hitCount++;
     }
 
     void OnEnable() {

@@ -37,6 +37,7 @@ public class FHGun : MonoBehaviour {
     public float CurrentSpeed { get; set; }
 
     private float freezeLeft;
+    public bool IsFrozen { get { return freezeLeft > 0; } }
 
     public virtual void Setup(FHPlayerController controller, ConfigGunInfoRecord gunInfo, ConfigGunPropertiesRecord gunProperties) {
         this.controller = controller;
@@ -79,14 +80,16 @@ public class FHGun : MonoBehaviour {
     }
 
     /// <summary>
-    /// True when the bullet hit a fish this tick; the bullet is then recycled.
+    /// True when the bullet hit a fish this tick: the fish hit and those around it are told, and the
+    /// bullet is recycled.
     /// </summary>
     public bool CheckBulletImpact(FHBullet bullet, FHFish target) {
         Vector3 hitPt;
         FHFish fish = GetBulletHitTarget(bullet._prevPos, bullet, bullet.headPosition, out hitPt);
         if (fish == null)
             return false;
-        CheckExplodeHitTargets(hitPt, fish);
+        foreach (FHFish hit in CheckExplodeHitTargets(hitPt, fish))
+            hit.OnHit(bullet);
         bullet.DestroySelf();
         return true;
     }

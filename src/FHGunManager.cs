@@ -29,7 +29,7 @@ public class FHGunManager : SingletonMono<FHGunManager> {
 
     /// <summary>
     /// Loads Prefabs/Gun/name once. Without the art the placeholder gets an FHGun with a blank
-    /// barrel sprite.
+    /// barrel sprite showing a placeholder texture of that name.
     /// </summary>
     public FHGun LoadGunSamplePrefab(string prefabName) {
         FHGun gun;
@@ -40,6 +40,7 @@ public class FHGunManager : SingletonMono<FHGunManager> {
         if (gun == null) {
             gun = go.AddComponent<FHGun>();
             gun.barrelSprite = go.AddComponent<PackedSprite>();
+            (go.GetComponent<Renderer>() ?? go.AddComponent<Renderer>()).material.mainTexture = GameResources.Load<Texture2D>("Prefabs/Gun/" + prefabName);
         }
         samples[prefabName] = gun;
         return gun;

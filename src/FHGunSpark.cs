@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Chain-lightning gun. It fires pooled bullets, shows a beam from the barrel to the shot point,
-/// and can link fish with lightning bolts.
+/// and links the fish around a hit with lightning bolts.
 /// </summary>
 public class FHGunSpark : FHGun {
     private const float FISH_FLICK_TIME = 1f;
@@ -40,8 +40,9 @@ public class FHGunSpark : FHGun {
     }
   
     protected override List<FHFish> CheckExplodeHitTargets(Vector3 bulletPosition, FHFish impactTarget) {
-       
-        return  base.CheckExplodeHitTargets(bulletPosition, impactTarget);
+        List<FHFish> targets = base.CheckExplodeHitTargets(bulletPosition, impactTarget);
+        DrawChainLaser(targets);
+        return targets;
     }
 
     /// <summary>

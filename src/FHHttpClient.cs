@@ -10,9 +10,9 @@ using ZalteVo;
 using ZalteVo.Facebook;
 
 /// <summary>
-/// Client of the game's HTTP server. Every request is a POST of JSON to {serverURL}/api/{route}
-/// with the request's fields plus the session (memberID, sig); the reply is JSON with resultCode,
-/// 200 meaning success. A failed request reaches the callback with NETWORK_ERROR.
+/// Client of the game's HTTP server. Every request is a form POST to {serverURL}/api/{route} of
+/// the request's fields (non-strings as JSON) plus the session (memberID, sig); the reply is JSON
+/// with resultCode, 200 meaning success. A failed request reaches the callback with NETWORK_ERROR.
 /// </summary>
 public class FHHttpClient
 {
@@ -33,26 +33,14 @@ public class FHHttpClient
     static void Send(string route, Action<string> done, params object[] fields)
     {
         FHPlayerProfile profile = SingletonMono<FHPlayerProfile>.instance;
-        Dictionary<string, object> body = new Dictionary<string, object>();
+        Dictionary<string, string> body = new Dictionary<string, string>();
         body["memberID"] = profile.memberID;
         body["sig"] = profile.sig;
         for (int i = 0; i < fields.Length; i += 2)
         {
-            body[(string)fields[i]] = fields[i + 1];
+            body[(string)fields[i]] = fields[i + 1] as string ?? JsonUtility.ToJson(fields[i + 1]);
         }
-        CoroutineManager.StartCoroutine(Post(ZalteVoSettings.instance.serverURL + "/api/" + route, JsonUtility.ToJson(body), done));
-    }
-
-    static IEnumerator Post(string url, string json, Action<string> done)
-    {
-        UnityWebRequest www = new UnityWebRequest(url, "POST");
-        www.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(json));
-        www.downloadHandler = new DownloadHandlerBuffer();
-        www.SetRequestHeader("Content-Type", "application/json");
-        yield return www.Send();
-        string text = www.isError ? null : www.downloadHandler.text;
-        www.Dispose();
-        done(text);
+        new ZalteVo.Loader.HTTPRequest(ZalteVoSettings.instance.serverURL + "/api/" + route, done) { onError = delegate { done(null); } }.Post(body);
     }
 
     /// <summary>Sends and reads the reply into T; an unreadable or missing reply gives NETWORK_ERROR.</summary>
@@ -147,6 +135,12 @@ public class FHHttpClient
             }
             callback(friends);
         }, "fbIds", ids);
+    }
+
+    /// <summary>The ranking list of the type; Friend ranks the player with the accounts of the given Facebook ids.</summary>
+    public static void GetRanking(BFRankingType rankType, List<string> fbIds, Action<RankingResponse> callback)
+    {
+        Request("getRanking", callback, "rankType", (int)rankType, "fbIds", fbIds);
     }
 
     /// <summary>One round of the card mini game; choice 0 stops, 1 is Small, 2 is Big.</summary>
@@ -267,6 +261,12 @@ public class FHHttpClient
         public static void RequestGetTotalGift(Action<TotalGiftResponse> callback)
         {
             Request("getTotalGift", callback);
+        }
+
+        /// <summary>Takes a gift out of the box; the server adds it to the account.</summary>
+        public static void ReceiveGift(int giftID, Action<ReceiveGiftResponse> callback)
+        {
+            Request("receiveGift", callback, "giftID", giftID);
         }
     }
 

@@ -59,6 +59,21 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
         });
     }
 
+    /// <summary>
+    /// Connects the room client to the room server (once, telling it who plays) and resets its
+    /// handlers to the room's own; the scene then adds its handlers.
+    /// </summary>
+    public static void ConnectRoomServer()
+    {
+        if (!client.IsConnected)
+        {
+            client.Connect(ZalteVo.ZalteVoSettings.instance.roomServerURL);
+            client.SendRequest(new Request_Properties(SingletonMono<FHPlayerProfile>.instance.memberID), typeof(Response_Properties), null);
+        }
+        client.ClearAllMessHandler();
+        client.RegisterHandlers();
+    }
+
     public static void SendMessageToServer(IMessage message)
     {
         client.SendGameMessage(message);

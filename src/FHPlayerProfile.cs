@@ -48,6 +48,9 @@ public class FHPlayerProfile : SingletonMono<FHPlayerProfile>
     public bool isPurchased;
     /// <summary>Seconds until the free gem, as of FHSystem.tempOffsetTime.</summary>
     public double freeBonusTime;
+    /// <summary>Today's day in the run of daily logins (1-7) and the gold of each day.</summary>
+    public int dailyBonusDay;
+    public List<long> dailyBonusGolds = new List<long>();
     /// <summary>True while a login is under way.</summary>
     public bool isRefreshing;
 
@@ -153,6 +156,8 @@ public class FHPlayerProfile : SingletonMono<FHPlayerProfile>
         finishTutorialGun = data.finishTutorialGun;
         isPurchased = data.isPurchased;
         freeBonusTime = data.freeBonusTime;
+        dailyBonusDay = data.dailyBonusDay;
+        dailyBonusGolds = data.dailyBonusGolds ?? new List<long>();
         SingletonMono<FHSystem>.instance.tempOffsetTime = Singleton<TimeManager>.instance.TimeFromLogin;
         SetGuns(data);
         ForceSave();

@@ -18,6 +18,7 @@ public class FHRoomClient : IClient
     class JoinResultMessage { public string roomName; public int roomType; public bool result; }
     class SycnReadyMessage { public int countReady; public string golds; public string rubies; public int tablemoney; }
     class ClientLogicMessage { public string json; public long timeServer; }
+    class SeatMessage : OnlineUser { public bool started; }
 
     private Client socket;
     private int lastReqId;
@@ -81,10 +82,14 @@ public class FHRoomClient : IClient
     }
 
     /// <summary>
-    /// The pushes that drive a room: join result, ready state, game logic and final result.
+    /// The pushes that drive a room: join result, seats, ready state, game logic and final result.
     /// </summary>
     public void RegisterHandlers()
     {
+        RegisterHandler(MessagesFromServer.OtherPlayerJoin, typeof(SeatMessage));
+        RegisterHandler(MessagesFromServer.UserLeaveRoom, typeof(SeatMessage));
+        RegisterHandlerWithCallback(MessagesFromServer.OtherPlayerJoin, null, o => roomOnlinePlay.Seat((SeatMessage)o, true, ((SeatMessage)o).started));
+        RegisterHandlerWithCallback(MessagesFromServer.UserLeaveRoom, null, o => roomOnlinePlay.Seat((SeatMessage)o, false, roomOnlinePlay.started));
         RegisterHandler(MessagesFromServer.SubscribeResult, typeof(JoinResultMessage));
         RegisterHandler(MessagesFromServer.SycnReady, typeof(SycnReadyMessage));
         RegisterHandler(MessagesFromServer.ClientLogic, typeof(ClientLogicMessage));
@@ -135,6 +140,7 @@ public class FHRoomClient : IClient
     {
         if (_result)
         {
+            roomOnlinePlay = new FHRoomOnlinePlay();
             roomName = _roomName;
             roomType = _roomType;
         }

@@ -1,3 +1,4 @@
+using System.Collections;
 using FH.MessageBox;
 using UnityEngine;
 
@@ -7,36 +8,52 @@ using UnityEngine;
 /// </summary>
 public class FHSceneOnlineController : MonoBehaviour {
     /// <summary>
-    /// Final result push: trophies and scores indexed by seat location, the table money won by
-    /// the top seat, the player's gold after the round and the boss flag.
+    /// Final result push (7), as SetupResult takes it: trophies and scores indexed by seat location,
+    /// the table money won by the top seat, the player's gold after the round and the boss flag;
+    /// then the player's new country and global ranks.
     /// </summary>
-    class FinalResult { public int[] trophy; public int[] score; public long tableMoney; public long gold; public int boss; }
+    class FinalResult { public int[] trophy; public int[] getscore; public long tableMoney; public long playergold; public int boss; public int rankCountry; public int rankGlobal; }
 
     public FHPlayerController[] players;
     public BFUIOnlineResult resultPanel;
     [HideInInspector]
     public OnlineUser userMe;
 
+    /// <summary>Seats the room's players as the room client knows them.</summary>
     void Start() {
-        if (FHNetworkManager.client != null)
-            FHNetworkManager.client.getFinalResult += OnFinalResult;
+        FHNetworkManager.ConnectRoomServer();
+        foreach (OnlineUser user in FHNetworkManager.client.fhRoomOnlinePlay.users) {
+            players[user.location].playerOnline = user;
+            players[user.location].playerName = user.name;
+            if (user.uid == SingletonMono<FHPlayerProfile>.instance.memberID)
+                userMe = user;
+        }
+        FHNetworkManager.client.getFinalResult += OnFinalResult;
     }
 
     void OnDestroy() {
-        if (FHNetworkManager.client != null)
-            FHNetworkManager.client.getFinalResult -= OnFinalResult;
+        FHNetworkManager.client.getFinalResult -= OnFinalResult;
     }
 
     public void OnFinalResult(string json) {
         FinalResult r = JsonUtility.FromJson<FinalResult>(json);
         resultPanel.tableGoldController.goldLabel.text = r.tableMoney.ToString();
-        resultPanel.SetupResult(r.trophy, r.score, r.tableMoney, r.gold, r.boss, resultPanel.tableGoldTarget.transform.position);
+        resultPanel.SetupResult(r.trophy, r.getscore, r.tableMoney, r.playergold, r.boss, resultPanel.tableGoldTarget.transform.position);
+        StartCoroutine(updateRank(r.rankCountry, r.rankGlobal));
+    }
+
+    /// <summary>The ranks go to the result once its rows are shown (the player's row is marked then).</summary>
+    private IEnumerator updateRank(int rankCountry, int rankGlobal) {
+        while (!resultPanel.resultItemControllers.Exists(c => c.isMyRank))
+            yield return null;
+        resultPanel.UpdateRank(rankCountry, rankGlobal);
     }
 
     /// <summary>
     /// Leaves the room and goes back to the table lobby to find another match.
     /// </summary>
     public void LogoutRoomWithRetry() {
+        FHTableRoomController.rejoinZone = FHNetworkManager.client.roomType;
         leaveRoom("TablesRoom");
     }
 

@@ -14,7 +14,56 @@ public class FHTableRoomController : MonoBehaviour {
     [HideInInspector]
     public bool isStarted;
 
+    /// <summary>Zone joined again on arrival (the result screen's retry sets it).</summary>
+    public static int rejoinZone;
+
     private Coroutine timeOut;
+
+    void Start() {
+        IClient client = FHNetworkManager.client;
+        FHNetworkManager.ConnectRoomServer();
+        client.RegisterHandlerWithCallback(MessagesFromServer.OtherPlayerJoin, null, onSeats);
+        client.RegisterHandlerWithCallback(MessagesFromServer.UserLeaveRoom, null, onSeats);
+        client.checkedJoinRoomFailed += onJoinResult;
+        client.BFcheckedUserOnlineReady += onReady;
+        if (rejoinZone > 0)
+            JoinZone(rejoinZone);
+        rejoinZone = 0;
+    }
+
+    void OnDestroy() {
+        FHNetworkManager.client.checkedJoinRoomFailed -= onJoinResult;
+        FHNetworkManager.client.BFcheckedUserOnlineReady -= onReady;
+    }
+
+    /// <summary>
+    /// Zone button: asks the room server for a seat at a table of the zone and waits for the match
+    /// in the waiting room.
+    /// </summary>
+    public void JoinZone(int zoneId) {
+        joinPlayers = 0;
+        isStarted = false;
+        GuiManager.ShowPanel(SingletonMono<GuiManager>.instance.guiBFWaitingRoom, this);
+        FHNetworkManager.client.SendRequest(new Request_BF_GetRooms(SingletonMono<FHPlayerProfile>.instance.memberID, zoneId), typeof(Response_BF_GetRooms), null);
+    }
+
+    private void onSeats(object message) {
+        FHRoomOnlinePlay room = FHNetworkManager.client.fhRoomOnlinePlay;
+        UpdateJoinPlayers(room.users.Count, room.started);
+    }
+
+    private void onJoinResult(bool failed) {
+        if (failed && WaitingDialog != null)
+            WaitingDialog.OnClose();
+    }
+
+    /// <summary>Every seat is ready: the match starts in the online scene.</summary>
+    private void onReady(int countReady, string golds, string rubies, int tablemoney) {
+        UpdateJoinPlayers(countReady, true);
+        if (WaitingDialog != null)
+            WaitingDialog.OnClose();
+        SingletonMono<FHSceneManager>.instance.LoadSceneWithLoading("FishHuntOnline");
+    }
 
     /// <summary>
     /// Runs onTimeOut after the given seconds unless the match has started by then.

@@ -60,12 +60,11 @@ public class FreeGemController : MonoBehaviour
                     FHMainMenuManager.Instance.GetGift(Vector3.zero);
                     showTextMessage(ManualSingletonMono<FHLocalization>.instance.GetString(3210));
                     SingletonMono<FHAudioManager>.instance.PlaySound("sound_buy_heart");
-                    //NOTE: sync time with server
-                    SingletonMono<FHSystem>.instance.tempOffsetTime = Singleton<TimeManager>.instance.TimeFromLogin;
                 }
-                // The server's remaining time is applied even when success is false, resyncing the
-                // countdown.
+                // The server's remaining time and the sync time are applied even when success is
+                // false, resyncing the countdown.
                 SingletonMono<FHPlayerProfile>.instance.freeBonusTime = response.timeRemain;
+                SingletonMono<FHSystem>.instance.tempOffsetTime = Singleton<TimeManager>.instance.TimeFromLogin;
                 refreshTime();
             });
         }

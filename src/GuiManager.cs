@@ -33,8 +33,8 @@ public class GuiManager : SingletonMono<GuiManager>
     public UIBaseDialogHandler guiLogHandler;
 
     /// <summary>
-    /// OnInit runs once before the first show; then OnBeginShow(parameter), activation and
-    /// OnEndShow.
+    /// OnInit runs once before the first show; then activation (so OnBeginShow may start
+    /// coroutines), OnBeginShow(parameter) and OnEndShow.
     /// </summary>
     public static void ShowPanel(UIBaseDialogHandler panel, object parameter = null)
     {
@@ -44,8 +44,8 @@ public class GuiManager : SingletonMono<GuiManager>
             panel.OnInit();
         }
         UIBaseDialogHandler.Opened(panel);
-        panel.OnBeginShow(parameter);
         panel.gameObject.SetActive(true);
+        panel.OnBeginShow(parameter);
         panel.OnEndShow();
     }
 

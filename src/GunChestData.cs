@@ -3,6 +3,7 @@ using System;
 [Serializable]
 public class GunChestData
 {
+    public int gunID;
     public string gunPrefab;
     public int gunNameID;
     public int gunlevel;

@@ -22,6 +22,10 @@ public class LobbyTutorialController : MonoBehaviour {
 			FHSystem.instance.isShowGift = false;
 			GuiManager.ShowPanel (GuiManager.instance.guiBFBox );
 		}
+		if (FHSystem.instance.isShowRanking) {
+			FHSystem.instance.isShowRanking = false;
+			GuiManager.ShowPanel (GuiManager.instance.guiBFRanking );
+		}
 
 
 

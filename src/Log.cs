@@ -42,9 +42,8 @@ public class Log
             // it is local time.
             time = time.Remove(time.Length - 1);
 
-            // Only the first entry with the same second is compared, so identical text in that
-            // second is skipped only if that entry matches.
-            LogData log = errorLog.Find(l => l.time.Equals(time));
+            // The same text within the same second is skipped.
+            LogData log = errorLog.Find(l => l.time.Equals(time) && l.data.Equals(data));
             if (log != null)
             {
                 if (log.data.Equals(data)) return;

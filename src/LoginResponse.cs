@@ -44,6 +44,8 @@ public class LoginResponse : GetGunsResponse
     public bool isPurchased;
     public double freeBonusTime;
     public bool IsDailyBonus;
+    public int dailyBonusDay;
+    public List<long> dailyBonusGolds;
 }
 
 [Serializable]

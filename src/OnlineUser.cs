@@ -8,4 +8,5 @@ public class OnlineUser
 {
     public string uid;
     public int location;
+    public string name;
 }

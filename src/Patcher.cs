@@ -52,7 +52,7 @@ public class Patcher : MonoBehaviour
         ManualSingletonMono<FHLocalization>.instance.currLang = SavedSettings.instance.language;
         ManualSingletonMono<FHLocalization>.instance.SetLocale(ManualSingletonMono<FHLocalization>.instance.currLang);
         Singleton<ConfigManager>.instance.LoadTips();
-        SingletonMono<FHLoadingManager>.instance.progressPanel.loading.text = SimpleLocalizeText.Get("downloading...");
+        SingletonMono<FHLoadingManager>.instance.progressPanel.loading.text = SimpleLocalizeText.Get("DOWNLOADING...");
         SingletonMono<FHLoadingManager>.instance.progressPanel.RandomTip();
         SingletonMono<FHLoadingManager>.instance.logo.spriteName = SimpleLocalizeText.Get("FB_ui_logo_english");
 
@@ -88,7 +88,7 @@ public class Patcher : MonoBehaviour
 
         string text = SimpleLocalizeText.Get("The latest version is {0}. Please update to play");
         string content = string.Format(text, latestVersionInfo.gameVersion);
-        string caption = SimpleLocalizeText.Get("Note");
+        string caption = SimpleLocalizeText.Get("Notice");
         // Any result from the dialog opens the store and quits, so the player cannot continue on
         // an old version.
         GUIMessageDialog.Show(
@@ -122,7 +122,7 @@ public class Patcher : MonoBehaviour
                     FHUtils.CloseGame();
                 }
                 return true;
-            }, "Can not connect to Server, Please try againt later", FH.MessageBox.MessageBoxButtons.RetryCancel, null);
+            }, SimpleLocalizeText.Get("Can not connect to Server, Please try againt later"), FH.MessageBox.MessageBoxButtons.RetryCancel, null);
         };
         ZalteVo.CoroutineManager.InvokeCoroutine(() =>
         {

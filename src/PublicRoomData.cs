@@ -3,4 +3,9 @@ using System;
 [Serializable]
 public class PublicRoomData
 {
+    public int id;
+    public int zoneId;
+    public int players;
+    public int maxPlayers;
+    public bool started;
 }

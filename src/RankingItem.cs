@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>One leaderboard row; strAvatar is a picture URL or "null", avatarType 1 uses it.</summary>
 [Serializable]
@@ -12,4 +13,10 @@ public class RankingItem
     public int avatarType;
     public string strAvatar;
     public string countryFlag;
+}
+
+[Serializable]
+public class RankingResponse : HttpResponse
+{
+    public List<RankingItem> rankings;
 }

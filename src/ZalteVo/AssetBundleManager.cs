@@ -192,10 +192,12 @@ namespace ZalteVo
 
         /// <summary>
         /// Returns the requested names of the stopped loaders, not names of loaded packages. The
-        /// running loop then finds the list empty on its next step, ends and raises onFinish.
+        /// running loop is stopped with them, so no onFinish follows.
         /// </summary>
         static public List<string> StopCurrentLoaders()
         {
+            if (s_LoadingLoop != null) CoroutineManager.StopCoroutine(s_LoadingLoop);
+            s_LoadingLoop = null;
             List<string> loadedAssetBundleNames = new List<string>();
             for (int i = s_Loaders.Count - 1; i >= 0; i--)
             {

@@ -15,6 +15,7 @@ public class TextureAnim
     public CSpriteFrame[] spriteFrames = new CSpriteFrame[0];
 }
 
+[RequireComponent(typeof(Renderer))]
 public class SpriteRoot : MonoBehaviour
 {
     public enum ANCHOR_METHOD { UPPER_LEFT, UPPER_CENTER, UPPER_RIGHT, MIDDLE_LEFT, MIDDLE_CENTER, MIDDLE_RIGHT, BOTTOM_LEFT, BOTTOM_CENTER, BOTTOM_RIGHT, TEXTURE_OFFSET }

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): answers from data a test sets (FB.TestAccessToken for log-in,
-// FB.TestGraph for Graph answers); default not signed in, and log-in without test data is cancelled.
+// FB.TestGraph for Graph answers); default not signed in, and log-in without test data is cancelled. Records requests and posts.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -43,6 +43,8 @@ namespace Facebook.Unity
         public static readonly Dictionary<string, string> TestGraph = new Dictionary<string, string>();
         // App requests the game sent (message, recipients).
         public static readonly List<KeyValuePair<string, string[]>> SentRequests = new List<KeyValuePair<string, string[]>>();
+        // Graph posts the game made while signed in (query, form).
+        public static readonly List<KeyValuePair<string, IDictionary<string, string>>> Posts = new List<KeyValuePair<string, IDictionary<string, string>>>();
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
@@ -70,6 +72,7 @@ namespace Facebook.Unity
         {
             string json;
             var r = new FBResult();
+            if (IsLoggedIn && method == HttpMethod.POST) Posts.Add(new KeyValuePair<string, IDictionary<string, string>>(query, formData));
             if (IsLoggedIn && TestGraph.TryGetValue(query, out json)) r.RawResult = json;
             else r.Error = "no answer for " + query;
             if (callback != null) callback(r);

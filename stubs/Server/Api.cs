@@ -52,6 +52,7 @@ namespace ServerStandIn
             Route("getBoardData", GetBoard);
             Route("userSeenSuggest", c => { foreach (var p in S.Board.Where(p => p.id == c.Int("id"))) p.userSeen = true; return Ok(); });
             Route("submitSuggest", SubmitSuggest);
+            Route("getRanking", GetRanking);
             Route("deleteSuggest", c => new { resultCode = S.Board.RemoveAll(p => p.id == c.Int("id") && p.memberID == c.Me.memberID) > 0 ? OK : NotFound });
             Route("getNotice", c => new { resultCode = OK, notices = S.Notices });
             Route("getShopList", GetShopList);
@@ -62,6 +63,7 @@ namespace ServerStandIn
             Route("getGem", GetGem);
             Route("getGiftsInfo", c => new { resultCode = OK, listItem = c.Me.gifts.Select(g => new { g.id, g.type, g.value, g.expireTime }).ToList() });
             Route("getTotalGift", c => new { resultCode = OK, total = c.Me.gifts.Count });
+            Route("receiveGift", ReceiveGift);
             Route("miniGameResult", MiniGameRound);
             Route("getListGun", c => { S.RemoveExpiredGuns(c.Me); return new { resultCode = OK, c.Me.currentGunID, c.Me.guns }; });
         }
@@ -73,7 +75,7 @@ namespace ServerStandIn
         {
             Func<Call, object> h;
             if (!routes.TryGetValue(route, out h)) return HttpReply.NotFound();
-            var c = new Call { Body = (string.IsNullOrWhiteSpace(body) ? null : JsonNode.Parse(body) as JsonObject) ?? new JsonObject() };
+            var c = new Call { Body = (string.IsNullOrWhiteSpace(body) ? null : body.TrimStart().StartsWith("{") ? JsonNode.Parse(body) as JsonObject : Form(body)) ?? new JsonObject() };
             object reply;
             lock (S.Lock)
             {
@@ -86,6 +88,15 @@ namespace ServerStandIn
         }
 
         static object Ok() { return new { resultCode = OK }; }
+
+        /// <summary>A form body (the game's HTTPRequest.Post): values starting with [ or { are JSON, the others strings.</summary>
+        static JsonObject Form(string body)
+        {
+            var o = new JsonObject();
+            foreach (var kv in body.Split('&', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=', 2).Select(x => Uri.UnescapeDataString(x.Replace('+', ' '))).ToArray()))
+                o[kv[0]] = kv.Length < 2 ? "" : kv[1].StartsWith("[") || kv[1].StartsWith("{") ? JsonNode.Parse(kv[1]) : JsonValue.Create(kv[1]);
+            return o;
+        }
         static double Seconds(DateTime at) { return Math.Max(0, (at - DateTime.UtcNow).TotalSeconds); }
 
         bool NickFree(string name, Account me)
@@ -102,19 +113,21 @@ namespace ServerStandIn
                 resultCode = code, a.memberID, a.sig, a.user_name, a.user_name_changed, user_facebookID = a.fbId, a.avatar, a.avatarType,
                 a.countryCode, loginCountry = S.CountryCode, a.level, a.xp, a.gold, a.ruby, a.heart, a.trophy,
                 ranking = Rank(a, true), global_ranking = Rank(a, false), a.stageLevel, a.playStage, a.finishTutorialGun, a.isPurchased,
-                freeBonusTime = Seconds(a.nextGemAt), IsDailyBonus = daily, a.currentGunID, a.guns
+                freeBonusTime = Seconds(a.nextGemAt), IsDailyBonus = daily, a.currentGunID, a.guns,
+                dailyBonusDay = a.dailyDay, dailyBonusGolds = Enumerable.Range(1, 7).Select(d => S.DailyBonus * d)
             };
         }
 
-        /// <summary>A new session signature; the first login of a day adds the daily bonus gold.</summary>
+        /// <summary>A new session signature; the first login of a day adds the daily bonus gold: day n of a 7-day run of logins gives n times DailyBonus.</summary>
         object LoginWith(Call c, Account a)
         {
             if (a == null) return new { resultCode = NotFound };
             a.sig = Guid.NewGuid().ToString("N");
             if (c.Str("deviceId") != "") a.deviceId = c.Str("deviceId");
             bool daily = a.lastLoginDay.Date != DateTime.UtcNow.Date;
+            if (daily) a.dailyDay = a.lastLoginDay.Date == DateTime.UtcNow.Date.AddDays(-1) ? a.dailyDay % 7 + 1 : 1;
             a.lastLoginDay = DateTime.UtcNow;
-            if (daily) a.gold += S.DailyBonus;
+            if (daily) a.gold += S.DailyBonus * a.dailyDay;
             return Profile(a, OK, daily);
         }
 
@@ -223,6 +236,18 @@ namespace ServerStandIn
             return Ok();
         }
 
+        /// <summary>rankType 0 (friend): the player and the accounts of the Facebook ids sent; 1 (local): the player's country; 2: all.
+        /// Top 50 by trophy, then gold; an account without trophies has no rank (0).</summary>
+        object GetRanking(Call c)
+        {
+            int type = c.Int("rankType");
+            var ids = Strings(c, "fbIds");
+            var list = S.Accounts.Values.Where(a => type == 0 ? a == c.Me || (a.fbId != "" && ids.Contains(a.fbId)) : type != 1 || a.countryCode == c.Me.countryCode)
+                .OrderByDescending(a => a.trophy).ThenByDescending(a => a.gold).Take(50).ToList();
+            return new { resultCode = OK, rankings = list.Select((a, i) => new { userName = a.user_name, a.gold, rank = a.trophy > 0 ? i + 1 : 0, userLevel = a.level,
+                a.trophy, a.avatarType, strAvatar = a.avatar == "" ? "null" : a.avatar, countryFlag = a.countryCode }).ToList() };
+        }
+
         int Rank(Account a, bool local)
         {
             var list = S.Accounts.Values.Where(x => !local || x.countryCode == a.countryCode).OrderByDescending(x => x.trophy).ThenByDescending(x => x.gold).ToList();
@@ -262,15 +287,40 @@ namespace ServerStandIn
             return Buy(c, to);
         }
 
-        /// <summary>A store purchase with its receipt: the rubies go to the account, a package's chest to the gift box.</summary>
+        /// <summary>A store purchase with its receipt: the rubies and a package's chest go to the gift box.</summary>
         object VerifyPurchase(Call c)
         {
             var e = S.Shop.FirstOrDefault(x => x.IAPid != "" && x.IAPid == c.Str("iap"));
             if (e == null || c.Str("receipt") == "") return new { resultCode = NoItem };
-            c.Me.ruby += e.value + e.bonus;
+            c.Me.gifts.Add(new Gift { id = S.NextId(), type = 2, value = e.value + e.bonus });
             if (e.chest > 0) c.Me.gifts.Add(new Gift { id = S.NextId(), type = e.chest });
             c.Me.isPurchased = true;
             return Ok();
+        }
+
+        /// <summary>Takes a gift out of the box into the account; a chest gives the gold and gun cards of its shop entry.</summary>
+        object ReceiveGift(Call c)
+        {
+            var g = c.Me.gifts.FirstOrDefault(x => x.id == c.Int("giftID"));
+            if (g == null) return new { resultCode = NoItem };
+            c.Me.gifts.Remove(g);
+            object chest = null;
+            if (g.type == 1) c.Me.gold += g.value;
+            else if (g.type == 2) c.Me.ruby += g.value;
+            else if (g.type == 3) c.Me.heart += (int)g.value;
+            else
+            {
+                var e = S.Shop.FirstOrDefault(x => (x.itemType == 4 || x.itemType == 6) && x.value == g.type) ?? new ShopEntry();
+                c.Me.gold += e.min_gold;
+                foreach (var card in e.chestGuns)
+                {
+                    var gun = c.Me.guns.FirstOrDefault(x => x.id == card[0]);
+                    if (gun == null) c.Me.guns.Add(new Gun { id = card[0], count = card[1] });
+                    else gun.count += card[1];
+                }
+                chest = new { boxType = g.type, gold = e.min_gold, gunChestDatas = e.chestGuns.Select(x => new { gunID = x[0], gunCount = x[1] }).ToList() };
+            }
+            return new { resultCode = OK, c.Me.gold, c.Me.ruby, c.Me.heart, chest };
         }
 
         object GetGem(Call c)

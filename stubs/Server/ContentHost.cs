@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the content host (/version.json, /geo, /bundles/version.txt and the asset bundles).
+// Stand-in for the game's server: the content host (/version.json, /geo, /bundles/version.txt, the asset bundles, plain Files by path
+// such as pictures, and /echo, which answers a request's method, query, body and headers).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,9 @@ namespace ServerStandIn
         public string Platform = "Android";
         public Dictionary<string, Dictionary<string, BundleAsset>> Bundles = new Dictionary<string, Dictionary<string, BundleAsset>>();
         public Dictionary<string, string[]> Dependencies = new Dictionary<string, string[]>();
+        public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        /// <summary>Paths whose requests wait, unanswered, while they are listed (lock it to change it).</summary>
+        public HashSet<string> Unanswered = new HashSet<string>();
         static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 
         public ContentHost(ServerState s)
@@ -47,13 +51,18 @@ namespace ServerStandIn
         {
             string p = req.Path, dir = "/bundles/" + BundleVersion + "/" + Platform + "/";
             Dictionary<string, BundleAsset> assets;
+            while (Listed(p)) System.Threading.Thread.Sleep(20);
             if (p == "/version.json") return Json(new { gameVersion = S.Version, appStoreID = S.AppStoreID });
             if (p == "/geo") return Json(new { CountryCode = S.CountryCode, ref_url = S.RefUrl });
             if (p == "/bundles/version.txt") return HttpReply.Text(BundleVersion);
+            if (p == "/echo") return Json(new { method = req.Method, query = req.Query, body = req.BodyText, headers = req.Headers });
+            if (Files.TryGetValue(p, out var file)) return new HttpReply { ContentType = "application/octet-stream", Body = file };
             if (p == dir + Platform) return Json(new { name = Platform, assets = new { }, manifest = Bundles.Keys.ToDictionary(k => k, k => new { hash = Hash(k), dependencies = Dependencies.GetValueOrDefault(k, new string[0]) }) });
             if (p.StartsWith(dir) && Bundles.TryGetValue(p.Substring(dir.Length), out assets)) return Json(new { name = p.Substring(dir.Length), assets });
             return HttpReply.NotFound();
         }
+
+        bool Listed(string p) { lock (Unanswered) return Unanswered.Contains(p); }
 
         string Hash(string bundle)
         {

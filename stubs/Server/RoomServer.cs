@@ -87,6 +87,7 @@ namespace ServerStandIn
                     return new { type, reqId, zones = Zones.Select(z => new { z.id, z.name, z.bet, z.minGold, z.maxPlayers, players = Tables.Where(x => x.zone == z).Sum(x => x.Players.Count()) }).ToList() };
                 case 103:
                     bool ok = me != null && me.sig != "" && me.sig == str("sig") && Join(s, me, (int)Num(o, "zoneId"));
+                    if (!ok) s.SendText(Json(new { type = 2, roomName = "", roomType = 0, result = false }));
                     return new { type, reqId, result = ok };
                 case 104:
                     var w = TableOf(s);
@@ -114,6 +115,8 @@ namespace ServerStandIn
             int count = t.Players.Count();
             t.started = count == z.maxPlayers;
             s.SendText(Json(new { type = 2, roomName = "room" + t.id, roomType = z.id, result = true }));
+            foreach (var p in t.Players.Where(p => p != s))
+                s.SendText(Json(new { type = 27, uid = p.Uid, name = Acc(p.Uid)?.user_name ?? "", location = Array.IndexOf(t.seats, p), count, t.started }));
             Push(t.Players, new { type = 27, uid = me.memberID, name = me.user_name, location = seat, count, t.started });
             if (t.started)
             {
@@ -182,10 +185,16 @@ namespace ServerStandIn
             foreach (int i in seated)
                 t.seats[i].SendText(Json(new
                 {
-                    type = 7, uids = t.seats.Select(p => p?.Uid ?? "").ToArray(), trophy, getscore, tableMoney = t.tablemoney,
-                    playergold = Acc(t.seats[i].Uid).gold, boss = t.boss ? 1 : 0
+                    type = 7, trophy, getscore, tableMoney = t.tablemoney, playergold = Acc(t.seats[i].Uid).gold, boss = t.boss ? 1 : 0,
+                    rankCountry = Rank(Acc(t.seats[i].Uid), true), rankGlobal = Rank(Acc(t.seats[i].Uid), false)
                 }));
             Tables.Remove(t);
+        }
+
+        /// <summary>1-based place by trophies then gold, among the player's country (local) or all players.</summary>
+        int Rank(Account a, bool local)
+        {
+            return S.Accounts.Values.Where(x => !local || x.countryCode == a.countryCode).OrderByDescending(x => x.trophy).ThenByDescending(x => x.gold).ToList().IndexOf(a) + 1;
         }
 
         protected override void OnClosed(SocketSession s)

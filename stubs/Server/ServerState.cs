@@ -25,7 +25,7 @@ namespace ServerStandIn
     {
         public string memberID, sig = "", email = "", password = "", fbId = "", kjId = "", deviceId = "";
         public string user_name = "", avatar = "", countryCode = "";
-        public int avatarType, user_name_changed, level = 1, trophy, stageLevel = 1, playStage = 1, currentGunID = 1, invitedRewards;
+        public int avatarType, user_name_changed, dailyDay, level = 1, trophy, stageLevel = 1, playStage = 1, currentGunID = 1, invitedRewards;
         public long xp;
         public long gold = 1000, ruby = 0;
         public int heart = 5;

@@ -108,13 +108,13 @@ namespace UnityEngine
     }
 
     public delegate void AndroidJavaRunnable();
-    // Android bridge: no Java here; calls are recorded ("Class.method") and answer defaults.
+    // Android bridge: no Java here; calls are recorded ("Class.method") and answer defaults; runOnUiThread runs its runnable at once.
     public class AndroidJavaObject : IDisposable
     {
         public static List<string> calls { get; } = new List<string>();
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; calls.Add("new " + className); }
-        public void Call(string methodName, params object[] args) => calls.Add(className + "." + methodName);
+        public void Call(string methodName, params object[] args) { calls.Add(className + "." + methodName); if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0])(); }
         public void CallStatic(string methodName, params object[] args) => calls.Add(className + "." + methodName);
         public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default;
         public void Dispose() { }

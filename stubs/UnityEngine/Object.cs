@@ -114,7 +114,7 @@ namespace UnityEngine
                 {
                     bool engine = t.Namespace == "UnityEngine";
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                        if (!f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                             && (engine || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField)))))) list.Add(f);
                 }
                 return copyFields[type] = list.ToArray();
@@ -129,7 +129,7 @@ namespace UnityEngine
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         static bool Copyable(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsArray || t.IsInterface
-            || IsList(t) || t == typeof(object) || ((t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly);
+            || IsList(t) || t == typeof(object) || (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly);
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
         {

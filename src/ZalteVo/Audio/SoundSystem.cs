@@ -148,14 +148,16 @@ namespace ZalteVo.Audio
         }
 
         /// <summary>
-        /// Each play gets its own child GameObject, tracked in m_PlayingSfxClips so volume and mute
-        /// changes reach it.
+        /// Each play gets its own child GameObject with the current volume and mute, tracked in
+        /// m_PlayingSfxClips so later changes reach it.
         /// </summary>
         AudioSource InitSfx(Transform container, string name)
         {
             var source = new GameObject("SFX_" + name);
             source.transform.SetParent(container.transform);
             var newSFX = source.AddComponent<AudioSource>();
+            newSFX.volume = m_VolumnSFX;
+            newSFX.mute = m_IsMutedSFX;
             m_PlayingSfxClips.Add(newSFX);
             return newSFX;
         }

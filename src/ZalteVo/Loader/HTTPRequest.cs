@@ -131,15 +131,14 @@ namespace ZalteVo.Loader
 				}
 			}
 			
+			m_WWW = UnityWebRequest.Post(url , query);
+
 			if( headers != null )
 			{
 				foreach (var header in headers) {
-					// Headers are set on the form before UnityWebRequest.Post reads it.
-					query.headers[header.Key] = header.Value;
+					m_WWW.SetRequestHeader(header.Key , header.Value);
 				}
 			}
-
-			m_WWW = UnityWebRequest.Post(url , query);
 
 			yield return m_WWW.Send();
 

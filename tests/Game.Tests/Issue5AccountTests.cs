@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Issue5AccountTests : Issue5Test
+{
+    static LoginSystemController OpenEmailDialog(BFUIFacebook f)
+    {
+        f.OnLoginButtonClick();
+        var d = f.GetComponentInChildren<LoginSystemController>(true);
+        RunUntil(() => d.loginButton.activeSelf && !d.conformPassLine.activeSelf);
+        return d;
+    }
+
+    [Fact]
+    public void EmailRegisterChecksTheFieldsThenLinksTheAccountAndTheScreenStaysLoggedIn()
+    {
+        StartServer();
+        var me = SignIn("Ann");
+        var f = MakeFriendScreen();
+        new GameObject("Menu").AddComponent<BFMenuPanelController>().ShowFriend();
+        Assert.True(Active(f, "systemLoginButton"));
+        var d = OpenEmailDialog(f);
+        d.GetComponentsInChildren<UILoginTabController>().First(t => t.TabType == SystemLoginType.Register).OnTabClick();
+        Assert.True(d.registerButton.activeSelf && d.conformPassLine.activeSelf);
+        foreach (var c in new[] { new[] { "", "secret1", "secret1", "5013" }, new[] { "ann@x.org", "secret1", "secret2", "5014" },
+            new[] { "ann.x.org", "secret1", "secret1", "5009" }, new[] { "ann@x.org", "short", "short", "5008" } })
+        {
+            d.emailInput.value = c[0]; d.passInput.value = c[1]; d.conformPassInput.value = c[2];
+            d.OnRegisterClick();
+            Assert.Equal(Text(int.Parse(c[3])), d.errorLabel.text);
+        }
+        d.passInput.value = d.conformPassInput.value = "secret1";
+        d.OnRegisterClick();
+        RunUntil(() => !d.gameObject.activeSelf);
+        Assert.Equal(("ann@x.org", "secret1"), (me.email, me.password));
+        Assert.Equal(LoginType.System, SavedSettings.instance.loginType);
+        Assert.Equal(Text(3017) + ",[D1FF00FF]ann@x.org![-]", Get<UILabel>(f, "nameLabel").text);
+        GuiManager.HidePanel(f);
+        GuiManager.ShowPanel(f);
+        Assert.True(Active(f, "systemLogoutButton") && !Active(f, "systemLoginButton"));
+        f.OnLogoutButtonClick();
+        RunUntil(() => FHPlayerProfile.instance.memberID != me.memberID && FHPlayerProfile.instance.memberID != "");
+        Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
+    }
+
+    [Fact]
+    public void EmailLoginSignsIntoTheAccountOrShowsTheError()
+    {
+        StartServer();
+        var owner = server.State.NewAccount();
+        owner.email = "bob@x.org"; owner.password = "secret1"; owner.user_name = "Bob"; owner.gold = 4321; owner.lastLoginDay = System.DateTime.UtcNow;
+        SignIn("Guest");
+        var f = MakeFriendScreen();
+        GuiManager.ShowPanel(f);
+        var d = OpenEmailDialog(f);
+        d.emailInput.value = "bob@x.org"; d.passInput.value = "";
+        d.OnLoginClick();
+        Assert.Equal(Text(5013), d.errorLabel.text);
+        d.passInput.value = "wrong!";
+        d.OnLoginClick();
+        RunUntil(() => d.errorLabel.text == Text(5006));
+        Assert.Equal("", d.passInput.value);
+        d.passInput.value = "secret1";
+        d.OnLoginClick();
+        RunUntil(() => !d.gameObject.activeSelf);
+        var p = FHPlayerProfile.instance;
+        Assert.Equal((owner.memberID, "Bob", 4321L), (p.memberID, p.user_name, p.gold));
+        Assert.Equal((LoginType.System, "bob@x.org"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
+    }
+}

@@ -1,0 +1,143 @@
+using UnityEngine;
+using Xunit;
+
+public class Issue5OptionTests : Issue5Test
+{
+    static T Dialog<T>(string name, Transform parent) where T : Component
+    {
+        var go = Go(name, parent);
+        go.SetActive(false);
+        go.AddComponent<TweenScale>();
+        return go.AddComponent<T>();
+    }
+
+    // The options panel with its four sub-dialogs, and the main menu HUD it refreshes.
+    static BFUIOption MakeOptions(out FHPlayerHudPanel hud)
+    {
+        var o = new GameObject("guiBFOption").AddComponent<BFUIOption>();
+        Transform t = o.transform;
+        o.selectOption = Make<BFControlSwitch>("Option", t);
+        foreach (var n in new[] { "soundOn", "soundOff", "musicOn", "musicOff" })
+            typeof(BFControlSwitch).GetField(n).SetValue(o.selectOption, Make<UIToggle>(n, t));
+        o.selectBoard = Go("Board", t);
+        o.tabs = Go("Tabs", t);
+        for (int i = 0; i < 2; i++) Make<UIShopTabController>("Tab" + i, o.tabs.transform).dataIndex = i;
+        o.boardTab = o.tabs.transform.FindChild("Tab1").gameObject;
+        o.tutorialChangeNickname = Go("Hint", t);
+        var lang = Dialog<BFUILanguage>("Language", t);
+        lang.selectLanguage = new GameObject[6];
+        for (int i = 0; i < 6; i++) Go("checked", (lang.selectLanguage[i] = Go(((FHLocalization.Language)i).ToString(), lang.transform)).transform);
+        o.dialogLanguage = lang.gameObject;
+        var avatar = Dialog<BFAvatarDialog>("Avatar", t);
+        avatar.gameAvatar = Make<UISprite>("Game", avatar.transform);
+        avatar.facebookAvatar = Make<UITexture>("Facebook", avatar.transform);
+        avatar.gameToggle = Make<UIToggle>("GameToggle", avatar.transform);
+        avatar.facebookToggle = Make<UIToggle>("FacebookToggle", avatar.transform);
+        avatar.gameToggle.group = avatar.facebookToggle.group = 1;
+        o.dialogAvatar = avatar.gameObject;
+        var country = Dialog<BFCountryDialog>("Country", t);
+        country.myCountry = Make<UIToggle>("Mine", country.transform);
+        country.loginCountry = Make<UIToggle>("Login", country.transform);
+        country.myCountry.group = country.loginCountry.group = 2;
+        country.countryFlag = Make<UISprite>("Flag", country.transform);
+        country.loginFlag = Make<UISprite>("LoginFlag", country.transform);
+        country.alert = Make<UILabel>("Alert", country.transform);
+        o.dialogCountry = country.gameObject;
+        var nick = Dialog<BFNicknameDialog>("Nickname", t);
+        nick.input = Make<UIInput>("Input", nick.transform);
+        nick.checkLabel = Make<UILabel>("Check", nick.transform);
+        nick.checkButton = Make<UIButton>("CheckButton", nick.transform);
+        nick.okButton = Make<UIButton>("Ok", nick.transform);
+        nick.cancelButton = Make<UIButton>("Cancel", nick.transform);
+        o.dialogNickname = nick.gameObject;
+        GuiManager.instance.guiBFOption = o;
+        o.gameObject.SetActive(false);
+
+        var menu = new GameObject("MainMenu");
+        menu.SetActive(false);
+        FHMainMenuPanel.instance = menu.AddComponent<FHMainMenuPanel>();
+        hud = FHMainMenuPanel.instance.uiUser = Make<FHPlayerHudPanel>("Hud", menu.transform);
+        Set(hud, "avatar", Make<UITexture>("Avatar", menu.transform));
+        Set(hud, "avatarSprite", Make<UISprite>("AvatarSprite", menu.transform));
+        hud.countryFlag = Make<UISprite>("Flag", menu.transform);
+        hud.nameLabel = Make<UILabel>("Name", menu.transform);
+        hud.levelLabel = Make<UILabel>("Level", menu.transform);
+        return o;
+    }
+
+    [Fact]
+    public void LanguageAvatarAndCountryChangesReachTheServerAndTheHud()
+    {
+        StartServer();
+        var me = SignIn("Ann", 12);
+        me.countryCode = "VN";
+        var p = FHPlayerProfile.instance;
+        p.countryCode = "VN"; p.LoginCountry = "KR"; p.avatar = server.BaseUrl + "/pic/ann.png";
+        FHPlayerHudPanel hud;
+        var o = MakeOptions(out hud);
+        new GameObject("Menu").AddComponent<BFMenuPanelController>().ShowOption();
+        Assert.True(o.selectOption.soundOn.value && !o.dialogAvatar.activeSelf);
+
+        o.OnLanguage();
+        var lang = o.dialogLanguage.GetComponent<BFUILanguage>();
+        RunUntil(() => lang.selectLanguage[0].transform.FindChild("checked").gameObject.activeSelf);
+        UICamera.selectedObject = lang.selectLanguage[3];
+        lang.SelectLanguage();
+        lang.OnOK();
+        Assert.Equal(FHLocalization.Language.Korean, FHLocalization.instance.currLang);
+        Assert.Equal(FHLocalization.Language.Korean, SavedSettings.instance.language);
+        RunUntil(() => !o.dialogLanguage.activeSelf);
+
+        o.OnAvatar();
+        var avatar = o.dialogAvatar.GetComponent<BFAvatarDialog>();
+        Assert.True(avatar.gameToggle.value && avatar.facebookToggle.gameObject.activeSelf);
+        Assert.Equal(FHPlayerProfile.GetAvatarName(12), avatar.gameAvatar.spriteName);
+        avatar.facebookToggle.value = true;
+        avatar.OnOK();
+        RunUntil(() => !o.dialogAvatar.activeSelf);
+        Assert.Equal((1, FHPlayerProfile.AvatarType.Facebook), (me.avatarType, p.avatarType));
+        Assert.True(Active(hud, "avatar") && !Active(hud, "avatarSprite"));
+
+        o.OnCountry();
+        var country = o.dialogCountry.GetComponent<BFCountryDialog>();
+        Assert.True(country.loginCountry.gameObject.activeSelf);
+        Assert.Equal(("VN", "KR"), (country.countryFlag.spriteName, country.loginFlag.spriteName));
+        country.loginCountry.value = true;
+        country.OnOK();
+        RunUntil(() => !o.dialogCountry.activeSelf);
+        Assert.Equal(("KR", "KR", "KR"), (me.countryCode, p.countryCode, hud.countryFlag.spriteName));
+    }
+
+    [Fact]
+    public void NicknameIsCheckedByLengthAndOnTheServerAndChangedOnce()
+    {
+        StartServer();
+        server.State.NewAccount().user_name = "Bob";
+        var me = SignIn("Guest7");
+        FHPlayerHudPanel hud;
+        var o = MakeOptions(out hud);
+        var box = MakeMessageDialog();
+        GuiManager.ShowPanel(o);
+        o.OnNickname();
+        var nick = o.dialogNickname.GetComponent<BFNicknameDialog>();
+        Assert.Equal("Guest7", nick.input.value);
+        Assert.False(nick.okButton.isEnabled);
+        nick.input.value = "ThirteenChars";
+        nick.OnCheckButton_Click();
+        Assert.Equal(Text((int)LocalizeIds.CELEBRITY_ERROR_NICKNAME_LONG), nick.checkLabel.text);
+        nick.input.value = "bob";
+        nick.OnCheckButton_Click();
+        RunUntil(() => nick.checkLabel.text == Text((int)LocalizeIds.CELEBRITY_NICKNAME_DUPLICATED));
+        nick.input.value = "Zed";
+        nick.OnCheckButton_Click();
+        RunUntil(() => nick.okButton.isEnabled);
+        nick.OnOkButton_Click();
+        RunUntil(() => !o.dialogNickname.activeSelf);
+        Assert.Equal(("Zed", 1), (me.user_name, me.user_name_changed));
+        Assert.Equal(("Zed", 1), (FHPlayerProfile.instance.user_name, FHPlayerProfile.instance.user_name_changed));
+        Assert.Equal("Zed", hud.nameLabel.text);
+        o.OnNickname();
+        Assert.False(o.dialogNickname.activeSelf);
+        Assert.Equal(Text((int)FHLocalization.TID.BF_PLUGIN_NOTIFY_RETYPE_NICK), box.contentLabel.text);
+    }
+}

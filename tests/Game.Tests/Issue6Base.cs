@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.Reflection;
+using ServerStandIn;
+using UnityEngine;
+
+// Scene-building helpers of the issue 6 tests (shop, gift box, chests, hearts, free gem, daily gift).
+public abstract class Issue6Test : GameTest
+{
+    protected Account me;
+
+    protected Issue6Test()
+    {
+        new GameObject("Localization").AddComponent<FHLocalization>();
+        SavedSettings.instance.finishGiftTutorial = false;
+        UnityEngine.Purchasing.UnityPurchasing.TestReceipt = null;
+        GUIMessageDialog.content = null;
+        GUIMessageDialog.isShowing = false;
+        StartServer();
+        me = server.State.NewAccount();
+        me.sig = "sig";
+        Profile.memberID = me.memberID;
+        Profile.sig = me.sig;
+        Profile.gold = me.gold;
+        Profile.ruby = me.ruby;
+        Profile.isPurchased = false;
+    }
+
+    protected static FHPlayerProfile Profile { get { return FHPlayerProfile.instance; } }
+
+    protected static GameObject Go(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.parent = parent;
+        go.SetActive(active);
+        return go;
+    }
+
+    protected static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+    {
+        return Go(name, parent, active).AddComponent<T>();
+    }
+
+    protected static UILabel Label(Transform parent = null, string name = "Label") { return Add<UILabel>(name, parent); }
+
+    // Gives each empty public widget, scroll view or object field of c a child of its own, as the prefab would.
+    protected static T Fill<T>(T c) where T : Component
+    {
+        foreach (var f in c.GetType().GetFields())
+            if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UIScrollView) || typeof(UIWidget).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? Go(f.Name, c.transform) : (object)Add(f.FieldType, f.Name, c.transform));
+        return c;
+    }
+
+    static Component Add(System.Type t, string name, Transform parent) { return Go(name, parent).AddComponent(t); }
+
+    static FieldInfo Field(object o, string name)
+    {
+        for (var t = o.GetType(); ; t = t.BaseType)
+        {
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+            if (f != null) return f;
+        }
+    }
+
+    protected static void Set(object o, string field, object value) { Field(o, field).SetValue(o, value); }
+
+    protected static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o); }
+
+    // The scene's GuiManager: each dialog a plain hidden one unless the test puts a real one in.
+    protected static GuiManager Gui()
+    {
+        var gui = Add<GuiManager>("GuiManager");
+        foreach (var f in typeof(GuiManager).GetFields())
+            if (f.FieldType == typeof(UIBaseDialogHandler)) f.SetValue(gui, Add<UIBaseDialogHandler>(f.Name, null, false));
+        return gui;
+    }
+
+    // The main menu's fly targets: gold/hearts burst, chests and gifts fly to the box icon, whose badge counts them.
+    protected static BFUIBoxTotal MenuEffects()
+    {
+        var fx = Add<FHGuiCollectibleManager>("Collectibles");
+        fx.goldPrefab = Go("Gold", null, false);
+        fx.heartPrefab = Go("Heart", null, false);
+        var menu = Add<FHMainMenuManager>("MainMenuManager");
+        menu.boxTarget = Add<BFBoxItemController>("BoxIcon");
+        menu.giftPrefab = Go("Gift", null, false);
+        menu.chestPrefab = Go("Chest", null, false);
+        menu.chestPrefab.AddComponent<UISprite>();
+        var total = Add<BFUIBoxTotal>("BoxTotal", menu.boxTarget.transform);
+        total.withGiftObject = Go("With");
+        total.withoutGiftObject = Go("Without");
+        total.countLabel = Label();
+        return total;
+    }
+
+    protected static ChestController Chest(string name)
+    {
+        var c = Add<ChestController>(name, null, false);
+        c.chestAnim = c.gameObject.AddComponent<Animator>();
+        c.cardCountLabel = Label(c.transform);
+        c.cardObject = Go("Card", c.transform);
+        return c;
+    }
+
+    protected static List<ShopItemController> Rows<T>(ShopPackContent content, int count) where T : ShopItemController
+    {
+        var rows = new List<ShopItemController>();
+        for (int i = 0; i < count; i++)
+        {
+            var row = Fill(Add<T>("Pack" + i, content.transform));
+            Set(row, "giftButton", Go("Gift", row.transform));
+            rows.Add(row);
+        }
+        return rows;
+    }
+
+    // The shop dialog as the scene holds it: six tab contents (coin, heart, ruby, chest with fixed Pack rows;
+    // package and special cloning their sample into a grid) paired with tabs Tab0..Tab5.
+    protected BFUIShopController Shop(GuiManager gui)
+    {
+        var shop = Add<BFUIShopController>("Shop", null, false);
+        gui.guiBFShopHandler = shop;
+        var t = shop.transform;
+        shop.main = Go("Main", t);
+        shop.status = Go("Status", t, false);
+        Fill(Add<UIShopStatus>("ShopStatus", shop.status.transform));
+        shop.confirmAlert = Go("Confirm", t, false);
+        shop.confirmAlert.AddComponent<TweenScale>().duration = 0.2f;
+        Label(shop.confirmAlert.transform, "Description");
+        Label(Add<UIButton>("Button", shop.confirmAlert.transform).transform);
+        shop.tabs = Go("Tabs", t);
+        Fill(shop).packContents = new List<ShopPackContent>();
+        var types = new[] { BFShopContentType.SelectCoinPack, BFShopContentType.SelectHeartPack, BFShopContentType.SelectRubyPack,
+            BFShopContentType.SelectChestPack, BFShopContentType.SelectPackagePack, BFShopContentType.SelectSpecialPack };
+        for (int i = 0; i < 6; i++)
+        {
+            Fill(Add<UIShopTabController>("Tab" + i, shop.tabs.transform));
+            ShopPackContent content;
+            var parent = shop.main.transform;
+            if (i == 0) content = Add<BFUICoinPack>("Coin", parent);
+            else if (i == 1) content = Add<BFUIHeartPack>("Heart", parent);
+            else if (i == 2) content = Add<BFUIRubyPack>("Ruby", parent);
+            else if (i == 3) content = Add<BFUIChestPack>("ChestPack", parent);
+            else if (i == 4)
+            {
+                var package = Add<BFUIPackagePack>("Package", parent);
+                package.samplePack = Fill(Add<ShopPackageItemController>("Sample", package.transform)).gameObject;
+                package.grid = Add<UIGrid>("Grid", package.transform);
+                content = Fill(package);
+            }
+            else
+            {
+                var special = Add<BFUISpecialPack>("Special", parent);
+                var row = Fill(Add<ShopSpecialItemController>("Sample", special.transform));
+                row.icon = row.itemSprite;
+                special.samplePack = row.gameObject;
+                special.grid = Add<UIGrid>("Grid", special.transform);
+                content = Fill(special);
+            }
+            if (i < 3) Rows<ShopItemController>(content, 2);
+            else if (i == 3) Rows<ShopChestItemController>(content, 3);
+            content.ShopType = types[i];
+            shop.packContents.Add(content);
+        }
+        return shop;
+    }
+
+    protected static ShopItemController Row(BFUIShopController shop, int content, int row)
+    {
+        var c = shop.packContents[content];
+        var grid = c.GetComponentInChildren<UIGrid>(true);
+        return (grid != null ? grid.transform : c.transform).GetChild(row).GetComponent<ShopItemController>();
+    }
+
+    // Opens the shop as the menu's shop button does and waits until all six lists are shown.
+    protected BFUIShopController OpenShop(GuiManager gui, object tab = null)
+    {
+        var shop = Shop(gui);
+        GuiManager.ShowPanel(shop, tab);
+        RunUntil(() => !string.IsNullOrEmpty(Row(shop, 0, 0).itemName.text));
+        return shop;
+    }
+
+    protected static string Text(int id, params object[] args)
+    {
+        return FHLocalization.instance.GetString(id, args);
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ServerStandIn;
+using UnityEngine;
+using Xunit;
+
+public class Issue7GunTests : Issue7Test
+{
+    static UILabel L(GameObject card, string name) { return Child<UILabel>(card, name); }
+
+    static T Slider<T>(GameObject parent) where T : SliderController
+    {
+        var s = Child<T>(parent, typeof(T).Name);
+        s.slider = Child<UISlider>(s.gameObject, "Slider");
+        s.countLabel = L(s.gameObject, "Count");
+        s.backgroundObject = Child(s.gameObject, "Bg");
+        if (s is GunSliderController g) g.foreground = Child<UISprite>(s.gameObject, "Fg");
+        return s;
+    }
+
+    // The inventory dialog with its card prefab, as the scene holds it.
+    static GunInventoryController Inventory(GuiManager gui)
+    {
+        SingletonMono<FHGunManager>.instance.gunSpriteManager = new GameObject("GunSprites").AddComponent<SpriteManager>();
+        var inventory = Dialog<GunInventoryController>("GunInventory");
+        inventory.grid = Child<UIGrid>(inventory.gameObject, "Grid");
+        var card = new GameObject("GunCard");
+        card.SetActive(false);
+        var item = card.AddComponent<GunItemController>();
+        card.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnSelectClick"));
+        item.backgroundSprite = Child<UISprite>(card, "Bg");
+        item.nameLabel = L(card, "Name").gameObject.AddComponent<FHUILabelStringID>();
+        item.levelLabel = L(card, "Level");
+        item.gunTypeLabel = L(card, "Type");
+        item.gunRateLabel = L(card, "Rate");
+        item.powerRateLabel = L(card, "Power");
+        item.betbonusLabel = L(card, "Bet");
+        item.maxhitLabel = L(card, "MaxHit");
+        item.expireTimeClock = Child<ClockController>(card, "Clock");
+        item.expireTimeClock.timeLabel = L(card, "ClockLabel");
+        item.icon = Child<UITexture>(card, "Icon");
+        item.gunsliderController = Slider<GunSliderController>(card);
+        item.upgradePanel = Child(card, "UpgradePanel");
+        item.upgradeButton = Child<UIButton>(item.upgradePanel, "Upgrade");
+        item.upgradeButton.onClick.Add(new EventDelegate(item, "OnUpgradeClick"));
+        item.chooseButton = Child(card, "Choose");
+        item.chooseButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnChooseClick"));
+        item.upgradeTutorial = Child(card, "Tutorial");
+        inventory.itemPrefab = card;
+        gui.guiBFGunInventory = inventory;
+        return inventory;
+    }
+
+    static List<GunItemController> Cards(GunInventoryController inventory)
+    {
+        return inventory.grid.GetComponentsInChildren<GunItemController>().ToList();
+    }
+
+    static GunItemController Card(GunInventoryController inventory, int gunid)
+    {
+        return Cards(inventory).Single(c => c.gunUpgradeData.data.gunid == gunid);
+    }
+
+    [Fact]
+    public void GunPanelShowsTheGunTimedGunExpiresAndInventoryChoosesAnother()
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        SignIn(a =>
+        {
+            a.guns = new List<Gun> { new Gun { id = 1, count = 5 }, new Gun { id = 4 }, new Gun { id = 10, expireTime = now + 60 } };
+            a.currentGunID = 10;
+        });
+        var gui = Gui();
+        var inventory = Inventory(gui);
+        var panel = new GameObject("GunPanel").AddComponent<GunPanelController>();
+        panel.icon = Label<UITexture>();
+        panel.clockController = Label<ClockController>();
+        panel.clockController.timeLabel = Label<UILabel>();
+        FrameLoop.Step();
+        Assert.NotNull(panel.icon.mainTexture);
+        Assert.StartsWith("0:00:", panel.clockController.timeLabel.text);
+
+        Click(Button(panel, "OnGunClick"));
+        Assert.True(inventory.gameObject.activeSelf);
+        Assert.Equal(3, Cards(inventory).Count);
+        var timed = Card(inventory, 10);
+        Assert.Equal("FB_ui_weaponcard_00_1", timed.backgroundSprite.spriteName);
+        Assert.True(timed.chooseButton.activeSelf && timed.expireTimeClock.gameObject.activeSelf);
+        Assert.False(timed.upgradePanel.activeSelf || Card(inventory, 1).chooseButton.activeSelf);
+        Assert.Equal("Power Gun", Card(inventory, 1).nameLabel.GetComponent<UILabel>().text);
+
+        // The gun's minute passes: on the server, and for the clocks, in frames.
+        lock (server.State.Lock) server.State.Accounts[Profile.memberID].guns[2].expireTime = now;
+        RunUntil(() => Profile.currentGunID == 1 && Cards(inventory).Count == 2);
+        Assert.False(Profile.gunDicts.ContainsKey(10));
+
+        Click(Card(inventory, 4));
+        Assert.Equal("FB_ui_weaponcard_01_1", Card(inventory, 4).backgroundSprite.spriteName);
+        Assert.Equal("FB_ui_weaponcard_00", Card(inventory, 1).backgroundSprite.spriteName);
+        Click(Card(inventory, 4).chooseButton.GetComponent<UIButton>());
+        Assert.Equal(4, Profile.currentGunID);
+        Assert.False(inventory.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GunCardUpgradesOnceEnoughCardsAreOwned()
+    {
+        SignIn(a => a.guns = new List<Gun> { new Gun { id = 1, count = 5 }, new Gun { id = 4, count = 1 } });
+        var gui = Gui();
+        var inventory = Inventory(gui);
+        Profile.tutorialGun = true;
+        GuiManager.ShowPanel(inventory);
+        var card = Card(inventory, 1);
+        Assert.True(card.upgradeTutorial.activeSelf);
+        Assert.Equal("5/4", card.gunsliderController.countLabel.text);
+        Assert.Equal("Lv.1", card.levelLabel.text);
+        Click(Card(inventory, 4).upgradeButton);
+        Assert.False(gui.guiBFGunDetail.gameObject.activeSelf);
+        Click(card.upgradeButton);
+        Assert.Same(card, ((ShownDialog)gui.guiBFGunDetail).parameter);
+
+        card.FinishUpgrade(2, 1);
+        Assert.Equal("Lv.2", card.levelLabel.text);
+        Assert.Equal("1/6", card.gunsliderController.countLabel.text);
+        Assert.False(card.upgradeTutorial.activeSelf || Profile.tutorialGun);
+        Assert.True(Profile.finishTutorialGun);
+        Assert.Equal(2, Profile.currentGunID);
+        Assert.Equal(new[] { 2, 4 }, Profile.gunDicts.Keys.OrderBy(k => k));
+    }
+
+    [Fact]
+    public void ChestCardFillsTheGunBarAndAddsGold()
+    {
+        SingletonMono<FHGunManager>.instance.gunSpriteManager = new GameObject("GunSprites").AddComponent<SpriteManager>();
+        var card = new GameObject("ChestCard").AddComponent<GunCardController>();
+        card.gunCardController = card.gameObject.AddComponent<Animator>();
+        card.cardNumber = L(card.gameObject, "Number");
+        card.gunTexture = Child<UITexture>(card.gameObject, "Gun");
+        card.cardName = L(card.gameObject, "Name");
+        card.totalTitleLabel = L(card.gameObject, "Title");
+        card.goldIcon = Child(card.gameObject, "GoldIcon");
+        var bar = Slider<GunSliderController>(card.gameObject);
+        bar.upgradeIcon = Child<UISprite>(bar.gameObject, "UpIcon");
+        card.gunSliderController = bar;
+        card.goldSliderController = Slider<GoldSliderController>(card.gameObject);
+        bool shown = false;
+        var gun = new GunChestData { gunPrefab = "Gun_Pow", gunNameID = 9301, gunlevel = 1, gunInvenCount = 3, gunCount = 2, gunRequire = 4, gunTypeEvent = GunTypeEvent.Normal };
+        card.ShowCard(gun, 2, () => shown = true);
+        Assert.Equal(new[] { "Power Gun", "x2", "Lv.1", "3/4" }, new[] { card.cardName.text, card.cardNumber.text, card.totalTitleLabel.text, bar.countLabel.text });
+        RunUntil(() => bar.countLabel.text == "5/4");
+        Assert.Equal("FB_ui_weapon_bar_03", bar.foreground.spriteName);
+        Assert.True(bar.upgradeIcon.gameObject.activeSelf);
+        card.AfterShowCard();
+        Assert.True(shown);
+
+        Profile.gold = 1000;
+        card.ShowGold(500, null);
+        Assert.Equal(1500, Profile.gold);
+        Assert.Equal("+500", card.cardNumber.text);
+        RunUntil(() => card.goldSliderController.countLabel.text == "1500");
+
+        var prop = new GameObject("Prop").AddComponent<GunPropertiesChange>();
+        prop.propLabel = L(prop.gameObject, "Label");
+        prop.upIcon = Child<UISprite>(prop.gameObject, "Up");
+        prop.SetGunProp(40, 5);
+        Assert.Equal("40 + 5", prop.propLabel.text);
+        prop.updateGunProp(40, 45);
+        RunUntil(() => prop.propLabel.text == "45");
+    }
+}

@@ -1,0 +1,253 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Facebook.Unity;
+using ServerStandIn;
+using SocketIOClient.Messages;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Issue 9: the online rooms through the room client and the room server stand-in.
+public class Issue9OnlineTests : GameTest
+{
+    Account me;
+    GuiManager gui;
+    BFUIWaitingRoom dialog;
+    FHRoomClient other;
+
+    static string SceneName { get { return SceneManager.GetActiveScene().name; } }
+    static FHPlayerProfile Profile { get { return FHPlayerProfile.instance; } }
+
+    static T Add<T>(string name, Component parent = null, bool active = true) where T : Component { return Go(name, parent, active).AddComponent<T>(); }
+
+    static GameObject Go(string name, Component parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        go.SetActive(active);
+        return go;
+    }
+
+    // Frames with a little real time each, so the socket replies arrive.
+    static void Wait(Func<bool> done) { RunUntil(() => { Thread.Sleep(2); return done(); }); }
+
+    static void Load(string scene) { SceneManager.LoadScene(scene); FrameLoop.Step(); }
+
+    static void Send(IMessage m) { FHNetworkManager.SendMessageToServer(m); }
+
+    public Issue9OnlineTests()
+    {
+        SavedSettings.instance.loginType = LoginType.Normal;
+        SavedSettings.instance.finishOnlineTutorial = false;
+        FB.Posts.Clear();
+        StartServer();
+        me = server.State.NewAccount();
+        me.sig = "sig-me"; me.user_name = "Me"; me.trophy = 5;
+        Profile.memberID = me.memberID; Profile.sig = me.sig; Profile.user_name = me.user_name; Profile.trophy = me.trophy; Profile.gold = me.gold;
+    }
+
+    public override void Dispose()
+    {
+        FB.LogOut();
+        FB.TestAccessToken = null;
+        SavedSettings.instance.loginType = LoginType.Normal;
+        base.Dispose();
+    }
+
+    // The TablesRoom scene: its GuiManager with the waiting room, and the lobby.
+    FHTableRoomController Lobby()
+    {
+        Load("TablesRoom");
+        gui = Add<GuiManager>("GuiManager");
+        dialog = Add<BFUIWaitingRoom>("WaitingRoom", null, false);
+        dialog.objPlayers = new[] { Go("P1", dialog), Go("P2", dialog) };
+        dialog.btnCancel = Go("Cancel", dialog);
+        gui.guiBFWaitingRoom = dialog;
+        var lobby = Add<FHTableRoomController>("Lobby");
+        FrameLoop.Step();
+        return lobby;
+    }
+
+    // Another player's device joining the zone.
+    Account OtherJoins(int zone = 1)
+    {
+        var a = server.State.NewAccount();
+        a.user_name = "Rival";
+        other = new FHRoomClient();
+        other.Connect(server.RoomUrl);
+        other.SendGameMessage(new TextMessage("{\"type\":1,\"uid\":\"" + a.memberID + "\",\"zoneId\":" + zone + "}"));
+        return a;
+    }
+
+    bool Seated(string uid) { lock (server.State.Lock) return server.Rooms.Tables.Any(t => t.Players.Any(p => p.Uid == uid)); }
+
+    [Fact]
+    public void WaitingRoomFollowsTheTableUntilTheMatchStarts()
+    {
+        var lobby = Lobby();
+        lobby.JoinZone(1);
+        Wait(() => lobby.joinPlayers == 1);
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.True(dialog.objPlayers[0].activeSelf);
+        Assert.False(dialog.objPlayers[1].activeSelf);
+        Assert.True(dialog.btnCancel.activeSelf);
+
+        var rival = OtherJoins();
+        Wait(() => lobby.isStarted);
+        Assert.Equal(2, lobby.joinPlayers);
+        Assert.True(dialog.objPlayers.All(p => p.activeSelf));
+        Assert.False(dialog.btnCancel.activeSelf);
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.True(Seated(me.memberID));
+        Wait(() => SceneName == "FishHuntOnline");
+        var seats = FHNetworkManager.client.fhRoomOnlinePlay.users.OrderBy(u => u.location).Select(u => u.name + "@" + u.location);
+        Assert.Equal(new[] { "Me@0", "Rival@1" }, seats);
+        Assert.Equal(900, me.gold);
+        Assert.Equal(900, rival.gold);
+    }
+
+    [Fact]
+    public void CancelAndMatchingTimeOutLeaveTheWaitingRoom()
+    {
+        var lobby = Lobby();
+        lobby.JoinZone(1);
+        Wait(() => Seated(me.memberID) && lobby.joinPlayers == 1);
+        dialog.OnClose();
+        Wait(() => !Seated(me.memberID));
+        Assert.False(dialog.gameObject.activeSelf);
+
+        lobby.JoinZone(1);
+        float shown = Time.time;
+        Wait(() => Seated(me.memberID));
+        Wait(() => !dialog.gameObject.activeSelf);
+        Assert.InRange(Time.time - shown, FHUtils.MATCHING_TIME_OUT, FHUtils.MATCHING_TIME_OUT + 0.1f);
+        Wait(() => !Seated(me.memberID));
+        Assert.Equal("TablesRoom", SceneName);
+    }
+
+    // Both players seated by the lobby, then the FishHuntOnline scene with its seats and result panel.
+    BFUIOnlineResult OnlineScene(out FHSceneOnlineController scene)
+    {
+        var lobby = Lobby();
+        lobby.JoinZone(1);
+        Wait(() => lobby.joinPlayers == 1);
+        OtherJoins();
+        Wait(() => SceneName == "FishHuntOnline");
+        var tutorial = Add<BattleSceneTutorial>("Tutorial");
+        tutorial.RankingArrow = Go("RA"); tutorial.RankingArrowNotGift = Go("RAG"); tutorial.RetryArrow = Go("Retry"); tutorial.BossArrow = Go("Boss");
+        new GameObject("Localization").AddComponent<FHLocalization>();
+        scene = Add<FHSceneOnlineController>("Scene");
+        scene.players = new[] { Add<FHPlayerController>("Seat0"), Add<FHPlayerController>("Seat1") };
+        var panel = Add<BFUIOnlineResult>("Result");
+        scene.resultPanel = panel;
+        panel.sceneOnline = scene;
+        panel.resultObj = Go("ResultObj", panel);
+        panel.myBarBackGround = Go("MyBar", panel);
+        panel.resultBattleLabel = Add<UILabel>("Title", panel);
+        panel.starObjects = new[] { Go("S1", panel), Go("S2", panel), Go("S3", panel) };
+        foreach (var s in panel.starObjects) Go("enable", s.transform, false);
+        panel.withGiftObject = Go("WithGift", panel);
+        panel.withoutGiftObject = Go("WithoutGift", panel);
+        panel.boxCountLabel = Add<UILabel>("BoxCount", panel);
+        panel.tableGoldTarget = Go("TableGoldTarget", panel);
+        var gold = panel.tableGoldController = Add<TableGoldController>("TableGold", panel);
+        gold.goldExplosion = Go("Explosion", gold, false);
+        gold.goldLabel = Add<UILabel>("Label", gold);
+        gold.tweenScale = gold.gameObject.AddComponent<TweenScale>();
+        gold.tweenScale.enabled = false;
+        panel.resultItemControllers = new[] { "Row1", "Row2" }.Select(n =>
+        {
+            var row = Add<ResultItemController>(n, panel);
+            row.gameObject.AddComponent<UISprite>();
+            row.nameLabel = Add<UILabel>("Name", row); row.scoreLabel = Add<UILabel>("Score", row);
+            row.tableBonusLabel = Add<UILabel>("Bonus", row); row.trophyLabel = Add<UILabel>("Trophy", row);
+            row.localRank = Rank("Local", row); row.globalRank = Rank("Global", row);
+            return row;
+        }).ToList();
+        var ev = panel.gameObject.AddComponent<iTweenEvent>();
+        ev.tweenName = "Result"; ev.type = iTweenEvent.TweenType.ScaleTo;
+        ev.Values["scale"] = Vector3.one; ev.Values["time"] = 0.5f; ev.Values["oncomplete"] = "OnShowResultFinish";
+        FrameLoop.Step();
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(me.memberID, scene.userMe.uid);
+        Assert.Equal("Rival", scene.players[1].playerName);
+        return panel;
+    }
+
+    static ResultRankingController Rank(string name, Component row)
+    {
+        var r = Add<ResultRankingController>(name, row);
+        r.stateSprite = Add<UISprite>("State", r); r.rankChangeLabel = Add<UILabel>("Change", r);
+        r.rankLabel = Add<UILabel>("Rank", r); r.newRankLabel = Add<UILabel>("New", r);
+        return r;
+    }
+
+    void EndRound(int myScore, int rivalScore)
+    {
+        Send(new TextMessage("{\"type\":30,\"score\":" + myScore + "}"));
+        other.SendGameMessage(new TextMessage("{\"type\":30,\"score\":" + rivalScore + "}"));
+    }
+
+    [Fact]
+    public void WinnerResultSavesGoldTrophiesRanksAndPostsTheScore()
+    {
+        me.gifts.Add(new Gift { id = 1 });
+        SavedSettings.instance.loginType = LoginType.Facebook;
+        FB.TestAccessToken = new AccessToken { UserId = "fb1", Permissions = new[] { "publish_actions" } };
+        ZalteVo.Facebook.FBLogin.PromptForLogin(() => { });
+        var panel = OnlineScene(out var scene);
+        EndRound(900, 300);
+        Wait(() => panel.gameObject.activeSelf);
+        panel.OnGiftBoxClick();
+        Assert.False(FHSystem.instance.isShowGift);
+
+        var rows = panel.resultItemControllers;
+        Wait(() => panel.boxCountLabel.text == "1" && panel.starObjects[0].transform.Find("enable").gameObject.activeSelf
+            && !panel.tableGoldController.gameObject.activeSelf && rows[1].tableBonusLabel.text != "");
+        Assert.Equal(1100, Profile.gold);
+        Assert.Equal(me.gold, Profile.gold);
+        Assert.Equal(15, Profile.trophy);
+        Assert.True(SavedSettings.instance.finishOnlineTutorial);
+        Assert.Equal(new[] { "Me 10 900 +200", "Rival 1 300 +00" }, rows.Select(r => r.nameLabel.text + " " + r.trophyLabel.text + " " + r.scoreLabel.text + " " + r.tableBonusLabel.text));
+        Assert.Equal("+0", panel.tableGoldController.goldLabel.text);
+        Assert.Equal(FHLocalization.instance.GetString(3092), panel.resultBattleLabel.text);
+        Assert.False(panel.starObjects[1].transform.Find("enable").gameObject.activeSelf);
+        Assert.True(panel.withGiftObject.activeSelf);
+        Assert.Equal("FB_ui_result_onebar", rows[0].GetComponent<UISprite>().spriteName);
+        Assert.Equal("(1)", rows[0].localRank.rankLabel.text);
+        Assert.True(rows[0].localRank.newRankLabel.gameObject.activeSelf);
+        Assert.Equal(1, Profile.ranking);
+        Assert.Equal(1, Profile.global_ranking);
+        Assert.Same(rows[0].transform, panel.myBarBackGround.transform.parent);
+        Assert.Contains(FB.Posts, p => p.Key == "/me/scores" && p.Value["score"] == "15");
+
+        panel.OnGiftBoxClick();
+        Assert.True(FHSystem.instance.isShowGift);
+        Wait(() => SceneName == "MainMenu");
+        Assert.Contains(server.Rooms.Received, t => t == "{\"type\":23}");
+    }
+
+    [Fact]
+    public void LoserResultRetryJoinsTheZoneAgain()
+    {
+        Profile.ranking = 3;
+        var panel = OnlineScene(out var scene);
+        EndRound(100, 800);
+        Wait(() => panel.starObjects[0].transform.Find("enable").gameObject.activeSelf && panel.resultItemControllers[1].localRank.rankLabel.text != "");
+        var mine = panel.resultItemControllers[1];
+        Assert.Equal("Me", mine.nameLabel.text);
+        Assert.Equal(FHLocalization.instance.GetString(3089), panel.resultBattleLabel.text);
+        Assert.Equal(6, Profile.trophy);
+        Assert.Equal("(2)", mine.localRank.rankLabel.text);
+        Assert.Equal("1", mine.localRank.rankChangeLabel.text);
+        Assert.Equal("FB_ui_result_red", mine.localRank.stateSprite.spriteName);
+        Assert.Empty(FB.Posts);
+
+        panel.OnRetry();
+        Wait(() => SceneName == "TablesRoom");
+        var lobby = Lobby();
+        Wait(() => lobby.joinPlayers == 1 && Seated(me.memberID));
+        Assert.True(dialog.gameObject.activeSelf);
+    }
+}
