@@ -48,7 +48,7 @@ public class BFUIBoxItemController : MonoBehaviour
             }
             box.RemoveBoxItem(this);
             FHPlayerProfile profile = SingletonMono<FHPlayerProfile>.instance;
-            if (response.chest == null)
+            if (!box.isChestBox(item.type))
             {
                 profile.gold = response.gold;
                 profile.ruby = response.ruby;

@@ -1,13 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// A circle menu open on one menu type at a time; toggling the open type closes it.
+/// A circle menu open on one menu type at a time; toggling the open type closes it. Opening the
+/// gold packs closes those of the other menus.
 /// </summary>
 public class FHCircleMenu : MonoBehaviour
 {
     public GameObject menuRoot;
     private bool showed;
     private FHCircleMenuType currentType = FHCircleMenuType.None;
+
+    void Start()
+    {
+        SingletonMono<FHCircleMenuManager>.instance.Init();
+    }
 
     public bool IsShowed()
     {
@@ -29,5 +35,7 @@ public class FHCircleMenu : MonoBehaviour
         showed = !(showed && currentType == type);
         currentType = type;
         menuRoot.SetActive(showed);
+        if (showed && type == FHCircleMenuType.GoldPacks)
+            SingletonMono<FHCircleMenuManager>.instance.HideAllGoldPacksMenusExcept(this);
     }
 }

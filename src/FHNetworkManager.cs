@@ -17,7 +17,8 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
 
     /// <summary>
     /// Logs in with the saved login type and goes to the main menu. A guest (Normal) is found by
-    /// the device; other types keep the account of the saved session. A failure offers a retry.
+    /// the device; Facebook, while the SDK is signed in, by the Facebook id; the others keep the
+    /// account of the saved session. A failure offers a retry.
     /// </summary>
     public static void RequestLoginToHttpServer(bool isFirstLogin)
     {
@@ -29,7 +30,8 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
             profile.sig = string.Empty;
         }
         profile.isRefreshing = true;
-        FHHttpClient.Login<LoginResponse>("loginByGuest", delegate (LoginResponse response)
+        bool byFacebook = loginType == LoginType.Facebook && Facebook.Unity.FB.IsLoggedIn;
+        FHHttpClient.Login<LoginResponse>(byFacebook ? "loginByFacebook" : "loginByGuest", delegate (LoginResponse response)
         {
             profile.isRefreshing = false;
             if (response.resultCode != FHHttpClient.OK)
@@ -43,7 +45,7 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
             }
             IsDailyBonus = response.IsDailyBonus;
             SingletonMono<FHLoadingManager>.instance.LoadToScene("MainMenu");
-        }, "deviceId", SystemHelper.deviceUniqueID, "loginType", (int)loginType);
+        }, "deviceId", SystemHelper.deviceUniqueID, "loginType", (int)loginType, "fbId", byFacebook ? Facebook.Unity.AccessToken.CurrentAccessToken.UserId : "");
     }
 
     /// <summary>Shows the server notices not shown yet this run, in one message.</summary>

@@ -70,38 +70,13 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            return NoNulls(JsonSerializer.Deserialize(json, type, options), 0);
-        }
-
-        // As the engine's serializer, no field of a [Serializable] class type, list or array is left null.
-        static object NoNulls(object o, int depth)
-        {
-            if (o == null || depth > 7 || o is string || o.GetType().IsPrimitive) return o;
-            if (o is IList list) { foreach (var e in list) NoNulls(e, depth + 1); return o; }
-            for (var t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-                    var ft = f.FieldType; var v = f.GetValue(o);
-                    if (v == null)
-                    {
-                        if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)
-                            || ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly
-                                && ft.GetConstructor(Type.EmptyTypes) != null)
-                            v = Activator.CreateInstance(ft);
-                        else continue;
-                        f.SetValue(o, v);
-                    }
-                    if (!ft.IsValueType) NoNulls(v, depth + 1);
-                }
-            return o;
+            return JsonSerializer.Deserialize(json, type, options);
         }
         // Reads the JSON's fields into the existing object, leaving the others as they are.
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json)) return;
-            var fresh = NoNulls(JsonSerializer.Deserialize(json, objectToOverwrite.GetType(), options), 0);
+            var fresh = JsonSerializer.Deserialize(json, objectToOverwrite.GetType(), options);
             using var doc = JsonDocument.Parse(json);
             foreach (var p in doc.RootElement.EnumerateObject())
             {

@@ -68,4 +68,32 @@ public class Issue5AccountTests : Issue5Test
         Assert.Equal((owner.memberID, "Bob", 4321L), (p.memberID, p.user_name, p.gold));
         Assert.Equal((LoginType.System, "bob@x.org"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
     }
+
+    [Fact]
+    public void LoginAtStartUsesTheSavedLoginType()
+    {
+        StartServer();
+        var p = FHPlayerProfile.instance;
+        var eve = SignIn("Eve");
+        eve.email = "eve@x.org";
+        SavedSettings.instance.loginType = LoginType.System;
+        FHNetworkManager.IsDailyBonus = false;
+        FHNetworkManager.RequestLoginToHttpServer(true);
+        RunUntil(() => p.gold == eve.gold && !p.isRefreshing);
+        Assert.Equal((eve.memberID, "Eve"), (p.memberID, p.user_name));
+        Assert.True(FHNetworkManager.IsDailyBonus);
+
+        var fay = server.State.NewAccount();
+        fay.fbId = "fb9";
+        SignInFacebook("fb9", "Fay", true);
+        p.sig = "";
+        FHNetworkManager.RequestLoginToHttpServer(false);
+        RunUntil(() => p.memberID == fay.memberID);
+
+        SavedSettings.instance.loginType = LoginType.Normal;
+        FHNetworkManager.RequestLoginToHttpServer(false);
+        RunUntil(() => p.memberID != "");
+        Assert.Equal(SystemHelper.deviceUniqueID, server.State.Accounts[p.memberID].deviceId);
+        Assert.DoesNotContain(p.memberID, new[] { eve.memberID, fay.memberID });
+    }
 }

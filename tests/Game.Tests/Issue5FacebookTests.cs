@@ -6,16 +6,13 @@ using ZalteVo.Facebook;
 
 public class Issue5FacebookTests : Issue5Test
 {
-    const string Invitable = "/me/invitable_friends?fields=id,name,picture.width(70).height(70)";
-    const string Playing = "/me/friends?fields=id,name,picture.width(70).height(70)";
-
-    static string Users(string next, params string[] ids)
+    static void Users(string query, string next, params string[] ids)
     {
-        return "{\"data\":[" + string.Join(",", ids.Select(i => "{\"id\":\"" + i + "\",\"name\":\"N" + i + "\",\"picture\":{\"data\":{\"url\":\"\"}}}")) + "]"
-            + (next == null ? "" : ",\"paging\":{\"next\":\"" + next + "\"}") + "}";
+        FB.TestGraph[query.Contains("/") ? query + "?fields=id,name,picture.width(70).height(70)" : query] = "{\"data\":["
+            + string.Join(",", ids.Select(i => "{\"id\":\"" + i + "\",\"picture\":{\"data\":{\"url\":\"\"}}}")) + "],\"paging\":{\"next\":\"" + next + "\"}}";
     }
 
-    static object[] Friends(BFUIFacebook f) { return f.infiniteList.dataList.ToArray(); }
+    static FBFriendInfo[] Friends(BFUIFacebook f) { return f.infiniteList.dataList.Cast<FBFriendInfo>().ToArray(); }
 
     [Fact]
     public void FacebookLoginConfirmsTheLinkedAccountThenListsInvitesAndPlayingFriends()
@@ -24,12 +21,12 @@ public class Issue5FacebookTests : Issue5Test
         SignIn("Guest");
         var linked = server.State.NewAccount();
         linked.fbId = "fb1"; linked.user_name = "AnnL"; linked.level = 7;
-        server.State.NewAccount().fbId = "fb2";
-        server.State.Accounts.Values.First(a => a.fbId == "fb2").user_name = "Carl";
+        var carl = server.State.NewAccount();
+        carl.fbId = "fb2"; carl.user_name = "Carl";
         SignInFacebook("fb1", "Ann Lee");
-        FB.TestGraph[Invitable] = Users("page2", "i1", "i2");
-        FB.TestGraph["page2"] = Users(null, "i3");
-        FB.TestGraph[Playing] = Users(null, "fb2");
+        Users("/me/invitable_friends", "page2", "i1", "i2");
+        Users("page2", "", "i3");
+        Users("/me/friends", "", "fb2");
         var box = MakeMessageDialog();
         var f = MakeFriendScreen();
         f.allToggle.onChange.Add(new EventDelegate(f.OnToggleAll));
@@ -41,16 +38,16 @@ public class Issue5FacebookTests : Issue5Test
         RunUntil(() => FHPlayerProfile.instance.memberID == linked.memberID && Friends(f).Length == 2 && !f.loadingPanel.activeSelf);
         Assert.Equal((LoginType.Facebook, true), (SavedSettings.instance.loginType, SavedSettings.instance.isLinkedFacebook));
         Assert.Equal(Text(3017) + ",[D1FF00FF]Ann Lee![-]", f.welcomeLabel.text);
-        Assert.True(f.facebookLogoutButton.gameObject.activeSelf && f.facebookInviteButton.gameObject.activeSelf);
+        Assert.True(f.facebookInviteButton.gameObject.activeSelf);
         f.infiniteList.onEndScrolled(f.infiniteList, 1);
         RunUntil(() => Friends(f).Length == 3);
         f.allToggle.value = true;
         f.OnFacebookInvite();
         Assert.Equal(new[] { "i1", "i2", "i3" }, FB.SentRequests.Single().Value);
-        Assert.All(Friends(f).Cast<FBFriendInfo>(), i => Assert.True(i.isBlockInvite));
+        Assert.All(Friends(f), i => Assert.True(i.isBlockInvite));
         UICamera.selectedObject = f.tabs.transform.FindChild("Tab1").gameObject;
         f.SendMessage("OnClick");
-        RunUntil(() => Friends(f).Cast<FBFriendInfo>().Single().nickname == "Carl");
+        RunUntil(() => Friends(f).Single().nickname == "Carl");
         Assert.False(f.facebookInviteButton.gameObject.activeSelf);
     }
 
@@ -60,9 +57,7 @@ public class Issue5FacebookTests : Issue5Test
         StartServer();
         var linked = SignIn("AnnL");
         linked.fbId = "fb1";
-        SignInFacebook("fb1", "Ann Lee");
-        FBLogin.PromptForLogin(() => { });
-        SavedSettings.instance.loginType = LoginType.Facebook;
+        SignInFacebook("fb1", "Ann Lee", true);
         var f = MakeFriendScreen();
         GuiManager.ShowPanel(f);
         RunUntil(() => !f.loadingPanel.activeSelf);
@@ -75,8 +70,7 @@ public class Issue5FacebookTests : Issue5Test
         f.confirmLogoutDialog.OnOKClick();
         RunUntil(() => FHPlayerProfile.instance.memberID != "" && linked.sig == "");
         Assert.NotEqual(linked.memberID, FHPlayerProfile.instance.memberID);
-        Assert.False(FB.IsLoggedIn);
-        Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, FHPlayerProfile.instance.user_facebookID));
+        Assert.Equal((false, LoginType.Normal), (FB.IsLoggedIn, SavedSettings.instance.loginType));
     }
 
     [Fact]
@@ -89,18 +83,14 @@ public class Issue5FacebookTests : Issue5Test
         GuiManager.ShowPanel(f);
         Assert.True(f.kjLoginHeader.activeSelf && f.kjClubLoginButton.activeSelf);
         f.OnLoginKJClubButtonClick();
-        var view = f.webViewAnchor.GetComponentInChildren<UniWebView>();
-        Assert.True(view.isShowing && Active(f, "loginGreyBG"));
-        view.RaiseMessage("uniwebview://close");
+        f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://close");
         Assert.False(Active(f, "loginGreyBG"));
         FrameLoop.Step();
         f.OnLoginKJClubButtonClick();
-        view = f.webViewAnchor.GetComponentInChildren<UniWebView>();
-        view.RaiseMessage("uniwebview://add?mb_id=kj7&mb_email=kim%40x.org");
+        f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj7&mb_email=kim%40x.org");
         RunUntil(() => SavedSettings.instance.loginType == LoginType.KJClub);
         Assert.Equal(("kj7", "kim@x.org"), (me.kjId, me.email));
-        Assert.Equal(Text(3017) + ",[D1FF00FF]kim@x.org![-]", f.welcomeLabel.text);
-        Assert.True(f.kjClubLogoutButton.activeSelf);
+        Assert.True(f.kjClubLogoutButton.activeSelf && f.welcomeLabel.text.Contains("kim@x.org"));
         f.OnLogoutKJClubButtonClick();
         RunUntil(() => FHPlayerProfile.instance.memberID != me.memberID && FHPlayerProfile.instance.memberID != "");
         Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));

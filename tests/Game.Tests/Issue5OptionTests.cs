@@ -8,7 +8,7 @@ public class Issue5OptionTests : Issue5Test
         var go = Go(name, parent);
         go.SetActive(false);
         go.AddComponent<TweenScale>();
-        return go.AddComponent<T>();
+        return Fill(go.AddComponent<T>());
     }
 
     // The options panel with its four sub-dialogs, and the main menu HUD it refreshes.
@@ -16,52 +16,25 @@ public class Issue5OptionTests : Issue5Test
     {
         var o = new GameObject("guiBFOption").AddComponent<BFUIOption>();
         Transform t = o.transform;
-        o.selectOption = Make<BFControlSwitch>("Option", t);
-        foreach (var n in new[] { "soundOn", "soundOff", "musicOn", "musicOff" })
-            typeof(BFControlSwitch).GetField(n).SetValue(o.selectOption, Make<UIToggle>(n, t));
-        o.selectBoard = Go("Board", t);
-        o.tabs = Go("Tabs", t);
-        for (int i = 0; i < 2; i++) Make<UIShopTabController>("Tab" + i, o.tabs.transform).dataIndex = i;
-        o.boardTab = o.tabs.transform.FindChild("Tab1").gameObject;
-        o.tutorialChangeNickname = Go("Hint", t);
-        var lang = Dialog<BFUILanguage>("Language", t);
+        o.dialogLanguage = Dialog<BFUILanguage>("Language", t).gameObject;
+        var lang = o.dialogLanguage.GetComponent<BFUILanguage>();
         lang.selectLanguage = new GameObject[6];
         for (int i = 0; i < 6; i++) Go("checked", (lang.selectLanguage[i] = Go(((FHLocalization.Language)i).ToString(), lang.transform)).transform);
-        o.dialogLanguage = lang.gameObject;
         var avatar = Dialog<BFAvatarDialog>("Avatar", t);
-        avatar.gameAvatar = Make<UISprite>("Game", avatar.transform);
-        avatar.facebookAvatar = Make<UITexture>("Facebook", avatar.transform);
-        avatar.gameToggle = Make<UIToggle>("GameToggle", avatar.transform);
-        avatar.facebookToggle = Make<UIToggle>("FacebookToggle", avatar.transform);
         avatar.gameToggle.group = avatar.facebookToggle.group = 1;
-        o.dialogAvatar = avatar.gameObject;
         var country = Dialog<BFCountryDialog>("Country", t);
-        country.myCountry = Make<UIToggle>("Mine", country.transform);
-        country.loginCountry = Make<UIToggle>("Login", country.transform);
         country.myCountry.group = country.loginCountry.group = 2;
-        country.countryFlag = Make<UISprite>("Flag", country.transform);
-        country.loginFlag = Make<UISprite>("LoginFlag", country.transform);
-        country.alert = Make<UILabel>("Alert", country.transform);
+        o.dialogAvatar = avatar.gameObject;
         o.dialogCountry = country.gameObject;
-        var nick = Dialog<BFNicknameDialog>("Nickname", t);
-        nick.input = Make<UIInput>("Input", nick.transform);
-        nick.checkLabel = Make<UILabel>("Check", nick.transform);
-        nick.checkButton = Make<UIButton>("CheckButton", nick.transform);
-        nick.okButton = Make<UIButton>("Ok", nick.transform);
-        nick.cancelButton = Make<UIButton>("Cancel", nick.transform);
-        o.dialogNickname = nick.gameObject;
+        o.dialogNickname = Dialog<BFNicknameDialog>("Nickname", t).gameObject;
+        Fill(Fill(o).selectOption);
+        for (int i = 0; i < 2; i++) Make<UIShopTabController>("Tab" + i, o.tabs.transform).dataIndex = i;
         GuiManager.instance.guiBFOption = o;
         o.gameObject.SetActive(false);
-
         var menu = new GameObject("MainMenu");
         menu.SetActive(false);
         FHMainMenuPanel.instance = menu.AddComponent<FHMainMenuPanel>();
-        hud = FHMainMenuPanel.instance.uiUser = Make<FHPlayerHudPanel>("Hud", menu.transform);
-        Set(hud, "avatar", Make<UITexture>("Avatar", menu.transform));
-        Set(hud, "avatarSprite", Make<UISprite>("AvatarSprite", menu.transform));
-        hud.countryFlag = Make<UISprite>("Flag", menu.transform);
-        hud.nameLabel = Make<UILabel>("Name", menu.transform);
-        hud.levelLabel = Make<UILabel>("Level", menu.transform);
+        hud = FHMainMenuPanel.instance.uiUser = Fill(Make<FHPlayerHudPanel>("Hud", menu.transform));
         return o;
     }
 

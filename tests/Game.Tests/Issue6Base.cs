@@ -86,32 +86,19 @@ public abstract class Issue6Test : GameTest
         menu.giftPrefab = Go("Gift", null, false);
         menu.chestPrefab = Go("Chest", null, false);
         menu.chestPrefab.AddComponent<UISprite>();
-        var total = Add<BFUIBoxTotal>("BoxTotal", menu.boxTarget.transform);
-        total.withGiftObject = Go("With");
-        total.withoutGiftObject = Go("Without");
-        total.countLabel = Label();
-        return total;
+        return Fill(Add<BFUIBoxTotal>("BoxTotal", menu.boxTarget.transform));
     }
 
     protected static ChestController Chest(string name)
     {
-        var c = Add<ChestController>(name, null, false);
+        var c = Fill(Add<ChestController>(name, null, false));
         c.chestAnim = c.gameObject.AddComponent<Animator>();
-        c.cardCountLabel = Label(c.transform);
-        c.cardObject = Go("Card", c.transform);
         return c;
     }
 
-    protected static List<ShopItemController> Rows<T>(ShopPackContent content, int count) where T : ShopItemController
+    static void Rows<T>(ShopPackContent content, int count) where T : ShopItemController
     {
-        var rows = new List<ShopItemController>();
-        for (int i = 0; i < count; i++)
-        {
-            var row = Fill(Add<T>("Pack" + i, content.transform));
-            Set(row, "giftButton", Go("Gift", row.transform));
-            rows.Add(row);
-        }
-        return rows;
+        for (int i = 0; i < count; i++) Set(Fill(Add<T>("Pack" + i, content.transform)), "giftButton", Go("Gift"));
     }
 
     // The shop dialog as the scene holds it: six tab contents (coin, heart, ruby, chest with fixed Pack rows;

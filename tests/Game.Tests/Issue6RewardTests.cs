@@ -136,8 +136,11 @@ public class Issue6RewardTests : Issue6Test
         Assert.Matches("^(09:5\\d|10:00)$", timer.timeLabel.text);
         Profile.heart = 5;
         FrameLoop.Step();
-        Assert.Equal("00:00", timer.timeLabel.text);
-        Assert.Equal("5", timer.heartLabel.text);
+        Assert.Equal(("00:00", "5"), (timer.timeLabel.text, timer.heartLabel.text));
+        Profile.sig = "stale";
+        Fill(Add<BFUITime>("OtherTimer"));
+        RunUntil(() => GUIMessageDialog.isShowing);
+        Assert.Equal(Text(1037) + " (401)", GUIMessageDialog.content);
     }
 
     [Fact]

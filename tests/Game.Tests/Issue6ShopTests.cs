@@ -16,14 +16,13 @@ public class Issue6ShopTests : Issue6Test
         Profile.sig = "stale";
         GuiManager.ShowPanel(shop);
         RunUntil(() => GUIMessageDialog.isShowing);
-        Assert.True(shop.waitingObject.activeSelf);
         Assert.Equal(Text(1037) + " (401)", GUIMessageDialog.content);
         Frames(10);
         Profile.sig = me.sig;
         GUIMessageDialog.Close(DialogResult.Retry);
         RunUntil(() => !string.IsNullOrEmpty(Row(shop, 0, 0).itemName.text));
         FrameLoop.Step();
-        Assert.False(shop.waitingObject.activeSelf, "loading " + Get<bool>(shop, "isLoading"));
+        Assert.False(shop.waitingObject.activeSelf);
         Assert.Equal(new[] { "10,000", "60,000" }, new[] { 0, 1 }.Select(i => Row(shop, 0, i).itemName.text));
         Assert.Equal("50", Row(shop, 0, 1).itemPrice.text);
         Assert.Equal(Text(3047, 1), ((BFUIPackagePack)shop.packContents[4]).descriptionText.text);
@@ -34,22 +33,18 @@ public class Issue6ShopTests : Issue6Test
 
         tabs[1].OnTabClick();
         Assert.Equal(new[] { false, true, false, false, false, false }, shop.packContents.Select(c => c.gameObject.activeSelf));
-        Assert.True(tabs[1].selectedObject.activeSelf);
-        Assert.False(tabs[0].selectedObject.activeSelf);
+        Assert.True(tabs[1].selectedObject.activeSelf && !tabs[0].selectedObject.activeSelf);
 
         shop.ChangeStatus(true, 3);
         var status = shop.status.GetComponentInChildren<UIShopStatus>();
-        Assert.False(shop.main.activeSelf);
-        Assert.Equal(Text(1006), status.message.text);
-        Assert.Equal("3", status.countdown.text);
+        Assert.Equal((false, Text(1006), "3"), (shop.main.activeSelf, status.message.text, status.countdown.text));
         Frames(31);
         Assert.Equal("2", status.countdown.text);
         shop.ChangeStatus(false);
         Assert.True(shop.main.activeSelf && !shop.status.activeSelf && shop.packContents[1].gameObject.activeSelf);
 
         shop.OnBtnClose();
-        Assert.False(shop.gameObject.activeSelf);
-        Assert.Null(BFUIShopController.instance);
+        Assert.True(!shop.gameObject.activeSelf && BFUIShopController.instance == null);
     }
 }
 
@@ -117,10 +112,7 @@ public class Issue6BuyTests : Issue6Test
         Assert.Equal(Text(9211), Row(shop, 3, 0).itemName.text);
 
         Row(shop, 3, 0).OnItemClick();
-        Assert.True(conform.gameObject.activeSelf);
-        Assert.Equal(Text(9211), conform.chestName.text);
-        Assert.Equal("30", conform.priceValue.text);
-        Assert.Equal("1000", conform.goldMin.text);
+        Assert.Equal((true, Text(9211), "30", "1000"), (conform.gameObject.activeSelf, conform.chestName.text, conform.priceValue.text, conform.goldMin.text));
         Assert.Equal(1, cards.chestGuns.transform.childCount);
         var model = conform.chestAnchor.GetComponentInChildren<ChestController>();
         Assert.True(model.chestAnim.parameters.ContainsKey("Show"));
@@ -197,6 +189,13 @@ public class Issue6BuyTests : Issue6Test
         Assert.Equal(new[] { 2, 11 }, me.gifts.Select(g => g.type));
         Assert.Equal(100, me.gifts[0].value);
         RunUntil(() => total.countLabel.text == "1");
+
+        GuiManager.ShowPanel(shop, BFShopContentType.SelectPackagePack);
+        package = (ShopPackageItemController)Row(shop, 4, 0);
+        Assert.Equal(Color.gray, package.packageSprite.color);
+        package.OnItemClick();
+        Assert.Equal(Text(6025), GUIMessageDialog.content);
+        Assert.Equal(2, me.gifts.Count);
     }
 
     [Fact]

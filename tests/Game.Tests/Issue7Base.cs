@@ -5,13 +5,13 @@ using UnityEngine.SceneManagement;
 // Shared scene-building helpers of the issue 7 tests (main menu, lobby, dialogs, guns).
 public abstract class Issue7Test : GameTest
 {
-    protected static string SceneName { get { return SceneManager.GetActiveScene().name; } }
+    protected static string SceneName => SceneManager.GetActiveScene().name;
+    protected static FHPlayerProfile Profile => FHPlayerProfile.instance;
 
     protected Issue7Test()
     {
         SavedSettings.instance.loginType = LoginType.Normal;
-        FHNetworkManager.IsDailyBonus = false;
-        FHNetworkManager.IsShowEvent = false;
+        FHNetworkManager.IsDailyBonus = FHNetworkManager.IsShowEvent = false;
         new GameObject("Localization").AddComponent<FHLocalization>();
     }
 
@@ -21,16 +21,16 @@ public abstract class Issue7Test : GameTest
         FrameLoop.Step();
     }
 
-    // Signs in through the start button's login; the main menu scene is then loaded.
+    // Signs in as the start button does (the main menu is then loaded); setup shapes the device's account first.
     protected ServerStandIn.Account SignIn(System.Action<ServerStandIn.Account> setup = null)
     {
         StartServer();
         var account = server.State.NewAccount();
         account.deviceId = SystemHelper.deviceUniqueID;
-        if (setup != null) setup(account);
+        setup?.Invoke(account);
         FHNetworkManager.RequestLoginToHttpServer(true);
         RunUntil(() => SceneName == "MainMenu");
-        return server.State.Accounts[Profile.memberID];
+        return account;
     }
 
     protected static T Dialog<T>(string name) where T : UIBaseDialogHandler
@@ -40,14 +40,13 @@ public abstract class Issue7Test : GameTest
         return go.AddComponent<T>();
     }
 
-    // The scene's GuiManager with every dialog a plain, hidden dialog (tests swap in real ones).
+    // The scene's GuiManager with every dialog a plain, hidden one (tests swap in real ones).
     protected static GuiManager Gui()
     {
         var gui = new GameObject("GuiManager").AddComponent<GuiManager>();
         foreach (var f in typeof(GuiManager).GetFields())
             if (f.FieldType == typeof(UIBaseDialogHandler)) f.SetValue(gui, Dialog<ShownDialog>(f.Name));
-        gui.blackBorder = new GameObject("Border");
-        gui.blackBorder.AddComponent<UISprite>();
+        gui.blackBorder = Label<UISprite>().gameObject;
         return gui;
     }
 
@@ -71,16 +70,9 @@ public abstract class Issue7Test : GameTest
         return go;
     }
 
-    protected static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
-
-    protected static T Label<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
-
-    protected static void SetPrivate(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-    }
-
-    protected static FHPlayerProfile Profile { get { return FHPlayerProfile.instance; } }
+    protected static T Child<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
+    protected static T Label<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
+    protected static void SetPrivate(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 }
 
 // A plain dialog that keeps what it was shown with.

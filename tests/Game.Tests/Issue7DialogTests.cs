@@ -92,6 +92,10 @@ public class Issue7DialogTests : Issue7Test
         server.State.Card = () => 5;
         long before = account.gold;
         GuiManager.ShowPanel(gui.guiBFMiniGame, "8$$500");
+        RunUntil(() => game.countDownLabel.text == "4");
+        Assert.InRange(game.countDownLabel.alpha, 0.9f, 1f);
+        FrameLoop.Step();
+        Assert.True(game.countDownLabel.alpha < 0.99f);
         RunUntil(() => game.objMarkLose.activeSelf);
         var result = game.objUIResult.GetComponent<BFUIMiniGameResult>();
         Assert.True(game.objUIResult.activeSelf);

@@ -7,7 +7,7 @@ using Xunit;
 
 public class Issue7GunTests : Issue7Test
 {
-    static UILabel L(GameObject card, string name) { return Child<UILabel>(card, name); }
+    static UILabel L(GameObject card, string name) => Child<UILabel>(card, name);
 
     static T Slider<T>(GameObject parent) where T : SliderController
     {
@@ -52,15 +52,8 @@ public class Issue7GunTests : Issue7Test
         return inventory;
     }
 
-    static List<GunItemController> Cards(GunInventoryController inventory)
-    {
-        return inventory.grid.GetComponentsInChildren<GunItemController>().ToList();
-    }
-
-    static GunItemController Card(GunInventoryController inventory, int gunid)
-    {
-        return Cards(inventory).Single(c => c.gunUpgradeData.data.gunid == gunid);
-    }
+    static List<GunItemController> Cards(GunInventoryController inventory) => inventory.grid.GetComponentsInChildren<GunItemController>().ToList();
+    static GunItemController Card(GunInventoryController inventory, int gunid) => Cards(inventory).Single(c => c.gunUpgradeData.data.gunid == gunid);
 
     [Fact]
     public void GunPanelShowsTheGunTimedGunExpiresAndInventoryChoosesAnother()
@@ -68,7 +61,7 @@ public class Issue7GunTests : Issue7Test
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         SignIn(a =>
         {
-            a.guns = new List<Gun> { new Gun { id = 1, count = 5 }, new Gun { id = 4 }, new Gun { id = 10, expireTime = now + 60 } };
+            a.guns = new List<Gun> { new Gun { id = 1, count = 5 }, new Gun { id = 4 }, new Gun { id = 10, expireTime = now + 30 } };
             a.currentGunID = 10;
         });
         var gui = Gui();
@@ -90,7 +83,7 @@ public class Issue7GunTests : Issue7Test
         Assert.False(timed.upgradePanel.activeSelf || Card(inventory, 1).chooseButton.activeSelf);
         Assert.Equal("Power Gun", Card(inventory, 1).nameLabel.GetComponent<UILabel>().text);
 
-        // The gun's minute passes: on the server, and for the clocks, in frames.
+        // The gun's half minute passes: on the server, and for the clocks, in frames.
         lock (server.State.Lock) server.State.Accounts[Profile.memberID].guns[2].expireTime = now;
         RunUntil(() => Profile.currentGunID == 1 && Cards(inventory).Count == 2);
         Assert.False(Profile.gunDicts.ContainsKey(10));
@@ -98,9 +91,12 @@ public class Issue7GunTests : Issue7Test
         Click(Card(inventory, 4));
         Assert.Equal("FB_ui_weaponcard_01_1", Card(inventory, 4).backgroundSprite.spriteName);
         Assert.Equal("FB_ui_weaponcard_00", Card(inventory, 1).backgroundSprite.spriteName);
+        var powIcon = panel.icon.mainTexture;
         Click(Card(inventory, 4).chooseButton.GetComponent<UIButton>());
         Assert.Equal(4, Profile.currentGunID);
         Assert.False(inventory.gameObject.activeSelf);
+        FrameLoop.Step();
+        Assert.NotSame(powIcon, panel.icon.mainTexture);
     }
 
     [Fact]

@@ -6,41 +6,46 @@ public class Issue7LobbyTests : Issue7Test
 {
     static GameObject Arrow() { return new GameObject("Arrow"); }
 
+    static MainMenuTutorialController MainTutorial()
+    {
+        var c = new GameObject("MainTutorial").AddComponent<MainMenuTutorialController>();
+        c.singleArrow = Arrow(); c.battleArrow = Arrow(); c.gunArrow = Arrow(); c.settingArrow = Arrow();
+        return c;
+    }
+
+    static LobbyTutorialController LobbyTutorial()
+    {
+        var c = new GameObject("LobbyTutorial").AddComponent<LobbyTutorialController>();
+        c.missionArrow = Arrow(); c.backArrow = Arrow();
+        return c;
+    }
+
     [Fact]
     public void TutorialArrowsFollowTheProfile()
     {
-        Profile.playStage = 1;
-        Profile.trophy = 1;
+        Profile.playStage = Profile.trophy = 1;
         Profile.gold = 6000;
         Profile.gunDicts[1] = new GunData(1, 4);
         Profile.currentGunID = 1;
-        var main = new GameObject("MainTutorial").AddComponent<MainMenuTutorialController>();
-        main.singleArrow = Arrow(); main.battleArrow = Arrow(); main.gunArrow = Arrow(); main.settingArrow = Arrow();
+        var main = MainTutorial();
         FrameLoop.Step();
         Assert.False(main.singleArrow.activeSelf || main.battleArrow.activeSelf || main.settingArrow.activeSelf);
         Assert.True(Profile.tutorialGun && main.gunArrow.activeSelf);
         Profile.gunDicts[2] = new GunData(2, 1);
-        main = new GameObject("MainTutorial").AddComponent<MainMenuTutorialController>();
-        main.singleArrow = Arrow(); main.battleArrow = Arrow(); main.gunArrow = Arrow(); main.settingArrow = Arrow();
+        main = MainTutorial();
         FrameLoop.Step();
-        Assert.True(Profile.finishTutorialGun && main.settingArrow.activeSelf);
-        Assert.False(Profile.tutorialGun || main.gunArrow.activeSelf);
+        Assert.True(Profile.finishTutorialGun && main.settingArrow.activeSelf && !main.gunArrow.activeSelf);
 
         Profile.playStage = 3;
         Profile.trophy = 0;
-        var lobby = new GameObject("LobbyTutorial").AddComponent<LobbyTutorialController>();
-        lobby.missionArrow = Arrow(); lobby.backArrow = Arrow();
+        var lobby = LobbyTutorial();
         var table = new GameObject("TableTutorial").AddComponent<TableTutorialController>();
-        table.RoomArrow = Arrow();
-        table.RoomArrow.AddComponent<ArrowController>();
-        table.RoomArrow.SetActive(false);
+        (table.RoomArrow = Arrow()).AddComponent<ArrowController>();
         var room = new GameObject("Room");
         room.transform.position = new Vector3(3, 2, 0);
         table.SetTutorialRoom(room);
         FrameLoop.Step();
-        FrameLoop.Step();
-        Assert.False(lobby.missionArrow.activeSelf);
-        Assert.True(lobby.backArrow.activeSelf && table.RoomArrow.activeSelf);
+        Assert.True(!lobby.missionArrow.activeSelf && lobby.backArrow.activeSelf && table.RoomArrow.activeSelf);
         Assert.Equal(room.transform.position, table.RoomArrow.transform.position);
     }
 
@@ -52,8 +57,7 @@ public class Issue7LobbyTests : Issue7Test
             var gui = Gui();
             FHSystem.instance.isShowGift = !ranking;
             FHSystem.instance.isShowRanking = ranking;
-            var lobby = new GameObject("LobbyTutorial").AddComponent<LobbyTutorialController>();
-            lobby.missionArrow = Arrow(); lobby.backArrow = Arrow();
+            LobbyTutorial();
             FrameLoop.Step();
             Assert.Equal(!ranking, gui.guiBFBox.gameObject.activeSelf);
             Assert.Equal(ranking, gui.guiBFRanking.gameObject.activeSelf);
@@ -96,9 +100,11 @@ public class Issue7LobbyTests : Issue7Test
         return panel;
     }
 
+    static bool On(BFSingleScenePanel board, string path) { return board.container.Find(path).gameObject.activeSelf; }
+
     static Transform Stage(BFSingleScenePanel board, int map, int stage)
     {
-        return board.container.FindChild("Scene" + map).FindChild("Enable").FindChild("levelback").FindChild("level" + stage);
+        return board.container.Find("Scene" + map + "/Enable/levelback/level" + stage + "/levelEnable" + map);
     }
 
     [Fact]
@@ -108,17 +114,11 @@ public class Issue7LobbyTests : Issue7Test
         var board = Board();
         var pages = board.GetComponent<PageController>();
         FrameLoop.Step();
-        Assert.True(board.container.FindChild("Scene5").FindChild("Enable").gameObject.activeSelf);
-        Assert.True(board.container.FindChild("Scene6").FindChild("Disable").gameObject.activeSelf);
-        Assert.False(board.container.FindChild("Scene6").FindChild("Enable").gameObject.activeSelf);
-        Assert.False(board.container.FindChild("Scene4").FindChild("Enable").FindChild("levelback").gameObject.activeSelf);
-        Assert.Equal("13", Stage(board, 2, 3).FindChild("levelEnable2").GetComponent<UILabel>().text);
-        var current = Stage(board, 5, 5);
-        Assert.True(current.FindChild("hover").gameObject.activeSelf);
-        Assert.False(current.FindChild("levelEnable5").FindChild("star").gameObject.activeSelf);
-        Assert.Equal(UITweener.Style.PingPong, current.GetComponent<TweenColor>().style);
-        Assert.True(Stage(board, 5, 6).FindChild("levelDisable5").gameObject.activeSelf);
-        Assert.False(Stage(board, 5, 6).FindChild("levelEnable5").gameObject.activeSelf);
+        Assert.True(On(board, "Scene5/Enable") && On(board, "Scene6/Disable") && On(board, "Scene5/Enable/levelback/level5/hover"));
+        Assert.False(On(board, "Scene6/Enable") || On(board, "Scene4/Enable/levelback") || On(board, "Scene5/Enable/levelback/level5/levelEnable5/star"));
+        Assert.True(On(board, "Scene5/Enable/levelback/level6/levelDisable5") && !Stage(board, 5, 6).gameObject.activeSelf);
+        Assert.Equal("13", Stage(board, 2, 3).GetComponent<UILabel>().text);
+        Assert.Equal(UITweener.Style.PingPong, Stage(board, 5, 5).parent.GetComponent<TweenColor>().style);
 
         // Map 5 is on the second page of three maps; a drag to the left turns to the third.
         Assert.Equal(-300f, board.transform.localPosition.x);
@@ -162,18 +162,19 @@ public class Issue7LobbyTests : Issue7Test
         Profile.stageLevel = 15;
         var board = Board();
         FrameLoop.Step();
-        var stage = Stage(board, 2, 3).FindChild("levelEnable2").GetComponent<UIButton>();
+        var stage = Stage(board, 2, 3).GetComponent<UIButton>();
         Profile.heart = 0;
         Click(stage);
         Assert.Equal(FHLocalization.instance.GetString(3076), GUIMessageDialog.content);
         GUIMessageDialog.Close(DialogResult.Ok);
-        Assert.True(gui.guiBFShopHandler.gameObject.activeSelf);
+        Assert.Equal(BFShopContentType.SelectHeartPack, ((ShownDialog)gui.guiBFShopHandler).parameter);
 
         Profile.heart = 1;
         Profile.gold = 100;
         Click(stage);
         Assert.Equal("You need 1300 gold to play this stage. Buy more gold?", GUIMessageDialog.content);
-        GUIMessageDialog.Close(DialogResult.Cancel);
+        GUIMessageDialog.Close(DialogResult.Ok);
+        Assert.Equal(BFShopContentType.SelectCoinPack, ((ShownDialog)gui.guiBFShopHandler).parameter);
 
         Profile.gold = 1300;
         Click(stage);

@@ -41,6 +41,7 @@ public class Issue9OnlineTests : GameTest
         SavedSettings.instance.loginType = LoginType.Normal;
         SavedSettings.instance.finishOnlineTutorial = false;
         FB.Posts.Clear();
+        FHNetworkManager.client.MakeDisconnect();
         StartServer();
         me = server.State.NewAccount();
         me.sig = "sig-me"; me.user_name = "Me"; me.trophy = 5;
@@ -50,6 +51,7 @@ public class Issue9OnlineTests : GameTest
     public override void Dispose()
     {
         FB.LogOut();
+        FHNetworkManager.client.MakeDisconnect();
         FB.TestAccessToken = null;
         SavedSettings.instance.loginType = LoginType.Normal;
         base.Dispose();
@@ -108,7 +110,7 @@ public class Issue9OnlineTests : GameTest
     }
 
     [Fact]
-    public void CancelAndMatchingTimeOutLeaveTheWaitingRoom()
+    public void CancelTimeOutAndRefusedJoinCloseTheWaitingRoom()
     {
         var lobby = Lobby();
         lobby.JoinZone(1);
@@ -124,6 +126,13 @@ public class Issue9OnlineTests : GameTest
         Assert.InRange(Time.time - shown, FHUtils.MATCHING_TIME_OUT, FHUtils.MATCHING_TIME_OUT + 0.1f);
         Wait(() => !Seated(me.memberID));
         Assert.Equal("TablesRoom", SceneName);
+
+        me.gold = 50;
+        lobby.JoinZone(1);
+        shown = Time.time;
+        Assert.True(dialog.gameObject.activeSelf);
+        Wait(() => !dialog.gameObject.activeSelf);
+        Assert.True(Time.time - shown < 1f);
     }
 
     // Both players seated by the lobby, then the FishHuntOnline scene with its seats and result panel.
@@ -249,5 +258,110 @@ public class Issue9OnlineTests : GameTest
         var lobby = Lobby();
         Wait(() => lobby.joinPlayers == 1 && Seated(me.memberID));
         Assert.True(dialog.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void InGamePresentIsClaimedFromTheRoomServer()
+    {
+        server.Rooms.Presents.Add(new Present { id = 7, toUid = me.memberID, name = "Gift", gold = 500 });
+        FHNetworkManager.ConnectRoomServer();
+        var item = Add<MessageGameItem>("Message");
+        item.nameItem = Add<UILabel>("Name", item);
+        item.amount = Add<UILabel>("Amount", item);
+        item.Init(new GameMessageModel { id = 7, name = "Gift", gold = 500 });
+        Assert.Equal("Gift 500", item.nameItem.text + " " + item.amount.text);
+        item.OnRecive();
+        Wait(() => me.gold == 1500);
+        Assert.Empty(server.Rooms.Presents);
+    }
+
+    [Fact]
+    public void RoomClientRequestsHandlersAndDisconnect()
+    {
+        var client = new FHRoomClient();
+        bool closed = false;
+        client.OnDisconnected += () => closed = true;
+        client.Connect(server.RoomUrl);
+        Response_BF_GetZones reply = null;
+        client.SendRequest(new Request_BF_GetZones(me.memberID), typeof(Response_BF_GetZones), r => reply = (Response_BF_GetZones)r);
+        Wait(() => reply != null);
+        Assert.Equal(new[] { "Beginner 2", "Expert 2", "Master 4" }, reply.zones.Select(z => z.name + " " + z.maxPlayers));
+
+        int once = 0, every = 0;
+        client.RegisterHandlerWithCallback(MessagesFromServer.SubscribeResult, null, o => once++, true);
+        client.RegisterHandlerWithCallback(MessagesFromServer.SubscribeResult, null, o => every++);
+        var join = "{\"type\":1,\"uid\":\"" + me.memberID + "\",\"zoneId\":1}";
+        client.SendGameMessage(new TextMessage(join));
+        client.SendGameMessage(new TextMessage(join));
+        Wait(() => every == 2);
+        Assert.Equal(1, once);
+        Assert.True(client.IsConnected);
+
+        server.Rooms.CloseAll();
+        Wait(() => closed);
+        Assert.False(client.IsConnected);
+    }
+
+    [Fact]
+    public void SocketFramesParse()
+    {
+        var m = TextMessage.Deserialize("3:5:/room:{\"a\":\"b:c\"}");
+        Assert.Equal(5, m.AckId);
+        Assert.Equal("/room", m.Endpoint);
+        Assert.Equal("{\"a\":\"b:c\"}", m.MessageText);
+        Assert.Null(TextMessage.Deserialize("3::").AckId);
+        Assert.Equal("3::", TextMessage.Deserialize("3::").MessageText);
+        var noop = NoopMessage.Deserialize("8::x");
+        Assert.Equal(SocketIOMessageTypes.Noop, noop.MessageType);
+        Assert.Null(noop.MessageText);
+    }
+}
+
+public class Issue9ControlTests : GameTest
+{
+    static T Slider<T>() where T : SliderController
+    {
+        var s = new GameObject(typeof(T).Name).AddComponent<T>();
+        s.slider = new GameObject("Slider").AddComponent<UISlider>();
+        s.countLabel = new GameObject("Count").AddComponent<UILabel>();
+        s.backgroundObject = new GameObject("Bg");
+        return s;
+    }
+
+    [Fact]
+    public void SlidersCountUpOverTimeShakeAndFinishOnce()
+    {
+        var s = Slider<SliderController>();
+        s.InitValue(2, 10);
+        Assert.Equal("2/10", s.countLabel.text);
+        int finished = 0;
+        s.OnFinishAction = () => finished++;
+        s.SetValue(8);
+        for (int i = 0; i < 5; i++) FrameLoop.Step();
+        int mid = int.Parse(s.countLabel.text.Split('/')[0]);
+        Assert.InRange(mid, 3, 7);
+        Assert.Equal(iTween.LoopType.loop, s.backgroundObject.GetComponent<iTween>().loopType);
+        RunUntil(() => finished == 1);
+        Assert.Equal("8/10", s.countLabel.text);
+        Assert.Equal(0.8f, s.slider.value, 3);
+        RunUntil(() => s.backgroundObject.GetComponent<iTween>() == null);
+        for (int i = 0; i < 40; i++) FrameLoop.Step();
+        Assert.Equal(1, finished);
+
+        var gold = Slider<GoldSliderController>();
+        gold.InitValue(100);
+        gold.SetValue(104);
+        RunUntil(() => gold.countLabel.text == "104");
+    }
+
+    [Fact]
+    public void BetButtonReportsPressAndRelease()
+    {
+        var b = new GameObject("Bet").AddComponent<BetControlButton>();
+        var got = new System.Collections.Generic.List<bool>();
+        b.OnLongPress = got.Add;
+        b.gameObject.SendMessage("OnPress", true);
+        b.gameObject.SendMessage("OnPress", false);
+        Assert.Equal(new[] { true, false }, got);
     }
 }
