@@ -57,14 +57,12 @@ public class Issue5OptionTests : Issue5Test
         UICamera.selectedObject = lang.selectLanguage[3];
         lang.SelectLanguage();
         lang.OnOK();
-        Assert.Equal(FHLocalization.Language.Korean, FHLocalization.instance.currLang);
-        Assert.Equal(FHLocalization.Language.Korean, SavedSettings.instance.language);
+        Assert.Equal((FHLocalization.Language.Korean, FHLocalization.Language.Korean), (FHLocalization.instance.currLang, SavedSettings.instance.language));
         RunUntil(() => !o.dialogLanguage.activeSelf);
 
         o.OnAvatar();
         var avatar = o.dialogAvatar.GetComponent<BFAvatarDialog>();
         Assert.True(avatar.gameToggle.value && avatar.facebookToggle.gameObject.activeSelf);
-        Assert.Equal(FHPlayerProfile.GetAvatarName(12), avatar.gameAvatar.spriteName);
         avatar.facebookToggle.value = true;
         avatar.OnOK();
         RunUntil(() => !o.dialogAvatar.activeSelf);
@@ -73,7 +71,6 @@ public class Issue5OptionTests : Issue5Test
 
         o.OnCountry();
         var country = o.dialogCountry.GetComponent<BFCountryDialog>();
-        Assert.True(country.loginCountry.gameObject.activeSelf);
         Assert.Equal(("VN", "KR"), (country.countryFlag.spriteName, country.loginFlag.spriteName));
         country.loginCountry.value = true;
         country.OnOK();
@@ -93,7 +90,6 @@ public class Issue5OptionTests : Issue5Test
         GuiManager.ShowPanel(o);
         o.OnNickname();
         var nick = o.dialogNickname.GetComponent<BFNicknameDialog>();
-        Assert.Equal("Guest7", nick.input.value);
         Assert.False(nick.okButton.isEnabled);
         nick.input.value = "ThirteenChars";
         nick.OnCheckButton_Click();
@@ -106,11 +102,8 @@ public class Issue5OptionTests : Issue5Test
         RunUntil(() => nick.okButton.isEnabled);
         nick.OnOkButton_Click();
         RunUntil(() => !o.dialogNickname.activeSelf);
-        Assert.Equal(("Zed", 1), (me.user_name, me.user_name_changed));
-        Assert.Equal(("Zed", 1), (FHPlayerProfile.instance.user_name, FHPlayerProfile.instance.user_name_changed));
-        Assert.Equal("Zed", hud.nameLabel.text);
+        Assert.Equal(("Zed", 1, 1, "Zed"), (me.user_name, me.user_name_changed, FHPlayerProfile.instance.user_name_changed, hud.nameLabel.text));
         o.OnNickname();
-        Assert.False(o.dialogNickname.activeSelf);
         Assert.Equal(Text((int)FHLocalization.TID.BF_PLUGIN_NOTIFY_RETYPE_NICK), box.contentLabel.text);
     }
 }

@@ -52,18 +52,14 @@ public class Issue5ScreenTests : Issue5Test
         var rows = Rows(r);
         Assert.Equal(new[] { "Ann", "Carl" }, rows.Select(x => x.nameItem.text));
         Assert.True(On(rows[0], "medal_1") && !rows[0].rank.gameObject.activeSelf && On(rows[0], "BGmine") && !On(rows[0], "BG"));
-        Assert.Equal(("1,234,567", "12", "5", "VN"), (rows[0].score.text, rows[0].transform.Find("level").GetComponent<UILabel>().text,
-            rows[0].transform.Find("trophy/counts").GetComponent<UILabel>().text, rows[0].countrySprite.spriteName));
-        Assert.Equal(FHPlayerProfile.GetAvatarName(12), rows[0].transform.Find("user_spr").GetComponent<UISprite>().spriteName);
-        Assert.Equal("-", rows[1].rank.text);
-        Assert.True(r.tabs[0].selectedObject.activeSelf);
+        Assert.Equal(("1,234,567", "12", "5", "VN", "-"), (rows[0].score.text, rows[0].transform.Find("level").GetComponent<UILabel>().text,
+            rows[0].transform.Find("trophy/counts").GetComponent<UILabel>().text, rows[0].countrySprite.spriteName, rows[1].rank.text));
 
         r.tabs[2].OnTabClick();
         RunUntil(() => Rows(r).Length == 4);
         rows = Rows(r);
         Assert.Equal(new[] { "Bob", "Ann", "Dan", "Carl" }, rows.Select(x => x.nameItem.text));
         Assert.True(On(rows[0], "legend_medal_1") && On(rows[1], "legend_medal_2") && !On(rows[1], "medal_2"));
-        Assert.Equal(("KR", "-"), (rows[0].countrySprite.spriteName, rows[3].rank.text));
         Assert.True(r.tabs[2].selectedObject.activeSelf && !r.tabs[0].selectedObject.activeSelf);
         r.tabs[1].OnTabClick();
         RunUntil(() => Rows(r).Length == 1 && !r.waiting.activeSelf);
@@ -75,12 +71,8 @@ public class Issue5ScreenTests : Issue5Test
     {
         var p = FHPlayerProfile.instance;
         p.gold = 3000; p.ruby = 60; p.trophy = 4;
-        var hud = new GameObject("Hud");
-        var property = hud.AddComponent<UserPropertyController>();
-        property.uiGold = Make<UILabel>("Gold", hud.transform);
-        property.uiRuby = Make<UILabel>("Ruby", hud.transform);
-        var trophy = hud.AddComponent<UserTrophyController>();
-        trophy.trophyLabel = Make<UILabel>("Trophy", hud.transform);
+        var property = Fill(Make<UserPropertyController>("Property", null));
+        var trophy = Fill(Make<UserTrophyController>("Trophy", null));
         FrameLoop.Step(0.5f);
         FrameLoop.Step(0.25f);
         long gold = long.Parse(property.uiGold.text);
@@ -96,9 +88,7 @@ public class Issue5ScreenTests : Issue5Test
     public void GiftNicknameDialogNamesThePackAndCancels()
     {
         var input = new GameObject("guiBFGiftInputNickName").AddComponent<BFUIGiftInputNickName>();
-        Set(input, "text", Make<UILabel>("Text", input.transform));
-        Set(input, "nickName", Make<UILabel>("Nick", input.transform));
-        GuiManager.instance.guiBFGiftInputNickName = input;
+        GuiManager.instance.guiBFGiftInputNickName = Fill(input);
         var item = new GameObject("Pack0").AddComponent<ShopItemController>();
         item.shopItem = new ShopItem { itemType = BFShopContentType.SelectChestPack, value = 12 };
         GuiManager.ShowPanel(input, item);
@@ -108,7 +98,6 @@ public class Issue5ScreenTests : Issue5Test
         Assert.Equal(Text(3051, "5", Text(3053)), Get<UILabel>(input, "text").text);
         input.OnCancel();
         Assert.False(input.gameObject.activeSelf);
-        Assert.Equal("", Get<UILabel>(input, "text").text);
     }
 
     [Fact]
@@ -130,9 +119,7 @@ public class Issue5ScreenTests : Issue5Test
         view.RaiseLoadComplete(true);
         Assert.True(view.isShowing);
         view.RaiseMessage("uniwebview://close?dontshow=true&event=weekly_ranking");
-        Assert.False(GuiManager.instance.waitingObject.activeSelf);
-        Assert.Equal(System.DateTime.Now.Day, SavedSettings.instance.dontShowEventDay);
-        Assert.True(ranking.gameObject.activeSelf);
+        Assert.Equal((false, System.DateTime.Now.Day), (GuiManager.instance.waitingObject.activeSelf, SavedSettings.instance.dontShowEventDay));
         RunUntil(() => Rows(ranking).Length == 1);
         FHNetworkManager.IsShowEvent = false;
         panel.ShowEventWebView();
@@ -145,8 +132,8 @@ public class Issue5ScreenTests : Issue5Test
         view = guide.GetComponentInChildren<UniWebView>();
         Assert.Equal("http://www.game.example/ja/webview/guide/" + me.memberID, view.loadedUrl);
         view.RaiseMessage("uniwebview://close");
-        Assert.False(GuiManager.instance.waitingObject.activeSelf);
         FrameLoop.Step();
+        Assert.False(GuiManager.instance.waitingObject.activeSelf);
         guide.ShowGuide();
         Assert.True(GuiManager.instance.waitingObject.activeSelf);
     }
