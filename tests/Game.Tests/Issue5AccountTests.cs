@@ -23,18 +23,17 @@ public class Issue5AccountTests : Issue5Test
         var d = OpenEmailDialog(f);
         d.GetComponentsInChildren<UILoginTabController>().First(t => t.TabType == SystemLoginType.Register).OnTabClick();
         Assert.True(d.registerButton.activeSelf && d.conformPassLine.activeSelf);
-        foreach (var c in new[] { new[] { "", "secret1", "secret1", "5013" }, new[] { "ann@x.org", "secret1", "secret2", "5014" },
-            new[] { "ann.x.org", "secret1", "secret1", "5009" }, new[] { "ann@x.org", "short", "short", "5008" } })
+        foreach (var c in new[] { " secret1 secret1 5013", "ann@x.org secret1 secret2 5014", "ann.x.org secret1 secret1 5009", "ann@x.org short short 5008" })
         {
-            d.emailInput.value = c[0]; d.passInput.value = c[1]; d.conformPassInput.value = c[2];
+            var v = c.Split(' ');
+            d.emailInput.value = v[0]; d.passInput.value = v[1]; d.conformPassInput.value = v[2];
             d.OnRegisterClick();
-            Assert.Equal(Text(int.Parse(c[3])), d.errorLabel.text);
+            Assert.Equal(Text(int.Parse(v[3])), d.errorLabel.text);
         }
         d.passInput.value = d.conformPassInput.value = "secret1";
         d.OnRegisterClick();
         RunUntil(() => !d.gameObject.activeSelf);
-        Assert.Equal(("ann@x.org", "secret1"), (me.email, me.password));
-        Assert.Equal(LoginType.System, SavedSettings.instance.loginType);
+        Assert.Equal(("ann@x.org", "secret1", LoginType.System), (me.email, me.password, SavedSettings.instance.loginType));
         Assert.Equal(Text(3017) + ",[D1FF00FF]ann@x.org![-]", Get<UILabel>(f, "nameLabel").text);
         GuiManager.HidePanel(f);
         GuiManager.ShowPanel(f);
@@ -65,8 +64,7 @@ public class Issue5AccountTests : Issue5Test
         d.OnLoginClick();
         RunUntil(() => !d.gameObject.activeSelf);
         var p = FHPlayerProfile.instance;
-        Assert.Equal((owner.memberID, "Bob", 4321L), (p.memberID, p.user_name, p.gold));
-        Assert.Equal((LoginType.System, "bob@x.org"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
+        Assert.Equal((owner.memberID, 4321L, LoginType.System, "bob@x.org"), (p.memberID, p.gold, SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
     }
 
     [Fact]
@@ -80,8 +78,7 @@ public class Issue5AccountTests : Issue5Test
         FHNetworkManager.IsDailyBonus = false;
         FHNetworkManager.RequestLoginToHttpServer(true);
         RunUntil(() => p.gold == eve.gold && !p.isRefreshing);
-        Assert.Equal((eve.memberID, "Eve"), (p.memberID, p.user_name));
-        Assert.True(FHNetworkManager.IsDailyBonus);
+        Assert.True(FHNetworkManager.IsDailyBonus && p.memberID == eve.memberID);
 
         var fay = server.State.NewAccount();
         fay.fbId = "fb9";

@@ -16,16 +16,14 @@ public class Issue5OptionTests : Issue5Test
     {
         var o = new GameObject("guiBFOption").AddComponent<BFUIOption>();
         Transform t = o.transform;
-        o.dialogLanguage = Dialog<BFUILanguage>("Language", t).gameObject;
-        var lang = o.dialogLanguage.GetComponent<BFUILanguage>();
+        var lang = Dialog<BFUILanguage>("Language", t);
         lang.selectLanguage = new GameObject[6];
         for (int i = 0; i < 6; i++) Go("checked", (lang.selectLanguage[i] = Go(((FHLocalization.Language)i).ToString(), lang.transform)).transform);
         var avatar = Dialog<BFAvatarDialog>("Avatar", t);
         avatar.gameToggle.group = avatar.facebookToggle.group = 1;
         var country = Dialog<BFCountryDialog>("Country", t);
         country.myCountry.group = country.loginCountry.group = 2;
-        o.dialogAvatar = avatar.gameObject;
-        o.dialogCountry = country.gameObject;
+        (o.dialogLanguage, o.dialogAvatar, o.dialogCountry) = (lang.gameObject, avatar.gameObject, country.gameObject);
         o.dialogNickname = Dialog<BFNicknameDialog>("Nickname", t).gameObject;
         Fill(Fill(o).selectOption);
         for (int i = 0; i < 2; i++) Make<UIShopTabController>("Tab" + i, o.tabs.transform).dataIndex = i;
