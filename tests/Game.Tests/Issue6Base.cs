@@ -86,7 +86,10 @@ public abstract class Issue6Test : GameTest
         menu.giftPrefab = Go("Gift", null, false);
         menu.chestPrefab = Go("Chest", null, false);
         menu.chestPrefab.AddComponent<UISprite>();
-        return Fill(Add<BFUIBoxTotal>("BoxTotal", menu.boxTarget.transform));
+        typeof(BFUIBoxTotal).GetField("total", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
+        var total = Fill(Add<BFUIBoxTotal>("BoxTotal", menu.boxTarget.transform));
+        RunUntil(() => total.countLabel.text != "" && total.countLabel.text != "-1");
+        return total;
     }
 
     protected static ChestController Chest(string name)
