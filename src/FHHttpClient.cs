@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using PeldaRio.DataModel;
 using SimpleJSON;
@@ -38,7 +39,8 @@ public class FHHttpClient
         body["sig"] = profile.sig;
         for (int i = 0; i < fields.Length; i += 2)
         {
-            body[(string)fields[i]] = fields[i + 1] as string ?? JsonUtility.ToJson(fields[i + 1]);
+            List<string> list = fields[i + 1] as List<string>;
+            body[(string)fields[i]] = list != null ? "[" + string.Join(",", list.ConvertAll(id => "\"" + id + "\"")) + "]" : Convert.ToString(fields[i + 1], CultureInfo.InvariantCulture);
         }
         new ZalteVo.Loader.HTTPRequest(ZalteVoSettings.instance.serverURL + "/api/" + route, done) { onError = delegate { done(null); } }.Post(body);
     }
