@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using ZalteVo.Facebook;
 
 /// <summary>
@@ -13,7 +14,7 @@ public class BFUIRanking : UIBaseDialogHandler
     public UIGrid grid;
     public UIScrollView scrollView;
     public RankingItemController itemTemplate;
-    public UnityEngine.GameObject waiting;
+    public GameObject waiting;
 
     public override void OnInit()
     {
@@ -62,8 +63,8 @@ public class BFUIRanking : UIBaseDialogHandler
                 RankingItemController row = Instantiate(itemTemplate);
                 row.gameObject.SetActive(true);
                 row.transform.parent = grid.transform;
-                row.transform.localScale = UnityEngine.Vector3.one;
-                row.transform.localPosition = UnityEngine.Vector3.zero;
+                row.transform.localScale = Vector3.one;
+                row.transform.localPosition = Vector3.zero;
                 row.Init(item, filter);
             }
             grid.Reposition();

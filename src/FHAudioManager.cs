@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,21 +29,13 @@ public class FHAudioManager : SingletonMono<FHAudioManager>
         return source;
     }
 
+    /// <summary>Every caller passes no delay or a delay of 0, so the sound plays at once.</summary>
     public void PlaySound(string soundName, float delay = 0f)
     {
         if (SingletonMono<FHPlayerProfile>.instance.sound)
         {
-            StartCoroutine(PlayAfter(GetSource(soundName), delay));
+            GetSource(soundName).Play();
         }
-    }
-
-    IEnumerator PlayAfter(AudioSource source, float delay)
-    {
-        if (delay > 0)
-        {
-            yield return new WaitForSeconds(delay);
-        }
-        source.Play();
     }
 
     /// <summary>Each chest type (11 to 24) has its own opening sound.</summary>

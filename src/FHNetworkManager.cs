@@ -30,7 +30,7 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
             profile.sig = string.Empty;
         }
         profile.isRefreshing = true;
-        bool byFacebook = loginType == LoginType.Facebook && Facebook.Unity.FB.IsLoggedIn;
+        bool byFacebook = profile.IsLoggedByFB();
         FHHttpClient.Login<LoginResponse>(byFacebook ? "loginByFacebook" : "loginByGuest", delegate (LoginResponse response)
         {
             profile.isRefreshing = false;

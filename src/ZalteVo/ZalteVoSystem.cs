@@ -16,7 +16,7 @@ namespace ZalteVo
         protected override void Awake()
         {
             base.Awake();
-            if (instance == this && GetComponent<NativeMessageListener>() == null) gameObject.AddComponent<NativeMessageListener>();
+            if (instance == this) gameObject.AddComponent<NativeMessageListener>();
         }
 
         void Update()

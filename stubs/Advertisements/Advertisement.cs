@@ -15,7 +15,6 @@ namespace UnityEngine.Advertisements
     {
         public static ShowResult? TestAd;
         public static string gameId;
-        public static bool testMode;
 
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
@@ -23,7 +22,6 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string appId, bool test = false)
         {
             gameId = appId;
-            testMode = test;
             isInitialized = true;
         }
 

@@ -15,7 +15,7 @@ namespace Facebook.Unity
         string RawResult { get; }
         bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IGraphResult : IResult { }
     public interface IAppRequestResult : IResult { IEnumerable<string> To { get; } }
 
@@ -24,14 +24,12 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public string RawResult { get; set; } = "";
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
         public IEnumerable<string> To { get; set; }
     }
 
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string TokenString { get; set; }
         public string UserId { get; set; }
         public IEnumerable<string> Permissions { get; set; } = new string[0];
     }
@@ -57,13 +55,8 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            var r = new FBResult { Cancelled = TestAccessToken == null };
-            if (TestAccessToken != null)
-            {
-                AccessToken.CurrentAccessToken = r.AccessToken = TestAccessToken;
-                r.RawResult = "{\"user_id\":\"" + TestAccessToken.UserId + "\"}";
-            }
-            if (callback != null) callback(r);
+            if (TestAccessToken != null) AccessToken.CurrentAccessToken = TestAccessToken;
+            if (callback != null) callback(new FBResult { Cancelled = TestAccessToken == null });
         }
 
         public static void LogOut() { AccessToken.CurrentAccessToken = null; }

@@ -1,5 +1,5 @@
-// Stand-in for Firebase (app dependencies and Cloud Messaging): records topic subscriptions and lets a test
-// raise the message and token events (FirebaseMessaging.RaiseMessageReceived / RaiseTokenReceived).
+// Stand-in for Firebase (app dependencies and Cloud Messaging): topic subscriptions do nothing; a test raises the
+// message and token events (FirebaseMessaging.RaiseMessageReceived / RaiseTokenReceived).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -46,10 +46,9 @@ namespace Firebase.Messaging
     {
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static readonly List<string> Topics = new List<string>();
 
-        public static void Subscribe(string topic) { if (!Topics.Contains(topic)) Topics.Add(topic); }
-        public static void Unsubscribe(string topic) { Topics.Remove(topic); }
+        public static void Subscribe(string topic) { }
+        public static void Unsubscribe(string topic) { }
 
         public static void RaiseMessageReceived(FirebaseMessage message)
         {

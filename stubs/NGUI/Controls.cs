@@ -77,7 +77,6 @@ public class UIToggle : MonoBehaviour
     static readonly List<UIToggle> list = new List<UIToggle>();
     public static UIToggle current;
     public int group;
-    public UIWidget activeSprite;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     bool mIsActive;
 
@@ -91,7 +90,6 @@ public class UIToggle : MonoBehaviour
                 foreach (UIToggle t in list.ToArray())
                     if (t != this && t != null && t.group == group) t.value = false;
             mIsActive = value;
-            if (activeSprite != null) activeSprite.alpha = value ? 1f : 0f;
             UIToggle prev = current;
             current = this;
             try { EventDelegate.Execute(onChange); } finally { current = prev; }

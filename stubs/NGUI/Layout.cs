@@ -4,22 +4,15 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+// Lays the children out in one row, a cell apart.
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
-    public float cellWidth = 200f, cellHeight = 200f;
-    public bool hideInactive;
+    public float cellWidth = 200f;
 
     public List<Transform> GetChildList()
     {
         List<Transform> l = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform c = transform.GetChild(i);
-            if (!hideInactive || c.gameObject.activeSelf) l.Add(c);
-        }
+        for (int i = 0; i < transform.childCount; i++) l.Add(transform.GetChild(i));
         return l;
     }
 
@@ -41,31 +34,23 @@ public class UIGrid : MonoBehaviour
 
     void Lay(List<Transform> l)
     {
-        for (int i = 0; i < l.Count; i++)
-        {
-            int a = maxPerLine > 0 ? i % maxPerLine : i, b = maxPerLine > 0 ? i / maxPerLine : 0;
-            if (arrangement == Arrangement.Vertical) { int s = a; a = b; b = s; }
-            l[i].localPosition = new Vector3(cellWidth * a, -cellHeight * b, l[i].localPosition.z);
-        }
+        for (int i = 0; i < l.Count; i++) l[i].localPosition = new Vector3(cellWidth * i, 0f, l[i].localPosition.z);
     }
 }
 
-// Stacks the shown rows downwards, each as tall as its widget.
+// Stacks the active rows downwards, each as tall as its widget.
 public class UITable : MonoBehaviour
 {
-    public Vector2 padding;
-    public bool hideInactive = true;
-
     public void Reposition()
     {
         float y = 0f;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform c = transform.GetChild(i);
-            if (hideInactive && !c.gameObject.activeSelf) continue;
+            if (!c.gameObject.activeSelf) continue;
             UIWidget w = c.GetComponent<UIWidget>();
-            c.localPosition = new Vector3(padding.x, y - padding.y, c.localPosition.z);
-            y -= (w != null ? w.height : 0) + padding.y * 2f;
+            c.localPosition = new Vector3(0f, y, c.localPosition.z);
+            y -= w != null ? w.height : 0;
         }
     }
 }
@@ -115,14 +100,12 @@ public class InfiniteListPopulator : MonoBehaviour
 {
     public Action<InfiniteListPopulator, int> onEndScrolled;
     public ArrayList dataList = new ArrayList();
-    public int startIndex;
 
     public int dataCount { get { return dataList.Count; } }
 
     public void InitTableView(ArrayList data, List<int> sectionsIndices, int startIndex)
     {
         dataList = data;
-        this.startIndex = startIndex;
     }
 
     public void RefreshItemViews() { }
@@ -130,6 +113,5 @@ public class InfiniteListPopulator : MonoBehaviour
     public void Clear()
     {
         dataList = new ArrayList();
-        startIndex = 0;
     }
 }

@@ -13,11 +13,7 @@ public abstract class UITweener : MonoBehaviour
     bool mStarted;
     float mStartTime, mFactor, mDir = 1f;
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
+    public float tweenFactor { get { return mFactor; } }
 
     void Update()
     {

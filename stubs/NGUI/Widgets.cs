@@ -4,7 +4,7 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int width = 100, height = 100, depth;
+    public int width = 100, height = 100;
 
     public float alpha
     {
@@ -56,7 +56,6 @@ public class UISpriteAnimation : MonoBehaviour
 public class UIPanel : MonoBehaviour
 {
     public float alpha = 1f;
-    public int depth;
     public Vector2 clipOffset;
     public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
 

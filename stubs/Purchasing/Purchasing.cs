@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store that answers unpaid (purchases fail with PaymentDeclined)
-// unless a test sets UnityPurchasing.TestReceipt; product prices come from UnityPurchasing.TestPrices (default none).
+// unless a test sets UnityPurchasing.TestReceipt; products have no price string.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -74,19 +74,13 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        // Test data: prices by product id, and the receipt a purchase succeeds with (null: every purchase is declined).
-        public static readonly Dictionary<string, string> TestPrices = new Dictionary<string, string>();
+        // Test data: the receipt a purchase succeeds with (null: every purchase is declined).
         public static string TestReceipt;
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store { listener = listener };
-            foreach (var d in builder.products)
-            {
-                string price;
-                TestPrices.TryGetValue(d.id, out price);
-                store.products.all.Add(new Product { definition = d, metadata = { localizedPriceString = price ?? "" } });
-            }
+            foreach (var d in builder.products) store.products.all.Add(new Product { definition = d });
             listener.OnInitialized(store, null);
         }
 

@@ -112,7 +112,7 @@ namespace ServerStandIn
             {
                 resultCode = code, a.memberID, a.sig, a.user_name, a.user_name_changed, user_facebookID = a.fbId, a.avatar, a.avatarType,
                 a.countryCode, loginCountry = S.CountryCode, a.level, a.xp, a.gold, a.ruby, a.heart, a.trophy,
-                ranking = Rank(a, true), global_ranking = Rank(a, false), a.stageLevel, a.playStage, a.finishTutorialGun, a.isPurchased,
+                ranking = S.Rank(a, true), global_ranking = S.Rank(a, false), a.stageLevel, a.playStage, a.finishTutorialGun, a.isPurchased,
                 freeBonusTime = Seconds(a.nextGemAt), IsDailyBonus = daily, a.currentGunID, a.guns,
                 dailyBonusDay = a.dailyDay, dailyBonusGolds = Enumerable.Range(1, 7).Select(d => S.DailyBonus * d)
             };
@@ -206,7 +206,7 @@ namespace ServerStandIn
             var inviter = c.Str("inviterFbId") == "" ? null : S.Find(a => a.fbId == c.Str("inviterFbId"));
             if (inviter != null)
             {
-                inviter.gifts.Add(new Gift { id = S.NextId(), type = 1, value = bonus, from = c.Me.user_name });
+                inviter.gifts.Add(new Gift { id = S.NextId(), type = 1, value = bonus });
                 inviter.invitedRewards++;
             }
             return new { resultCode = OK, data = new { bonus, c.Me.gold } };
@@ -242,16 +242,9 @@ namespace ServerStandIn
         {
             int type = c.Int("rankType");
             var ids = Strings(c, "fbIds");
-            var list = S.Accounts.Values.Where(a => type == 0 ? a == c.Me || (a.fbId != "" && ids.Contains(a.fbId)) : type != 1 || a.countryCode == c.Me.countryCode)
-                .OrderByDescending(a => a.trophy).ThenByDescending(a => a.gold).Take(50).ToList();
+            var list = S.Ranked(a => type == 0 ? a == c.Me || (a.fbId != "" && ids.Contains(a.fbId)) : type != 1 || a.countryCode == c.Me.countryCode).Take(50).ToList();
             return new { resultCode = OK, rankings = list.Select((a, i) => new { userName = a.user_name, a.gold, rank = a.trophy > 0 ? i + 1 : 0, userLevel = a.level,
                 a.trophy, a.avatarType, strAvatar = a.avatar == "" ? "null" : a.avatar, countryFlag = a.countryCode }).ToList() };
-        }
-
-        int Rank(Account a, bool local)
-        {
-            var list = S.Accounts.Values.Where(x => !local || x.countryCode == a.countryCode).OrderByDescending(x => x.trophy).ThenByDescending(x => x.gold).ToList();
-            return list.IndexOf(a) + 1;
         }
 
         object GetShopList(Call c)
@@ -274,7 +267,7 @@ namespace ServerStandIn
             c.Me.ruby -= e.price;
             long amount = e.value + e.bonus;
             if (to != c.Me || e.itemType > 2)
-                to.gifts.Add(new Gift { id = S.NextId(), type = e.itemType == 1 ? 1 : e.itemType == 2 ? 3 : e.value, value = e.itemType <= 2 ? amount : 0, from = c.Me.user_name });
+                to.gifts.Add(new Gift { id = S.NextId(), type = e.itemType == 1 ? 1 : e.itemType == 2 ? 3 : e.value, value = e.itemType <= 2 ? amount : 0 });
             else if (e.itemType == 1) c.Me.gold += amount;
             else c.Me.heart += (int)amount;
             return new { resultCode = OK, c.Me.gold, c.Me.ruby, c.Me.heart };
@@ -312,12 +305,7 @@ namespace ServerStandIn
             {
                 var e = S.Shop.FirstOrDefault(x => (x.itemType == 4 || x.itemType == 6) && x.value == g.type) ?? new ShopEntry();
                 c.Me.gold += e.min_gold;
-                foreach (var card in e.chestGuns)
-                {
-                    var gun = c.Me.guns.FirstOrDefault(x => x.id == card[0]);
-                    if (gun == null) c.Me.guns.Add(new Gun { id = card[0], count = card[1] });
-                    else gun.count += card[1];
-                }
+                foreach (var card in e.chestGuns) S.AddGunCards(c.Me, card[0], card[1]);
                 chest = new { boxType = g.type, gold = e.min_gold, gunChestDatas = e.chestGuns.Select(x => new { gunID = x[0], gunCount = x[1] }).ToList() };
             }
             return new { resultCode = OK, c.Me.gold, c.Me.ruby, c.Me.heart, chest };

@@ -2,7 +2,6 @@
 // such as pictures, and /echo, which answers a request's method, query, body and headers).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
@@ -23,7 +22,6 @@ namespace ServerStandIn
         public string BundleVersion = "1";
         public string Platform = "Android";
         public Dictionary<string, Dictionary<string, BundleAsset>> Bundles = new Dictionary<string, Dictionary<string, BundleAsset>>();
-        public Dictionary<string, string[]> Dependencies = new Dictionary<string, string[]>();
         public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         /// <summary>Paths whose requests wait, unanswered, while they are listed (lock it to change it).</summary>
         public HashSet<string> Unanswered = new HashSet<string>();
@@ -41,9 +39,7 @@ namespace ServerStandIn
         /// <summary>Placeholder prefabs for the names in the game's config tables, when they sit beside the program.</summary>
         static void AddPrefabs(Dictionary<string, BundleAsset> into, string file, string field, string folder)
         {
-            string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Config", file);
-            if (!File.Exists(path)) return;
-            foreach (var row in JsonDocument.Parse(File.ReadAllText(path)).RootElement.GetProperty("rows").EnumerateArray())
+            foreach (var row in ServerState.ConfigRows(file))
                 into[folder + row.GetProperty(field).GetString()] = new BundleAsset { type = "GameObject" };
         }
 
@@ -57,7 +53,7 @@ namespace ServerStandIn
             if (p == "/bundles/version.txt") return HttpReply.Text(BundleVersion);
             if (p == "/echo") return Json(new { method = req.Method, query = req.Query, body = req.BodyText, headers = req.Headers });
             if (Files.TryGetValue(p, out var file)) return new HttpReply { ContentType = "application/octet-stream", Body = file };
-            if (p == dir + Platform) return Json(new { name = Platform, assets = new { }, manifest = Bundles.Keys.ToDictionary(k => k, k => new { hash = Hash(k), dependencies = Dependencies.GetValueOrDefault(k, new string[0]) }) });
+            if (p == dir + Platform) return Json(new { name = Platform, assets = new { }, manifest = Bundles.Keys.ToDictionary(k => k, k => new { hash = Hash(k), dependencies = new string[0] }) });
             if (p.StartsWith(dir) && Bundles.TryGetValue(p.Substring(dir.Length), out assets)) return Json(new { name = p.Substring(dir.Length), assets });
             return HttpReply.NotFound();
         }

@@ -95,7 +95,7 @@ namespace ServerStandIn
                 case 100:
                     return new
                     {
-                        type, reqId, dailyRanking = S.Accounts.Values.OrderByDescending(a => a.trophy).ThenByDescending(a => a.gold).Take(100)
+                        type, reqId, dailyRanking = S.Ranked(a => true).Take(100)
                             .Select(a => new { uid = a.memberID, name = a.user_name, gold = a.gold, diamond = a.ruby, score = a.trophy }).ToList()
                     };
             }
@@ -186,15 +186,9 @@ namespace ServerStandIn
                 t.seats[i].SendText(Json(new
                 {
                     type = 7, trophy, getscore, tableMoney = t.tablemoney, playergold = Acc(t.seats[i].Uid).gold, boss = t.boss ? 1 : 0,
-                    rankCountry = Rank(Acc(t.seats[i].Uid), true), rankGlobal = Rank(Acc(t.seats[i].Uid), false)
+                    rankCountry = S.Rank(Acc(t.seats[i].Uid), true), rankGlobal = S.Rank(Acc(t.seats[i].Uid), false)
                 }));
             Tables.Remove(t);
-        }
-
-        /// <summary>1-based place by trophies then gold, among the player's country (local) or all players.</summary>
-        int Rank(Account a, bool local)
-        {
-            return S.Accounts.Values.Where(x => !local || x.countryCode == a.countryCode).OrderByDescending(x => x.trophy).ThenByDescending(x => x.gold).ToList().IndexOf(a) + 1;
         }
 
         protected override void OnClosed(SocketSession s)

@@ -1,7 +1,10 @@
-// Stand-in for the game's server: the in-memory state (accounts with profile, gold, ruby, hearts, guns and gift box; board; shop; logs).
+// Stand-in for the game's server: the in-memory state (accounts with profile, gold, ruby, hearts, guns and gift box; board; shop; logs)
+// and the game's gun property table, read from its config.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace ServerStandIn
 {
@@ -9,7 +12,7 @@ namespace ServerStandIn
 
     public class Gift
     {
-        public int id; public int type; public long value; public long expireTime; public string from = "";
+        public int id; public int type; public long value; public long expireTime;
         public MiniGame game;
     }
 
@@ -27,8 +30,8 @@ namespace ServerStandIn
         public string user_name = "", avatar = "", countryCode = "";
         public int avatarType, user_name_changed, dailyDay, level = 1, trophy, stageLevel = 1, playStage = 1, currentGunID = 1, invitedRewards;
         public long xp;
-        public long gold = 1000, ruby = 0;
-        public int heart = 5;
+        public long gold, ruby;
+        public int heart;
         public DateTime heartRefillAt = DateTime.MinValue;
         public DateTime nextGemAt = DateTime.MinValue;
         public bool finishTutorialGun, isPurchased, firstRewardTaken;
@@ -40,7 +43,9 @@ namespace ServerStandIn
     public class ShopEntry
     {
         public int id, itemType, value, bonus, price, chest; public string IAPid = ""; public bool item_enable = true;
-        public int min_gold; public List<int[]> chestGuns = new List<int[]>();
+        public int min_gold;
+        /// <summary>The chest's cards: gun info id and count.</summary>
+        public List<int[]> chestGuns = new List<int[]>();
     }
 
     public class LogEntry { public string memberID, type, time, data; }
@@ -63,6 +68,9 @@ namespace ServerStandIn
         public TimeSpan GemEvery = TimeSpan.FromHours(4);
         public long StartGold = 1000, DailyBonus = 1000, FirstLoginReward = 1000;
         public Func<int> Card = () => Random.Shared.Next(2, 14);
+        /// <summary>The game's gun property table: a gun id's kind (gun info id) and level.</summary>
+        public Dictionary<int, (int info, int level)> GunProperties = ConfigRows("GunProperties.json")
+            .ToDictionary(r => r.GetProperty("id").GetInt32(), r => (r.GetProperty("guninfoid").GetInt32(), r.GetProperty("level").GetInt32()));
         int nextId = 100;
 
         public int NextId() { return nextId++; }
@@ -92,8 +100,28 @@ namespace ServerStandIn
             return a;
         }
 
+        /// <summary>The rows of one of the game's config tables (Resources/Config beside the program); none when it is not there.</summary>
+        public static IEnumerable<JsonElement> ConfigRows(string file)
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Config", file);
+            if (!File.Exists(path)) return new JsonElement[0];
+            return JsonDocument.Parse(File.ReadAllText(path)).RootElement.GetProperty("rows").EnumerateArray().ToList();
+        }
+
         public Account Find(Func<Account, bool> f) { return Accounts.Values.FirstOrDefault(f); }
         public Account ByName(string name) { return Find(a => string.Equals(a.user_name, name, StringComparison.OrdinalIgnoreCase)); }
+
+        /// <summary>The accounts by trophies, then gold.</summary>
+        public IEnumerable<Account> Ranked(Func<Account, bool> where)
+        {
+            return Accounts.Values.Where(where).OrderByDescending(a => a.trophy).ThenByDescending(a => a.gold);
+        }
+
+        /// <summary>1-based place among the player's country (local) or all players.</summary>
+        public int Rank(Account a, bool local)
+        {
+            return Ranked(x => !local || x.countryCode == a.countryCode).ToList().IndexOf(a) + 1;
+        }
 
         /// <summary>One heart back per HeartRefill while below MaxHeart; heartRefillAt is when the next one comes.</summary>
         public void RefillHearts(Account a)
@@ -113,6 +141,15 @@ namespace ServerStandIn
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             a.guns.RemoveAll(g => g.expireTime > 0 && g.expireTime <= now);
             if (!a.guns.Any(g => g.id == a.currentGunID)) a.currentGunID = a.guns.Count > 0 ? a.guns[0].id : 1;
+        }
+
+        /// <summary>A chest's cards of a gun info id (as the client reads a card id up to 10000): added to the owned gun of
+        /// that kind, else they give that kind's level-1 gun.</summary>
+        public void AddGunCards(Account a, int info, int count)
+        {
+            var gun = a.guns.FirstOrDefault(g => GunProperties.TryGetValue(g.id, out var p) && p.info == info);
+            if (gun != null) gun.count += count;
+            else a.guns.Add(new Gun { id = GunProperties.First(p => p.Value == (info, 1)).Key, count = count });
         }
     }
 }

@@ -14,7 +14,6 @@ namespace ServerStandIn
         public WebSocket Socket;
         readonly SemaphoreSlim sendLock = new SemaphoreSlim(1, 1);
         public string Uid = "";
-        public object Tag;
 
         public void SendFrame(string frame)
         {

@@ -9,7 +9,7 @@ namespace SimpleJSON
     public class JSONNode
     {
         public virtual JSONNode this[string key] { get { return new JSONNode(); } set { } }
-        public virtual string Value { get { return ""; } set { } }
+        public virtual string Value { get { return ""; } }
 
         public double AsDouble { get { double d; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0; } }
         public int AsInt { get { return (int)AsDouble; } }
@@ -42,10 +42,10 @@ namespace SimpleJSON
 
     public class JSONData : JSONNode
     {
-        string value;
+        readonly string value;
         readonly bool quoted;
         public JSONData(string v, bool quoted = true) { value = v; this.quoted = quoted; }
-        public override string Value { get { return value; } set { this.value = value; } }
+        public override string Value { get { return value; } }
         public override string ToString() { return quoted ? JsonSerializer.Serialize(value) : value; }
     }
 

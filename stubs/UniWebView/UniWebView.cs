@@ -1,5 +1,5 @@
-// Stand-in for the UniWebView plug-in: a web view that records what it is asked (url, Load, Show) and lets a
-// test raise its events (RaiseLoadComplete, RaiseMessage, RaiseShouldClose). Uses src's UniWebViewTransitionEdge.
+// Stand-in for the UniWebView plug-in: a web view that records the url it loads and whether it is shown, and lets
+// a test raise its events (RaiseLoadComplete, RaiseMessage). Uses src's UniWebViewTransitionEdge.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,19 +12,18 @@ public class UniWebView : MonoBehaviour
 
     public event LoadCompleteDelegate OnLoadComplete;
     public event ReceivedMessageDelegate OnReceivedMessage;
-    public event WebViewShouldCloseDelegate OnWebViewShouldClose;
+    // No back button here, so nothing asks whether the view should close.
+    public event WebViewShouldCloseDelegate OnWebViewShouldClose { add { } remove { } }
 
     public string url;
     public string loadedUrl;
     public bool isShowing;
-    public UniWebViewTransitionEdge shownFrom;
 
     public void Load() { loadedUrl = url; }
 
-    public void Show(bool fade = false, UniWebViewTransitionEdge direction = UniWebViewTransitionEdge.None, float duration = 0.4f, Action finishAction = null)
+    public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction = null)
     {
         isShowing = true;
-        shownFrom = direction;
         if (finishAction != null) finishAction();
     }
 
@@ -36,12 +35,6 @@ public class UniWebView : MonoBehaviour
     public void RaiseMessage(string rawMessage)
     {
         if (OnReceivedMessage != null) OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
-    }
-
-    // The back button: the view closes unless a handler answers false.
-    public void RaiseShouldClose()
-    {
-        if (OnWebViewShouldClose == null || OnWebViewShouldClose(this)) isShowing = false;
     }
 }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeOutExpo }
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, loop }
 
     public LoopType loopType;
     iTweenEvent.TweenType kind;
@@ -36,22 +36,14 @@ public class iTween : MonoBehaviour
 
     void Begin()
     {
-        bool local = args["islocal"] is bool b && b;
-        switch (kind)
+        if (kind == iTweenEvent.TweenType.ValueTo)
         {
-            case iTweenEvent.TweenType.ValueTo:
-                from = new Vector3(Convert.ToSingle(args["from"]), 0, 0);
-                to = new Vector3(Convert.ToSingle(args["to"]), 0, 0);
-                break;
-            case iTweenEvent.TweenType.MoveTo:
-                from = local ? transform.localPosition : transform.position;
-                to = (Vector3)args["position"];
-                break;
-            default:
-                from = transform.localScale;
-                to = kind == iTweenEvent.TweenType.ScaleTo ? (Vector3)args["scale"] : (Vector3)args["amount"];
-                break;
+            from = new Vector3(Convert.ToSingle(args["from"]), 0, 0);
+            to = new Vector3(Convert.ToSingle(args["to"]), 0, 0);
+            return;
         }
+        from = transform.localScale;
+        to = kind == iTweenEvent.TweenType.ScaleTo ? (Vector3)args["scale"] : (Vector3)args["amount"];
     }
 
     void Apply(float p)
@@ -61,10 +53,6 @@ public class iTween : MonoBehaviour
         {
             case iTweenEvent.TweenType.ValueTo:
                 Send("onupdate", Mathf.LerpUnclamped(from.x, to.x, e));
-                break;
-            case iTweenEvent.TweenType.MoveTo:
-                Vector3 v = Vector3.LerpUnclamped(from, to, e);
-                if (args["islocal"] is bool b && b) transform.localPosition = v; else transform.position = v;
                 break;
             case iTweenEvent.TweenType.ScaleTo:
                 transform.localScale = Vector3.LerpUnclamped(from, to, e);
@@ -94,14 +82,13 @@ public class iTween : MonoBehaviour
         if (p < 1f) return;
         if (loopType == LoopType.none) { stopped = true; Destroy(this); Send("oncomplete"); return; }
         running = 0f;
-        if (loopType == LoopType.pingPong && kind != iTweenEvent.TweenType.ShakeScale) { var f = from; from = to; to = f; }
         Send("oncomplete");
     }
 }
 
 public class iTweenEvent : MonoBehaviour
 {
-    public enum TweenType { MoveTo, ScaleTo, ShakeScale, ValueTo }
+    public enum TweenType { ScaleTo, ShakeScale, ValueTo }
 
     public string tweenName = "";
     public TweenType type;

@@ -74,7 +74,7 @@ public class Issue3StartTests : GameTest
         Assert.NotNull(GameResources.assetBundle);
         Assert.Same(AssetBundleManager.GetLoadedAssetBundle("gameresources"), GameResources.assetBundle);
         Assert.Equal("KR", SavedSettings.instance.areaCode);
-        Assert.Equal("KR", SingletonMono<FHPlayerProfile>.instance.AreaCode);
+        Assert.Equal("KR", Profile.AreaCode);
     }
 
     [Fact]
@@ -82,7 +82,7 @@ public class Issue3StartTests : GameTest
     {
         StartGame("JP", "/geo");
         RunUntil(() => At("MainMenu"));
-        Assert.Equal("JP", SingletonMono<FHPlayerProfile>.instance.AreaCode);
+        Assert.Equal("JP", Profile.AreaCode);
     }
 
     [Fact]

@@ -1,25 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Firebase;
 using Firebase.Messaging;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.SceneManagement;
 using Xunit;
 using ZalteVo;
 
 // Issue 4, jobs 6-11: error log and its dialog, gun statistics, sound switches, notifications, ads, stage banner.
 public class Issue4ServicesTests : GameTest
 {
-    // Sets a private serialized field as the scene would.
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-    }
-
-    static UILabel Label(string name) { return new GameObject(name).AddComponent<UILabel>(); }
-
     [Fact]
     public void ErrorLogsReachTheServerAndTheLogDialogShowsThemByTab()
     {
@@ -38,8 +28,8 @@ public class Issue4ServicesTests : GameTest
 
         var gui = new GameObject("Gui").AddComponent<GuiManager>();
         var dialog = new GameObject("LogDialog").AddComponent<UILogHandler>();
-        dialog.messageLog = Label("Message");
-        dialog.versionLabel = Label("Version");
+        dialog.messageLog = Add<UILabel>("Message");
+        dialog.versionLabel = Add<UILabel>("Version");
         dialog.tabs = new List<LogTabController>();
         foreach (var type in new[] { BFLogType.Normal, BFLogType.Exception })
         {
@@ -90,7 +80,7 @@ public class Issue4ServicesTests : GameTest
     [Fact]
     public void OptionSwitchesSaveTheChoiceMuteMusicAndSilenceSounds()
     {
-        var profile = SingletonMono<FHPlayerProfile>.instance;
+        var profile = Profile;
         profile.music = true;
         profile.sound = false;
         var audio = new GameObject("Audio").AddComponent<FHAudioManager>();
@@ -125,25 +115,21 @@ public class Issue4ServicesTests : GameTest
     public void NotificationsRefreshGiftsKeepTheTokenAndScheduleRemindersOnPause()
     {
         StartServer();
-        var account = server.State.NewAccount();
-        account.sig = "s1";
+        var account = SignIn("Ann");
         account.heart = 3;
         account.heartRefillAt = DateTime.UtcNow.AddSeconds(100);
-        var profile = SingletonMono<FHPlayerProfile>.instance;
-        profile.memberID = account.memberID;
-        profile.sig = "s1";
+        var profile = Profile;
         FirebaseApp.TestStatus = DependencyStatus.Available;
         LocalNotificationManager.CancelAll();
-        SceneManager.LoadScene("MainMenu");
-        FrameLoop.Step();
+        LoadScene("MainMenu");
         new GameObject("Localization").AddComponent<FHLocalization>();
         var timer = new GameObject("HeartTimer").AddComponent<BFUITime>();
-        timer.timeLabel = Label("Time");
-        timer.heartLabel = Label("Hearts");
+        timer.timeLabel = Add<UILabel>("Time");
+        timer.heartLabel = Add<UILabel>("Hearts");
         var box = new GameObject("Box").AddComponent<BFUIBoxTotal>();
         box.withGiftObject = new GameObject("With");
         box.withoutGiftObject = new GameObject("Without");
-        box.countLabel = Label("Count");
+        box.countLabel = Add<UILabel>("Count");
         var manager = SingletonMono<BFNotificationManager>.instance;
         RunUntil(() => timer.heartLabel.text == "3" && box.countLabel.text == "0");
 
@@ -158,9 +144,9 @@ public class Issue4ServicesTests : GameTest
         FrameLoop.ApplicationPause(true);
         var scheduled = LocalNotificationManager.scheduled;
         Assert.Equal(new[] { BFNotificationType.DailyGift, BFNotificationType.Fullheart }, scheduled.ConvertAll(n => n.type));
-        Assert.Equal(ManualSingletonMono<FHLocalization>.instance.GetString(1039), scheduled[0].message);
+        Assert.Equal(Text(1039), scheduled[0].message);
         Assert.Equal(13, DateTime.Now.Add(scheduled[0].delay).AddSeconds(1).Hour);
-        Assert.Equal(ManualSingletonMono<FHLocalization>.instance.GetString(1040), scheduled[1].message);
+        Assert.Equal(Text(1040), scheduled[1].message);
         Assert.InRange(scheduled[1].delay.TotalSeconds, 104, 107.5);
         FrameLoop.ApplicationPause(false);
         Assert.Empty(LocalNotificationManager.scheduled);
@@ -197,7 +183,7 @@ public class Issue4ServicesTests : GameTest
         finally { Advertisement.TestAd = null; }
 
         var item = new GameObject("AdsItem").AddComponent<BFAdsItem>();
-        var text = Label("Description");
+        var text = Add<UILabel>("Description");
         Set(item, "descriptionText", text);
         item.Setup(null, new AdsItemInfo());
         Assert.Equal("Interstitial", text.text);
@@ -212,7 +198,7 @@ public class Issue4ServicesTests : GameTest
     {
         new GameObject("Localization").AddComponent<FHLocalization>();
         var title = new GameObject("StageTitle").AddComponent<BFStageTitle>();
-        var label = Label("StageLabel");
+        var label = Add<UILabel>("StageLabel");
         var stage = new GameObject("Stage");
         var animator = stage.AddComponent<Animator>();
         Set(title, "m_StageLabel", label);
@@ -222,7 +208,7 @@ public class Issue4ServicesTests : GameTest
         title.StartCoroutine(title.ShowMission("Stage 3"));
         Assert.True(stage.activeSelf);
         Assert.Equal(("Stage 3", 1), (label.text, (int)animator.parameters["type"]));
-        string start = ManualSingletonMono<FHLocalization>.instance.GetString(3202);
+        string start = Text(3202);
         RunUntil(() => label.text == start);
         Assert.InRange(Time.time, 2.5f, 2.6f);
         Assert.Equal(2, animator.parameters["type"]);

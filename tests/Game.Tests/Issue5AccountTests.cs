@@ -39,7 +39,7 @@ public class Issue5AccountTests : Issue5Test
         GuiManager.ShowPanel(f);
         Assert.True(Active(f, "systemLogoutButton") && !Active(f, "systemLoginButton"));
         f.OnLogoutButtonClick();
-        RunUntil(() => FHPlayerProfile.instance.memberID != me.memberID && FHPlayerProfile.instance.memberID != "");
+        RunUntil(() => Profile.memberID != me.memberID && Profile.memberID != "");
         Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
     }
 
@@ -63,7 +63,7 @@ public class Issue5AccountTests : Issue5Test
         d.passInput.value = "secret1";
         d.OnLoginClick();
         RunUntil(() => !d.gameObject.activeSelf);
-        var p = FHPlayerProfile.instance;
+        var p = Profile;
         Assert.Equal((owner.memberID, 4321L, LoginType.System, "bob@x.org"), (p.memberID, p.gold, SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
     }
 
@@ -71,7 +71,7 @@ public class Issue5AccountTests : Issue5Test
     public void LoginAtStartUsesTheSavedLoginType()
     {
         StartServer();
-        var p = FHPlayerProfile.instance;
+        var p = Profile;
         var eve = SignIn("Eve");
         eve.email = "eve@x.org";
         SavedSettings.instance.loginType = LoginType.System;

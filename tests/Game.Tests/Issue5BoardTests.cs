@@ -13,7 +13,7 @@ public class Issue5BoardTests : Issue5Test
         Fill(row.AddComponent<BoardItemController>());
         b.boardItemController = row;
         var e = Fill(Fill(b).editboardController);
-        e.contentInput.label = Make<UILabel>("InputLabel", e.contentInput.transform);
+        e.contentInput.label = Add<UILabel>("InputLabel", e.contentInput.transform);
         e.gameObject.SetActive(false);
         return b;
     }

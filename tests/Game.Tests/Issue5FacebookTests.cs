@@ -35,7 +35,7 @@ public class Issue5FacebookTests : Issue5Test
         RunUntil(() => GUIMessageDialog.isShowing);
         Assert.Equal(Text(8019, "AnnL", "7"), box.contentLabel.text);
         box.OnOkClick();
-        RunUntil(() => FHPlayerProfile.instance.memberID == linked.memberID && Friends(f).Length == 2 && !f.loadingPanel.activeSelf);
+        RunUntil(() => Profile.memberID == linked.memberID && Friends(f).Length == 2 && !f.loadingPanel.activeSelf);
         Assert.Equal((LoginType.Facebook, true), (SavedSettings.instance.loginType, SavedSettings.instance.isLinkedFacebook));
         Assert.Equal(Text(3017) + ",[D1FF00FF]Ann Lee![-]", f.welcomeLabel.text);
         Assert.True(f.facebookInviteButton.gameObject.activeSelf);
@@ -68,8 +68,8 @@ public class Issue5FacebookTests : Issue5Test
         f.OnFacebookLogout();
         f.confirmLogoutDialog.confirmInput.value = "LOGOUT";
         f.confirmLogoutDialog.OnOKClick();
-        RunUntil(() => FHPlayerProfile.instance.memberID != "" && linked.sig == "");
-        Assert.NotEqual(linked.memberID, FHPlayerProfile.instance.memberID);
+        RunUntil(() => Profile.memberID != "" && linked.sig == "");
+        Assert.NotEqual(linked.memberID, Profile.memberID);
         Assert.Equal((false, LoginType.Normal), (FB.IsLoggedIn, SavedSettings.instance.loginType));
     }
 
@@ -92,7 +92,7 @@ public class Issue5FacebookTests : Issue5Test
         Assert.Equal(("kj7", "kim@x.org"), (me.kjId, me.email));
         Assert.True(f.kjClubLogoutButton.activeSelf && f.welcomeLabel.text.Contains("kim@x.org"));
         f.OnLogoutKJClubButtonClick();
-        RunUntil(() => FHPlayerProfile.instance.memberID != me.memberID && FHPlayerProfile.instance.memberID != "");
+        RunUntil(() => Profile.memberID != me.memberID && Profile.memberID != "");
         Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
     }
 }

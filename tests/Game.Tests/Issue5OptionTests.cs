@@ -26,13 +26,13 @@ public class Issue5OptionTests : Issue5Test
         (o.dialogLanguage, o.dialogAvatar, o.dialogCountry) = (lang.gameObject, avatar.gameObject, country.gameObject);
         o.dialogNickname = Dialog<BFNicknameDialog>("Nickname", t).gameObject;
         Fill(Fill(o).selectOption);
-        for (int i = 0; i < 2; i++) Make<UIShopTabController>("Tab" + i, o.tabs.transform).dataIndex = i;
+        for (int i = 0; i < 2; i++) Add<UIShopTabController>("Tab" + i, o.tabs.transform).dataIndex = i;
         GuiManager.instance.guiBFOption = o;
         o.gameObject.SetActive(false);
         var menu = new GameObject("MainMenu");
         menu.SetActive(false);
         FHMainMenuPanel.instance = menu.AddComponent<FHMainMenuPanel>();
-        hud = FHMainMenuPanel.instance.uiUser = Fill(Make<FHPlayerHudPanel>("Hud", menu.transform));
+        hud = FHMainMenuPanel.instance.uiUser = Fill(Add<FHPlayerHudPanel>("Hud", menu.transform));
         return o;
     }
 
@@ -42,7 +42,7 @@ public class Issue5OptionTests : Issue5Test
         StartServer();
         var me = SignIn("Ann", 12);
         me.countryCode = "VN";
-        var p = FHPlayerProfile.instance;
+        var p = Profile;
         p.countryCode = "VN"; p.LoginCountry = "KR"; p.avatar = server.BaseUrl + "/pic/ann.png";
         FHPlayerHudPanel hud;
         var o = MakeOptions(out hud);
@@ -100,7 +100,7 @@ public class Issue5OptionTests : Issue5Test
         RunUntil(() => nick.okButton.isEnabled);
         nick.OnOkButton_Click();
         RunUntil(() => !o.dialogNickname.activeSelf);
-        Assert.Equal(("Zed", 1, 1, "Zed"), (me.user_name, me.user_name_changed, FHPlayerProfile.instance.user_name_changed, hud.nameLabel.text));
+        Assert.Equal(("Zed", 1, 1, "Zed"), (me.user_name, me.user_name_changed, Profile.user_name_changed, hud.nameLabel.text));
         o.OnNickname();
         Assert.Equal(Text((int)FHLocalization.TID.BF_PLUGIN_NOTIFY_RETYPE_NICK), box.contentLabel.text);
     }

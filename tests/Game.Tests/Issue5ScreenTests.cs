@@ -11,15 +11,15 @@ public class Issue5ScreenTests : Issue5Test
     {
         var r = new GameObject("guiBFRanking").AddComponent<BFUIRanking>();
         r.tabs = new UIRankingTabController[3];
-        for (int i = 0; i < 3; i++) (r.tabs[i] = Fill(Make<UIRankingTabController>("Tab" + i, r.transform))).RankType = (BFRankingType)i;
+        for (int i = 0; i < 3; i++) (r.tabs[i] = Fill(Add<UIRankingTabController>("Tab" + i, r.transform))).RankType = (BFRankingType)i;
         var row = Fill(Fill(r).itemTemplate);
         Transform t = row.transform;
         Go("BG", t);
         Go("BGmine", t).SetActive(false);
-        Make<UILabel>("level", t);
-        Make<UITexture>("user_pic", t);
-        Make<UISprite>("user_spr", t);
-        Make<UILabel>("counts", Go("trophy", t).transform);
+        Add<UILabel>("level", t);
+        Add<UITexture>("user_pic", t);
+        Add<UISprite>("user_spr", t);
+        Add<UILabel>("counts", Go("trophy", t).transform);
         foreach (var m in new[] { "medal_", "legend_medal_" })
             for (int i = 1; i <= 3; i++) Go(m + i, t).SetActive(false);
         row.gameObject.SetActive(false);
@@ -69,10 +69,10 @@ public class Issue5ScreenTests : Issue5Test
     [Fact]
     public void HudCountersRollToTheProfileValues()
     {
-        var p = FHPlayerProfile.instance;
+        var p = Profile;
         p.gold = 3000; p.ruby = 60; p.trophy = 4;
-        var property = Fill(Make<UserPropertyController>("Property", null));
-        var trophy = Fill(Make<UserTrophyController>("Trophy", null));
+        var property = Fill(Add<UserPropertyController>("Property"));
+        var trophy = Fill(Add<UserTrophyController>("Trophy"));
         FrameLoop.Step(0.5f);
         FrameLoop.Step(0.25f);
         long gold = long.Parse(property.uiGold.text);
@@ -108,8 +108,8 @@ public class Issue5ScreenTests : Issue5Test
         GuiManager.instance.waitingObject = new GameObject("Waiting");
         var ranking = MakeRanking();
         var menu = new GameObject("Menu");
-        var events = Make<EventController>("Event", menu.transform);
-        events.sampleUniWeb = Make<UniWebView>("WebTemplate", menu.transform);
+        var events = Add<EventController>("Event", menu.transform);
+        events.sampleUniWeb = Add<UniWebView>("WebTemplate", menu.transform);
         var panel = menu.AddComponent<FHMainMenuPanel>();
         panel.eventController = events;
         panel.ShowEventWebView();
@@ -125,7 +125,7 @@ public class Issue5ScreenTests : Issue5Test
         panel.ShowEventWebView();
         Assert.False(GuiManager.instance.waitingObject.activeSelf);
 
-        var guide = Make<GuideController>("Guide", menu.transform);
+        var guide = Add<GuideController>("Guide", menu.transform);
         guide.sampleUniWeb = events.sampleUniWeb;
         FHLocalization.instance.currLang = FHLocalization.Language.Japanese;
         guide.ShowGuide();

@@ -11,69 +11,14 @@ public abstract class Issue6Test : GameTest
     protected Issue6Test()
     {
         new GameObject("Localization").AddComponent<FHLocalization>();
-        SavedSettings.instance.finishGiftTutorial = false;
         UnityEngine.Purchasing.UnityPurchasing.TestReceipt = null;
-        GUIMessageDialog.content = null;
-        GUIMessageDialog.isShowing = false;
         StartServer();
-        me = server.State.NewAccount();
-        me.sig = "sig";
-        Profile.memberID = me.memberID;
-        Profile.sig = me.sig;
+        me = SignIn("Me");
         Profile.gold = me.gold;
         Profile.ruby = me.ruby;
-        Profile.isPurchased = false;
-    }
-
-    protected static FHPlayerProfile Profile { get { return FHPlayerProfile.instance; } }
-
-    protected static GameObject Go(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent;
-        go.SetActive(active);
-        return go;
-    }
-
-    protected static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
-    {
-        return Go(name, parent, active).AddComponent<T>();
     }
 
     protected static UILabel Label(Transform parent = null, string name = "Label") { return Add<UILabel>(name, parent); }
-
-    // Gives each empty public widget, scroll view or object field of c a child of its own, as the prefab would.
-    protected static T Fill<T>(T c) where T : Component
-    {
-        foreach (var f in c.GetType().GetFields())
-            if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UIScrollView) || typeof(UIWidget).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
-                f.SetValue(c, f.FieldType == typeof(GameObject) ? Go(f.Name, c.transform) : (object)Add(f.FieldType, f.Name, c.transform));
-        return c;
-    }
-
-    static Component Add(System.Type t, string name, Transform parent) { return Go(name, parent).AddComponent(t); }
-
-    static FieldInfo Field(object o, string name)
-    {
-        for (var t = o.GetType(); ; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            if (f != null) return f;
-        }
-    }
-
-    protected static void Set(object o, string field, object value) { Field(o, field).SetValue(o, value); }
-
-    protected static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o); }
-
-    // The scene's GuiManager: each dialog a plain hidden one unless the test puts a real one in.
-    protected static GuiManager Gui()
-    {
-        var gui = Add<GuiManager>("GuiManager");
-        foreach (var f in typeof(GuiManager).GetFields())
-            if (f.FieldType == typeof(UIBaseDialogHandler)) f.SetValue(gui, Add<UIBaseDialogHandler>(f.Name, null, false));
-        return gui;
-    }
 
     // The main menu's fly targets: gold/hearts burst, chests and gifts fly to the box icon, whose badge counts them.
     protected static BFUIBoxTotal MenuEffects()
@@ -169,10 +114,5 @@ public abstract class Issue6Test : GameTest
         GuiManager.ShowPanel(shop, tab);
         RunUntil(() => !string.IsNullOrEmpty(Row(shop, 0, 0).itemName.text));
         return shop;
-    }
-
-    protected static string Text(int id, params object[] args)
-    {
-        return FHLocalization.instance.GetString(id, args);
     }
 }

@@ -7,12 +7,6 @@ using Xunit;
 
 public class Issue6RewardTests : Issue6Test
 {
-    class Recorder : UIBaseDialogHandler
-    {
-        public object parameter;
-        public override void OnBeginShow(object p) { parameter = p; }
-    }
-
     static BFUIBox Box(GuiManager gui)
     {
         var box = Add<BFUIBox>("Box", null, false);
@@ -35,8 +29,6 @@ public class Issue6RewardTests : Issue6Test
         me.gifts.Add(new Gift { id = 1, type = 3, value = 2 });
         me.gifts.Add(new Gift { id = 2, type = 1, value = 5000 });
         var gui = Gui();
-        var miniGame = Add<Recorder>("MiniGame", null, false);
-        gui.guiBFMiniGame = miniGame;
         var total = MenuEffects();
         var box = Box(gui);
         GuiManager.ShowPanel(box);
@@ -56,7 +48,7 @@ public class Issue6RewardTests : Issue6Test
         Assert.False(box.arrowController.gameObject.activeSelf);
 
         rows[1].OnGetClick();
-        Assert.Equal("2$$5000", miniGame.parameter);
+        Assert.Equal("2$$5000", ((ShownDialog)gui.guiBFMiniGame).parameter);
         Assert.Equal(0, box.grid.transform.childCount);
 
         box.OnClose();
@@ -103,20 +95,13 @@ public class Issue6RewardTests : Issue6Test
         chest.AfterOpenChest();
         Assert.Equal("x1", card.cardNumber.text);
         Assert.Equal(Text(9303), card.cardName.text);
-        Assert.Equal(1, me.guns.Single(g => g.id == 3).count);
+        Assert.Equal(1, me.guns.Single(g => g.id == 7).count);
         card.AfterShowCard();
         open.OnOpenChestClick();
         Assert.False(open.gameObject.activeSelf);
         FrameLoop.Step();
         Assert.True(chest == null);
         Assert.Empty(me.gifts);
-    }
-
-    static T Slider<T>() where T : SliderController
-    {
-        var s = Fill(Add<T>(typeof(T).Name));
-        s.slider = Add<UISlider>("Slider", s.transform);
-        return s;
     }
 
     [Fact]

@@ -8,7 +8,7 @@ public class Issue7DialogTests : Issue7Test
     public void MissionDialogListsItsItemsAndLevelUpHidesAfterThreeSeconds()
     {
         var gui = Gui();
-        var mission = Dialog<BFUIMission>("Mission");
+        var mission = Add<BFUIMission>("Mission", null, false);
         mission.grid = new GameObject("Grid").AddComponent<UIGrid>();
         mission.itemPrefab = new GameObject("MissionItem");
         gui.guiBFMission = mission;
@@ -18,7 +18,7 @@ public class Issue7DialogTests : Issue7Test
         Click(Button(mission, "OnClose"));
         Assert.False(mission.gameObject.activeSelf);
 
-        var levelUp = Dialog<BFUILevelup>("LevelUp");
+        var levelUp = Add<BFUILevelup>("LevelUp", null, false);
         levelUp.level = Label<UILabel>();
         gui.guiBFLevelUp = levelUp;
         GuiManager.ShowPanel(gui.guiBFLevelUp, 7);
@@ -30,7 +30,7 @@ public class Issue7DialogTests : Issue7Test
 
     static BFUIMiniGame MiniGame(GuiManager gui)
     {
-        var game = Dialog<BFUIMiniGame>("MiniGame");
+        var game = Add<BFUIMiniGame>("MiniGame", null, false);
         game.BtnStop = Button(game, "OnStop", "Stop");
         game.BtnBigSmall = new[] { Button(game, "OnBig", "Big"), Button(game, "OnSmall", "Small") };
         game.betMoney = Label<UILabel>();
@@ -75,7 +75,7 @@ public class Issue7DialogTests : Issue7Test
         RunUntil(() => game.objUIResult.activeSelf);
         var result = game.objUIResult.GetComponent<BFUIMiniGameResult>();
         Assert.Equal("2,000", result.goldLabel.text);
-        Assert.Equal(FHLocalization.instance.GetString((int)LocalizeIds.MINI_RESULT_SUCCESS), result.titleLabel.text);
+        Assert.Equal(Text((int)LocalizeIds.MINI_RESULT_SUCCESS), result.titleLabel.text);
         Assert.Equal(before + 2000, account.gold);
         Assert.Equal(account.gold, Profile.gold);
         Assert.Empty(account.gifts);
@@ -99,7 +99,7 @@ public class Issue7DialogTests : Issue7Test
         RunUntil(() => game.objMarkLose.activeSelf);
         var result = game.objUIResult.GetComponent<BFUIMiniGameResult>();
         Assert.True(game.objUIResult.activeSelf);
-        Assert.Equal(FHLocalization.instance.GetString((int)LocalizeIds.MINI_RESULT_FAILURE), result.titleLabel.text);
+        Assert.Equal(Text((int)LocalizeIds.MINI_RESULT_FAILURE), result.titleLabel.text);
         Assert.False(result.resultBar.activeSelf);
         Assert.Equal(before, account.gold);
         Assert.Empty(account.gifts);

@@ -7,47 +7,35 @@ using Xunit;
 
 public class Issue7GunTests : Issue7Test
 {
-    static UILabel L(GameObject card, string name) => Child<UILabel>(card, name);
-
-    static T Slider<T>(GameObject parent) where T : SliderController
-    {
-        var s = Child<T>(parent, typeof(T).Name);
-        s.slider = Child<UISlider>(s.gameObject, "Slider");
-        s.countLabel = L(s.gameObject, "Count");
-        s.backgroundObject = Child(s.gameObject, "Bg");
-        if (s is GunSliderController g) g.foreground = Child<UISprite>(s.gameObject, "Fg");
-        return s;
-    }
+    static UILabel L(Component parent, string name) => Add<UILabel>(name, parent);
 
     // The inventory dialog with its card prefab, as the scene holds it.
     static GunInventoryController Inventory(GuiManager gui)
     {
         SingletonMono<FHGunManager>.instance.gunSpriteManager = new GameObject("GunSprites").AddComponent<SpriteManager>();
-        var inventory = Dialog<GunInventoryController>("GunInventory");
-        inventory.grid = Child<UIGrid>(inventory.gameObject, "Grid");
-        var card = new GameObject("GunCard");
-        card.SetActive(false);
-        var item = card.AddComponent<GunItemController>();
-        card.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnSelectClick"));
-        item.backgroundSprite = Child<UISprite>(card, "Bg");
-        item.nameLabel = L(card, "Name").gameObject.AddComponent<FHUILabelStringID>();
-        item.levelLabel = L(card, "Level");
-        item.gunTypeLabel = L(card, "Type");
-        item.gunRateLabel = L(card, "Rate");
-        item.powerRateLabel = L(card, "Power");
-        item.betbonusLabel = L(card, "Bet");
-        item.maxhitLabel = L(card, "MaxHit");
-        item.expireTimeClock = Child<ClockController>(card, "Clock");
-        item.expireTimeClock.timeLabel = L(card, "ClockLabel");
-        item.icon = Child<UITexture>(card, "Icon");
-        item.gunsliderController = Slider<GunSliderController>(card);
-        item.upgradePanel = Child(card, "UpgradePanel");
-        item.upgradeButton = Child<UIButton>(item.upgradePanel, "Upgrade");
+        var inventory = Add<GunInventoryController>("GunInventory", null, false);
+        inventory.grid = Add<UIGrid>("Grid", inventory);
+        var item = Add<GunItemController>("GunCard", null, false);
+        item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnSelectClick"));
+        item.backgroundSprite = Add<UISprite>("Bg", item);
+        item.nameLabel = L(item, "Name").gameObject.AddComponent<FHUILabelStringID>();
+        item.levelLabel = L(item, "Level");
+        item.gunTypeLabel = L(item, "Type");
+        item.gunRateLabel = L(item, "Rate");
+        item.powerRateLabel = L(item, "Power");
+        item.betbonusLabel = L(item, "Bet");
+        item.maxhitLabel = L(item, "MaxHit");
+        item.expireTimeClock = Add<ClockController>("Clock", item);
+        item.expireTimeClock.timeLabel = L(item, "ClockLabel");
+        item.icon = Add<UITexture>("Icon", item);
+        item.gunsliderController = Slider<GunSliderController>(item);
+        item.upgradePanel = Go("UpgradePanel", item);
+        item.upgradeButton = Add<UIButton>("Upgrade", item.upgradePanel.transform);
         item.upgradeButton.onClick.Add(new EventDelegate(item, "OnUpgradeClick"));
-        item.chooseButton = Child(card, "Choose");
+        item.chooseButton = Go("Choose", item);
         item.chooseButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnChooseClick"));
-        item.upgradeTutorial = Child(card, "Tutorial");
-        inventory.itemPrefab = card;
+        item.upgradeTutorial = Go("Tutorial", item);
+        inventory.itemPrefab = item.gameObject;
         gui.guiBFGunInventory = inventory;
         return inventory;
     }
@@ -131,15 +119,14 @@ public class Issue7GunTests : Issue7Test
         SingletonMono<FHGunManager>.instance.gunSpriteManager = new GameObject("GunSprites").AddComponent<SpriteManager>();
         var card = new GameObject("ChestCard").AddComponent<GunCardController>();
         card.gunCardController = card.gameObject.AddComponent<Animator>();
-        card.cardNumber = L(card.gameObject, "Number");
-        card.gunTexture = Child<UITexture>(card.gameObject, "Gun");
-        card.cardName = L(card.gameObject, "Name");
-        card.totalTitleLabel = L(card.gameObject, "Title");
-        card.goldIcon = Child(card.gameObject, "GoldIcon");
-        var bar = Slider<GunSliderController>(card.gameObject);
-        bar.upgradeIcon = Child<UISprite>(bar.gameObject, "UpIcon");
+        card.cardNumber = L(card, "Number");
+        card.gunTexture = Add<UITexture>("Gun", card);
+        card.cardName = L(card, "Name");
+        card.totalTitleLabel = L(card, "Title");
+        card.goldIcon = Go("GoldIcon", card);
+        var bar = Slider<GunSliderController>(card);
         card.gunSliderController = bar;
-        card.goldSliderController = Slider<GoldSliderController>(card.gameObject);
+        card.goldSliderController = Slider<GoldSliderController>(card);
         bool shown = false;
         var gun = new GunChestData { gunPrefab = "Gun_Pow", gunNameID = 9301, gunlevel = 1, gunInvenCount = 3, gunCount = 2, gunRequire = 4, gunTypeEvent = GunTypeEvent.Normal };
         card.ShowCard(gun, 2, () => shown = true);
@@ -157,8 +144,8 @@ public class Issue7GunTests : Issue7Test
         RunUntil(() => card.goldSliderController.countLabel.text == "1500");
 
         var prop = new GameObject("Prop").AddComponent<GunPropertiesChange>();
-        prop.propLabel = L(prop.gameObject, "Label");
-        prop.upIcon = Child<UISprite>(prop.gameObject, "Up");
+        prop.propLabel = L(prop, "Label");
+        prop.upIcon = Add<UISprite>("Up", prop);
         prop.SetGunProp(40, 5);
         Assert.Equal("40 + 5", prop.propLabel.text);
         prop.updateGunProp(40, 45);

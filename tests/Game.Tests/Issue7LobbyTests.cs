@@ -73,26 +73,26 @@ public class Issue7LobbyTests : Issue7Test
         view.AddComponent<UIPanel>();
         view.AddComponent<UIScrollView>();
         var pages = view.AddComponent<PageController>();
-        SetPrivate(pages, "showCount", 3);
+        Set(pages, "showCount", 3);
         pages.leftArrow = Label<UISprite>().gameObject;
         pages.rightArrow = Label<UISprite>().gameObject;
         for (int map = 1; map <= 10; map++)
         {
-            var scene = Child(view, "Scene" + map);
-            var enable = Child(scene, "Enable");
-            Child(scene, "Disable");
-            Child(scene, "stageLabel");
-            var back = Child(enable, "levelback");
+            var scene = Go("Scene" + map, view.transform);
+            var enable = Go("Enable", scene.transform);
+            Go("Disable", scene.transform);
+            Go("stageLabel", scene.transform);
+            var back = Go("levelback", enable.transform);
             for (int stage = 1; stage <= 10; stage++)
             {
-                var level = Child(back, "level" + stage);
-                Child(level, "hover").SetActive(false);
-                Child(level, "levelDisable" + map);
-                var button = Child(level, "levelEnable" + map);
+                var level = Go("level" + stage, back.transform);
+                Go("hover", level.transform).SetActive(false);
+                Go("levelDisable" + map, level.transform);
+                var button = Go("levelEnable" + map, level.transform);
                 button.AddComponent<UILabel>();
                 var start = button.AddComponent<BFSingleMissionLevelEnable>();
                 button.AddComponent<UIButton>().onClick.Add(new EventDelegate(start, "OnStartMission"));
-                Child(button, "star");
+                Go("star", button.transform);
             }
         }
         var panel = view.AddComponent<BFSingleScenePanel>();
@@ -165,7 +165,7 @@ public class Issue7LobbyTests : Issue7Test
         var stage = Stage(board, 2, 3).GetComponent<UIButton>();
         Profile.heart = 0;
         Click(stage);
-        Assert.Equal(FHLocalization.instance.GetString(3076), GUIMessageDialog.content);
+        Assert.Equal(Text(3076), GUIMessageDialog.content);
         GUIMessageDialog.Close(DialogResult.Ok);
         Assert.Equal(BFShopContentType.SelectHeartPack, ((ShownDialog)gui.guiBFShopHandler).parameter);
 

@@ -26,7 +26,7 @@ public class Issue7MenuTests : Issue7Test
         var menu = new GameObject("MainMenuPanel").AddComponent<FHMainMenuPanel>();
         single = Button(menu, "OnBFSinglePlayClick", "Single");
         battle = Button(menu, "OnOnlinePlayClick", "Battle");
-        foreach (var b in new[] { single, battle }) Child(Child(b.gameObject, "Bg"), "laydar").SetActive(false);
+        foreach (var b in new[] { single, battle }) Go("laydar", Go("Bg", b).transform, false);
         menu.SingleMode = single;
         menu.BattleMode = battle;
         menu.shopEventObject = new GameObject("ShopEvent");
@@ -35,8 +35,8 @@ public class Issue7MenuTests : Issue7Test
         hud.levelLabel = Label<UILabel>();
         hud.countryFlag = Label<UISprite>();
         hud.progressBar = Label<UISprite>();
-        SetPrivate(hud, "avatar", Label<UITexture>());
-        SetPrivate(hud, "avatarSprite", Label<UISprite>());
+        Set(hud, "avatar", Label<UITexture>());
+        Set(hud, "avatarSprite", Label<UISprite>());
         menu.eventController = new GameObject("Event").AddComponent<EventController>();
         menu.eventController.sampleUniWeb = new GameObject("Web").AddComponent<UniWebView>();
         return menu;

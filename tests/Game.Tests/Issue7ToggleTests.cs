@@ -10,7 +10,7 @@ public class Issue7ToggleTests : Issue7Test
         for (int i = 0; i < 3; i++)
         {
             menus[i] = new GameObject("Circle" + i).AddComponent<FHCircleMenu>();
-            menus[i].menuRoot = Child(menus[i].gameObject, "Root");
+            menus[i].menuRoot = Go("Root", menus[i]);
         }
         FrameLoop.Step();
         menus[0].Toggle(FHCircleMenuType.GoldPacks);
@@ -24,8 +24,8 @@ public class Issue7ToggleTests : Issue7Test
     public void HoldingOneSecondShowsToggleOffForThreeSeconds()
     {
         var container = new GameObject("MultiToggle").AddComponent<UIMultiPlayerToggle>();
-        var hold = container.enableToggleOff = Child<UIMultiPlayerEnableToggleOff>(container.gameObject, "Enable");
-        var off = container.toggleOff = Child<UIMultiPlayerToggleOff>(container.gameObject, "Off");
+        var hold = container.enableToggleOff = Add<UIMultiPlayerEnableToggleOff>("Enable", container);
+        var off = container.toggleOff = Add<UIMultiPlayerToggleOff>("Off", container);
         hold.container = off.container = container;
         off.gameObject.SetActive(false);
         FrameLoop.Step();

@@ -5,7 +5,6 @@ using Facebook.Unity;
 using ServerStandIn;
 using SocketIOClient.Messages;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 9: the online rooms through the room client and the room server stand-in.
@@ -16,51 +15,30 @@ public class Issue9OnlineTests : GameTest
     BFUIWaitingRoom dialog;
     FHRoomClient other;
 
-    static string SceneName { get { return SceneManager.GetActiveScene().name; } }
-    static FHPlayerProfile Profile { get { return FHPlayerProfile.instance; } }
-
-    static T Add<T>(string name, Component parent = null, bool active = true) where T : Component { return Go(name, parent, active).AddComponent<T>(); }
-
-    static GameObject Go(string name, Component parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        go.SetActive(active);
-        return go;
-    }
-
     // Frames with a little real time each, so the socket replies arrive.
     static void Wait(Func<bool> done) { RunUntil(() => { Thread.Sleep(2); return done(); }); }
-
-    static void Load(string scene) { SceneManager.LoadScene(scene); FrameLoop.Step(); }
 
     static void Send(IMessage m) { FHNetworkManager.SendMessageToServer(m); }
 
     public Issue9OnlineTests()
     {
-        SavedSettings.instance.loginType = LoginType.Normal;
-        SavedSettings.instance.finishOnlineTutorial = false;
-        FB.Posts.Clear();
         FHNetworkManager.client.MakeDisconnect();
         StartServer();
-        me = server.State.NewAccount();
-        me.sig = "sig-me"; me.user_name = "Me"; me.trophy = 5;
-        Profile.memberID = me.memberID; Profile.sig = me.sig; Profile.user_name = me.user_name; Profile.trophy = me.trophy; Profile.gold = me.gold;
+        me = SignIn("Me");
+        me.trophy = Profile.trophy = 5;
+        Profile.gold = me.gold;
     }
 
     public override void Dispose()
     {
-        FB.LogOut();
         FHNetworkManager.client.MakeDisconnect();
-        FB.TestAccessToken = null;
-        SavedSettings.instance.loginType = LoginType.Normal;
         base.Dispose();
     }
 
     // The TablesRoom scene: its GuiManager with the waiting room, and the lobby.
     FHTableRoomController Lobby()
     {
-        Load("TablesRoom");
+        LoadScene("TablesRoom");
         gui = Add<GuiManager>("GuiManager");
         dialog = Add<BFUIWaitingRoom>("WaitingRoom", null, false);
         dialog.objPlayers = new[] { Go("P1", dialog), Go("P2", dialog) };
@@ -220,7 +198,7 @@ public class Issue9OnlineTests : GameTest
         Assert.True(SavedSettings.instance.finishOnlineTutorial);
         Assert.Equal(new[] { "Me 10 900 +200", "Rival 1 300 +00" }, rows.Select(r => r.nameLabel.text + " " + r.trophyLabel.text + " " + r.scoreLabel.text + " " + r.tableBonusLabel.text));
         Assert.Equal("+0", panel.tableGoldController.goldLabel.text);
-        Assert.Equal(FHLocalization.instance.GetString(3092), panel.resultBattleLabel.text);
+        Assert.Equal(Text(3092), panel.resultBattleLabel.text);
         Assert.False(panel.starObjects[1].transform.Find("enable").gameObject.activeSelf);
         Assert.True(panel.withGiftObject.activeSelf);
         Assert.Equal("FB_ui_result_onebar", rows[0].GetComponent<UISprite>().spriteName);
@@ -246,7 +224,7 @@ public class Issue9OnlineTests : GameTest
         Wait(() => panel.starObjects[0].transform.Find("enable").gameObject.activeSelf && panel.resultItemControllers[1].localRank.rankLabel.text != "");
         var mine = panel.resultItemControllers[1];
         Assert.Equal("Me", mine.nameLabel.text);
-        Assert.Equal(FHLocalization.instance.GetString(3089), panel.resultBattleLabel.text);
+        Assert.Equal(Text(3089), panel.resultBattleLabel.text);
         Assert.Equal(6, Profile.trophy);
         Assert.Equal("(2)", mine.localRank.rankLabel.text);
         Assert.Equal("1", mine.localRank.rankChangeLabel.text);
@@ -319,15 +297,6 @@ public class Issue9OnlineTests : GameTest
 
 public class Issue9ControlTests : GameTest
 {
-    static T Slider<T>() where T : SliderController
-    {
-        var s = new GameObject(typeof(T).Name).AddComponent<T>();
-        s.slider = new GameObject("Slider").AddComponent<UISlider>();
-        s.countLabel = new GameObject("Count").AddComponent<UILabel>();
-        s.backgroundObject = new GameObject("Bg");
-        return s;
-    }
-
     [Fact]
     public void SlidersCountUpOverTimeShakeAndFinishOnce()
     {
