@@ -4,6 +4,7 @@
 //    "assets":{"<assetName>":{"type":"TextAsset","text":"..."} | {"type":"TextAsset","base64":"..."} | {"type":"<Texture2D|Sprite|AudioClip|GameObject|...>"}, ...},
 //    "manifest":{"<bundle>":{"hash":"<32 hex>","dependencies":["<bundle>", ...]}, ...}}
 // "manifest" is present only in the platform's manifest bundle; its asset "AssetBundleManifest" is that manifest.
+// Bundles are not cached, so a manifest's "hash" is not read (GetAssetBundleHash gives an empty Hash128).
 // Assets load by full name or by file name without folder and extension, ignoring case.
 using System;
 using System.Collections.Generic;
@@ -31,8 +32,7 @@ namespace UnityEngine
                 b.assets = root.TryGetProperty("assets", out var a) ? a.Clone() : default;
                 if (root.TryGetProperty("manifest", out var m))
                     b.manifest = new AssetBundleManifest(m.EnumerateObject().ToDictionary(p => p.Name,
-                        p => (p.Value.TryGetProperty("hash", out var h) ? Hash128.Parse(h.GetString()) : new Hash128(),
-                              p.Value.TryGetProperty("dependencies", out var d) ? d.EnumerateArray().Select(x => x.GetString()).ToArray() : new string[0])));
+                        p => p.Value.TryGetProperty("dependencies", out var d) ? d.EnumerateArray().Select(x => x.GetString()).ToArray() : new string[0]));
             }
             catch (Exception) { Debug.LogError("Failed to decompress data for the AssetBundle 'Memory'."); return null; }
             if (!loaded.Add(b.name)) { Debug.LogError("The AssetBundle 'Memory' can't be loaded because another AssetBundle with the same files is already loaded."); return null; }
@@ -81,14 +81,6 @@ namespace UnityEngine
             FrameLoop.nextFrame.Add(r.Finish);
             return r;
         }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (destroyed) return;
-            loaded.Remove(name);
-            if (unloadAllLoadedObjects) foreach (var o in cache.Values) DestroyImmediate(o);
-            destroyed = true;
-        }
     }
 
     public class AssetBundleRequest : AsyncOperation
@@ -98,43 +90,21 @@ namespace UnityEngine
 
     public sealed class AssetBundleManifest : Object
     {
-        readonly Dictionary<string, (Hash128 hash, string[] deps)> bundles;
-        internal AssetBundleManifest(Dictionary<string, (Hash128, string[])> bundles) { this.bundles = bundles; name = "AssetBundleManifest"; }
+        readonly Dictionary<string, string[]> bundles;
+        internal AssetBundleManifest(Dictionary<string, string[]> bundles) { this.bundles = bundles; name = "AssetBundleManifest"; }
         public string[] GetAllAssetBundles() => bundles.Keys.ToArray();
         public string[] GetAllAssetBundlesWithVariant() => bundles.Keys.Where(k => k.Contains('.')).ToArray();
-        public Hash128 GetAssetBundleHash(string assetBundleName) => bundles.TryGetValue(assetBundleName, out var b) ? b.hash : new Hash128();
+        public Hash128 GetAssetBundleHash(string assetBundleName) => new Hash128();
         public string[] GetAllDependencies(string assetBundleName)
         {
             var all = new List<string>();
-            void Add(string n) { if (bundles.TryGetValue(n, out var b)) foreach (var d in b.deps) if (!all.Contains(d)) { all.Add(d); Add(d); } }
+            void Add(string n) { if (bundles.TryGetValue(n, out var deps)) foreach (var d in deps) if (!all.Contains(d)) { all.Add(d); Add(d); } }
             Add(assetBundleName);
             return all.ToArray();
         }
     }
 
-    [Serializable]
-    public struct Hash128 : IEquatable<Hash128>
-    {
-        readonly uint u0, u1, u2, u3;
-        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { u0 = u32_0; u1 = u32_1; u2 = u32_2; u3 = u32_3; }
-        public static Hash128 Parse(string hashString)
-        {
-            var s = (hashString ?? "").PadRight(32, '0');
-            uint P(int i) { uint v = 0; for (int k = 0; k < 8; k++) v |= (uint)Convert.ToInt32(s.Substring(i * 8 + k, 1), 16) << (4 * (k ^ 1)); return v; }
-            return new Hash128(P(0), P(1), P(2), P(3));
-        }
-        public override string ToString()
-        {
-            var sb = new StringBuilder();
-            foreach (var u in new[] { u0, u1, u2, u3 }) for (int k = 0; k < 8; k++) sb.Append("0123456789abcdef"[(int)(u >> (4 * (k ^ 1))) & 15]);
-            return sb.ToString();
-        }
-        public static bool operator ==(Hash128 a, Hash128 b) => a.Equals(b);
-        public static bool operator !=(Hash128 a, Hash128 b) => !a.Equals(b);
-        public bool Equals(Hash128 o) => u0 == o.u0 && u1 == o.u1 && u2 == o.u2 && u3 == o.u3;
-        public override bool Equals(object o) => o is Hash128 h && Equals(h);
-        public override int GetHashCode() => HashCode.Combine(u0, u1, u2, u3);
-    }
+    public struct Hash128 { }
 
     public static class Caching
     {

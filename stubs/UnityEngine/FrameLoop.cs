@@ -8,24 +8,19 @@ namespace UnityEngine
 {
     public static class FrameLoop
     {
-        internal enum Phase { Fixed, Update, EndOfFrame }
-        internal static Phase phase = Phase.EndOfFrame;
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly List<(float due, Action act)> timers = new List<(float, Action)>();
         internal static readonly List<Action> nextFrame = new List<Action>();
         internal static readonly List<(Task task, Action done)> pendingTasks = new List<(Task, Action)>();
 
         public static bool QuitRequested { get; set; }
 
-        internal static void Delay(float seconds, Action act) => timers.Add((Time.time + seconds, act));
         internal static void Await(Task task, Action done) { lock (pendingTasks) pendingTasks.Add((task, done)); }
 
         // One frame: time, finished background work, queued scene loads, Start, FixedUpdate, Update, Invoke,
-        // coroutines, LateUpdate, end-of-frame coroutines, delayed and end-of-frame Destroy.
+        // coroutines, end-of-frame Destroy.
         public static void Step(float deltaTime = 1f / 30f)
         {
             Time.Advance(deltaTime);
-            phase = Phase.Update;
             CompleteTasks();
             foreach (var a in Take(nextFrame)) a();
             foreach (var mb in MonoBehaviour.live.ToArray())
@@ -33,19 +28,14 @@ namespace UnityEngine
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
-                Time.inFixed = true; phase = Phase.Fixed;
+                Time.inFixed = true;
                 Call("FixedUpdate");
                 Time.inFixed = false;
-                Coroutines(Phase.Fixed);
             }
-            phase = Phase.Update;
             Call("Update");
             MonoBehaviour.RunInvokes();
-            Coroutines(Phase.Update);
-            Call("LateUpdate");
-            phase = Phase.EndOfFrame;
-            Coroutines(Phase.EndOfFrame);
-            foreach (var t in timers.ToArray()) if (t.due <= Time.time) { timers.Remove(t); t.act(); }
+            foreach (var c in Coroutine.running.ToArray())
+                if (!c.done && c.Ready()) c.Resume();
             foreach (var o in Take(pendingDestroy)) Object.DestroyImmediate(o);
         }
 
@@ -67,7 +57,7 @@ namespace UnityEngine
         {
             foreach (var go in GameObject.all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
             GameObject.all.Clear(); MonoBehaviour.live.Clear(); Coroutine.running.Clear(); MonoBehaviour.invokes.Clear();
-            pendingDestroy.Clear(); timers.Clear(); nextFrame.Clear();
+            pendingDestroy.Clear(); nextFrame.Clear();
             lock (pendingTasks) pendingTasks.Clear();
             AssetBundle.loaded.Clear();
             SceneManagement.SceneManager.ResetScenes();
@@ -83,12 +73,6 @@ namespace UnityEngine
                 if (mb.started && !mb.destroyed && mb.enabledRaw && mb.gameObject.activeInHierarchy) mb.Message(message);
         }
 
-        static void Coroutines(Phase phase)
-        {
-            foreach (var c in Coroutine.running.ToArray())
-                if (!c.done && c.Ready(phase)) c.Resume();
-        }
-
         static void CompleteTasks()
         {
             (Task task, Action done)[] pending;
@@ -102,21 +86,20 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float dt, unscaledDt, t, realT;
+        static float dt, t, realT;
         internal static bool inFixed;
+        internal static float fixedTime;
+        internal static int frameCount;
         public static float time => inFixed ? fixedTime : t;
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
-        public static float unscaledDeltaTime => unscaledDt;
         public static float realtimeSinceStartup => realT;
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
         internal static void Advance(float d)
         {
-            frameCount++; unscaledDt = d; dt = d * timeScale;
+            frameCount++; dt = d * timeScale;
             t += dt; realT += d;
         }
-        internal static void ResetTime() { dt = unscaledDt = t = realT = fixedTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
+        internal static void ResetTime() { dt = t = realT = fixedTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
     }
 }

@@ -17,11 +17,6 @@ namespace UnityEngine
         public bool activeInHierarchy => !isAsset && !destroyed && activeSelfRaw && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name) : this(name, false) { ActivateTree(); }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) Attach((Component)Activator.CreateInstance(t, true), false);
-            ActivateTree();
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name; isAsset = asset;
@@ -114,10 +109,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed) any |= mb.Message(method, value, true);
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
         }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var g in Tree(false)) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         internal void DestroyNow()
         {
@@ -139,15 +130,12 @@ namespace UnityEngine
         public Transform transform => gameObject?.transform;
         public override string name { get => gameObject?.name; set { if (gameObject != null) gameObject.name = value; } }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method, options);
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, value, options);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(method, value, options);
 
         internal virtual void OnActivate() { awoken = true; }
         internal virtual void OnDeactivate() { }

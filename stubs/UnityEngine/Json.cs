@@ -13,15 +13,15 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = Make(false), pretty = Make(true);
+        static readonly JsonSerializerOptions options = Make();
 
-        static JsonSerializerOptions Make(bool indented)
+        static JsonSerializerOptions Make()
         {
             var resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(UnityContract);
             return new JsonSerializerOptions
             {
-                WriteIndented = indented, TypeInfoResolver = resolver,
+                TypeInfoResolver = resolver,
                 NumberHandling = JsonNumberHandling.AllowReadingFromString | JsonNumberHandling.AllowNamedFloatingPointLiterals,
                 Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip,
                 Converters = { new LenientString(), new LenientInt() },
@@ -64,8 +64,7 @@ namespace UnityEngine
             public override void Write(Utf8JsonWriter w, int v, JsonSerializerOptions o) => w.WriteNumberValue(v);
         }
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type)
         {
@@ -76,16 +75,13 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json)) return;
-            var fresh = JsonSerializer.Deserialize(json, objectToOverwrite.GetType(), options);
+            var type = objectToOverwrite.GetType();
+            var fresh = JsonSerializer.Deserialize(json, type, options);
+            var fields = options.GetTypeInfo(type).Properties;
             using var doc = JsonDocument.Parse(json);
             foreach (var p in doc.RootElement.EnumerateObject())
-            {
-                FieldInfo f = null;
-                for (var t = objectToOverwrite.GetType(); f == null && t != null; t = t.BaseType)
-                    f = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Object).IsAssignableFrom(f.FieldType))
-                    f.SetValue(objectToOverwrite, f.GetValue(fresh));
-            }
+                foreach (var f in fields)
+                    if (f.Name == p.Name) f.Set(objectToOverwrite, f.Get(fresh));
         }
     }
 }

@@ -58,7 +58,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
         internal TextAsset(byte[] data) { this.data = data; }
-        public byte[] bytes => data;
         public string text
         {
             get

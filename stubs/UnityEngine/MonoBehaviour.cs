@@ -63,15 +63,7 @@ namespace UnityEngine
             live.Remove(this);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Start(routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var m = Find(GetType(), methodName, -1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Start(e, methodName);
-        }
-        internal Coroutine Start(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) return null;
             if (!gameObject.activeInHierarchy)
@@ -79,14 +71,15 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, methodName);
+            var c = new Coroutine(this, routine);
             Coroutine.running.Add(c);
             c.Resume();
             return c;
         }
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Coroutine.running.ToArray()) if (c.owner == this && c.routine == routine) c.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (var c in Coroutine.running.ToArray()) if (c.owner == this && c.method == methodName) c.Stop(); }
+        // Stops only coroutines started by name, and the code starts none by name: nothing to stop.
+        public void StopCoroutine(string methodName) { }
         public void StopAllCoroutines() { foreach (var c in Coroutine.running.ToArray()) if (c.owner == this) c.Stop(); }
 
         internal sealed class Invocation { public MonoBehaviour owner; public string method; public float due; }
@@ -106,14 +99,12 @@ namespace UnityEngine
         internal static readonly List<Coroutine> running = new List<Coroutine>();
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string method;
         internal Coroutine waiter, child;
         internal object waitFor;
         internal float until;
         internal int frame;
-        internal FrameLoop.Phase at;
         internal bool done;
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { this.owner = owner; this.routine = routine; this.method = method; }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
         internal void Stop()
         {
@@ -127,7 +118,7 @@ namespace UnityEngine
         internal void Resume()
         {
             if (done) return;
-            waitFor = null; child = null; frame = Time.frameCount; at = FrameLoop.phase;
+            waitFor = null; child = null; frame = Time.frameCount;
             bool more;
             try { more = routine.MoveNext(); }
             catch (Exception ex) { Debug.LogException(ex); more = false; }
@@ -138,7 +129,7 @@ namespace UnityEngine
             {
                 case WaitForSeconds s: until = Time.time + s.seconds; break;
                 case IEnumerator e:
-                    var c = owner.Start(e, null);
+                    var c = owner.StartCoroutine(e);
                     if (c == null) return;
                     child = c; y = c; break;
             }
@@ -146,25 +137,21 @@ namespace UnityEngine
             if (y is Coroutine cc) { if (cc.done) waitFor = null; else cc.waiter = this; }
         }
 
-        // Whether the coroutine may go on in this phase of the frame.
-        internal bool Ready(FrameLoop.Phase phase)
+        // Whether the coroutine may go on in this frame's coroutine step (a waited-for coroutine resumes it when it ends).
+        internal bool Ready()
         {
-            if (frame == Time.frameCount && !(waitFor is WaitForEndOfFrame && at < FrameLoop.Phase.EndOfFrame)) return false;
+            if (frame == Time.frameCount) return false;
             switch (waitFor)
             {
-                case WaitForEndOfFrame _: return phase == FrameLoop.Phase.EndOfFrame;
-                case WaitForFixedUpdate _: return phase == FrameLoop.Phase.Fixed;
-                case WaitForSeconds _: return phase == FrameLoop.Phase.Update && Time.time >= until;
-                case Coroutine c: return false;
-                case AsyncOperation op: return phase == FrameLoop.Phase.Update && op.isDone;
-                default: return phase == FrameLoop.Phase.Update;
+                case WaitForSeconds _: return Time.time >= until;
+                case Coroutine _: return false;
+                case AsyncOperation op: return op.isDone;
+                default: return true;
             }
         }
     }
 
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityWebRequest, download/upload handlers, WWWForm and WWW.UnEscapeURL over System.Net.Http;
+// Stand-in for the Unity engine: UnityWebRequest, download handlers, WWWForm and WWW.UnEscapeURL over System.Net.Http;
 // the request runs in the background and is completed by the frame loop on the main thread.
 using System;
 using System.Collections.Generic;
@@ -13,44 +13,38 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
-        CancellationTokenSource cancel;
+        readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        readonly string url, method;
+        byte[] body;
         AsyncOperation operation;
 
-        public string url { get; set; }
-        public string method { get; set; } = "GET";
-        public int timeout { get; set; }
-        public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
+        public DownloadHandler downloadHandler { get; }
         public bool isDone { get; private set; }
         public bool isError { get; private set; }
-        public bool isHttpError => responseCode >= 400;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public float downloadProgress => isDone ? 1f : 0f;
 
-        public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
+        UnityWebRequest(string url, string method, DownloadHandler downloadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; }
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerBuffer() };
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer());
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
-            var r = new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandlerBuffer(), uploadHandler = new UploadHandlerRaw(formData.data) };
+            var r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer()) { body = formData.data };
             foreach (var h in formData.headers) r.SetRequestHeader(h.Key, h.Value);
             return r;
         }
-        public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerAssetBundle() };
+        public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerAssetBundle());
         public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) => GetAssetBundle(uri);
-        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerTexture() };
+        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerTexture());
 
         public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
 
-        public AsyncOperation Send() => SendWebRequest();
-        public AsyncOperation SendWebRequest()
+        public AsyncOperation Send()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its fields cannot be altered");
             operation = new AsyncOperation();
-            cancel = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource();
             var msg = new HttpRequestMessage(new HttpMethod(method), url);
-            if (uploadHandler?.data != null) msg.Content = new ByteArrayContent(uploadHandler.data);
+            if (body != null) msg.Content = new ByteArrayContent(body);
             foreach (var h in requestHeaders)
                 if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value))
                 {
@@ -64,21 +58,21 @@ namespace UnityEngine.Networking
                 using var resp = await client.SendAsync(msg, token).ConfigureAwait(false);
                 return ((long)resp.StatusCode, resp.ReasonPhrase, await resp.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false));
             });
-            // Completed on the main thread by the frame loop: HTTP errors set error and responseCode,
-            // a failed connection (or timeout, abort) sets isError.
+            // Completed on the main thread by the frame loop: an HTTP error sets error,
+            // a failed connection (or abort) sets isError.
             FrameLoop.Await(task, () =>
             {
                 if (task.IsCompletedSuccessfully)
                 {
-                    (responseCode, var reason, var body) = task.Result;
-                    if (responseCode >= 400) error = "HTTP/1.1 " + responseCode + " " + reason;
-                    downloadHandler?.Complete(body, responseCode < 400);
+                    var (status, reason, data) = task.Result;
+                    if (status >= 400) error = "HTTP/1.1 " + status + " " + reason;
+                    downloadHandler.Complete(data, status < 400);
                 }
                 else
                 {
                     isError = true;
                     var ex = task.Exception?.GetBaseException();
-                    error = ex == null || ex is TaskCanceledException ? "Request aborted or timed out" : ex.Message;
+                    error = ex == null || ex is TaskCanceledException ? "Request aborted" : ex.Message;
                 }
                 isDone = true;
                 operation.Finish();
@@ -86,7 +80,7 @@ namespace UnityEngine.Networking
             return operation;
         }
 
-        public void Dispose() => cancel?.Cancel();
+        public void Dispose() => cancel.Cancel();
     }
 
     public class DownloadHandler
@@ -117,15 +111,6 @@ namespace UnityEngine.Networking
             if (ok) assetBundle = AssetBundle.LoadFromMemory(body);
         }
         public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
-    }
-
-    public class UploadHandler
-    {
-        public byte[] data { get; protected set; }
-    }
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data) { this.data = data; }
     }
 }
 

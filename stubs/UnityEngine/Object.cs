@@ -21,10 +21,9 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
-            if (Dead(obj)) return;
-            if (t > 0) FrameLoop.Delay(t, () => DestroyImmediate(obj)); else FrameLoop.pendingDestroy.Add(obj);
+            if (!Dead(obj)) FrameLoop.pendingDestroy.Add(obj);
         }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
         {
@@ -54,15 +53,13 @@ namespace UnityEngine
             return arr;
         }
 
-        public static Object Instantiate(Object original, Transform parent = null, bool worldPositionStays = false) => Clone(original, parent, worldPositionStays, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => Clone(original, parent, false, (position, rotation));
-        public static T Instantiate<T>(T original, Transform parent = null, bool worldPositionStays = false) where T : Object => (T)Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Clone(original, parent, false, (position, rotation));
+        public static Object Instantiate(Object original, Transform parent = null) => Clone(original, parent);
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object => (T)Clone(original, parent);
 
         // Copies the object (a whole GameObject hierarchy for a GameObject or component): a new instance of each
         // component gets the serialized fields of the original (public or [SerializeField]; all fields of engine
         // types), references into the copied hierarchy pointing at the copy, lists, arrays and [Serializable] classes copied.
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? at)
+        static Object Clone(Object original, Transform parent)
         {
             if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -77,9 +74,7 @@ namespace UnityEngine
             newRoot.name = srcGo.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component oc && !(oc is Transform)) CopyFields(oc, (Component)pair.Value, map, 0);
-            var t = newRoot.transform;
-            if (parent != null) t.SetParentRaw(parent, worldStays);
-            if (at.HasValue) { t.position = at.Value.Item1; t.rotation = at.Value.Item2; }
+            if (parent != null) newRoot.transform.SetParentRaw(parent, false);
             newRoot.ActivateTree();
             return map[original];
         }

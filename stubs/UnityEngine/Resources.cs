@@ -11,17 +11,14 @@ namespace UnityEngine
         static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path, Type type)
+        public static T Load<T>(string path) where T : Object
         {
             foreach (var ext in textExtensions)
             {
                 var file = Path.Combine(Root, path + ext);
-                if (File.Exists(file)) return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) } : null;
+                if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) } as T;
             }
-            if (type == typeof(TextAsset)) return null;
-            return Placeholder(path, type == typeof(Object) ? typeof(GameObject) : type);
+            return typeof(T) == typeof(TextAsset) ? null : (T)Placeholder(path, typeof(T));
         }
         // A blank stand-in for missing art (prefab, texture, sprite, clip...), the same object for the same path.
         internal static Object Placeholder(string path, Type type)

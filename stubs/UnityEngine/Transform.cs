@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform (hierarchy and stored local position, rotation and scale).
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentT;
@@ -68,6 +67,5 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string n) => Find(n);
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 }

@@ -34,6 +34,9 @@ public abstract class GameTest : IDisposable
         FB.SentRequests.Clear();
         FB.Posts.Clear();
         FBGraph.errorHandler = null;
+        UnityEngine.Purchasing.UnityPurchasing.TestReceipt = null;
+        UnityEngine.Advertisements.Advertisement.TestAd = null;
+        GameResources.assetBundle = null;
     }
 
     protected GameServer StartServer()
@@ -119,6 +122,15 @@ public abstract class GameTest : IDisposable
     protected static T Slider<T>(Component parent = null) where T : SliderController
     {
         return Fill(Add<T>(typeof(T).Name, parent));
+    }
+
+    // A chest's gun card as its prefab holds it: the gun's card bar and the gold bar.
+    protected static GunCardController GunCard()
+    {
+        var card = Add<GunCardController>("GunCard");
+        card.gunSliderController = Slider<GunSliderController>(card);
+        card.goldSliderController = Slider<GoldSliderController>(card);
+        return Fill(card);
     }
 
     // The scene's GuiManager with every dialog a plain, hidden one (tests swap in real ones).

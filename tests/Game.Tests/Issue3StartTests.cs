@@ -15,12 +15,11 @@ public class Issue3StartTests : GameTest
 
     public Issue3StartTests()
     {
-        // As in a fresh process: no content package loaded, no dialog open.
+        // As in a fresh process: no content package loaded.
         const BindingFlags s = BindingFlags.NonPublic | BindingFlags.Static;
         ((System.Collections.IDictionary)typeof(AssetBundleManager).GetField("s_LoadedAssetBundles", s).GetValue(null)).Clear();
         ((System.Collections.IList)typeof(AssetBundleManager).GetField("s_Loaders", s).GetValue(null)).Clear();
         typeof(AssetBundleManager).GetField("s_LoadingLoop", s).SetValue(null, null);
-        GUIMessageDialog.isShowing = false;
     }
 
     // Starts the server stand-in and loads the Intro scene as the host does, the saved language Korean.
@@ -43,8 +42,6 @@ public class Issue3StartTests : GameTest
     {
         SceneManager.sceneLoaded -= Program.OnSceneLoaded;
         if (server != null) lock (server.Content.Unanswered) server.Content.Unanswered.Clear();
-        SavedSettings.instance.language = FHLocalization.Language.English;
-        GameResources.assetBundle = null;
         base.Dispose();
     }
 

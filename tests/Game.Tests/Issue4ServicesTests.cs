@@ -161,26 +161,21 @@ public class Issue4ServicesTests : GameTest
     public void AdsInitialiseOnStartAndRewardOnlyAFinishedAd()
     {
         typeof(Advertisement).GetProperty("isInitialized").SetValue(null, false);
-        Advertisement.TestAd = null;
         var ads = new GameObject("Ads").AddComponent<BFAdsManager>();
         Set(ads, "androidGameID", "1234567");
         FrameLoop.Step();
         Assert.True(Advertisement.isInitialized);
         Assert.Equal("1234567", Advertisement.gameId);
-        try
-        {
-            var results = new List<bool>();
-            Assert.False(ads.IsAdvertisementReady());
-            ads.ShowUnityAds(results.Add);
-            Advertisement.TestAd = ShowResult.Skipped;
-            BFAdsController.ShowUnityAds(results.Add);
-            Advertisement.TestAd = ShowResult.Finished;
-            Assert.True(BFAdsController.IsAdvertisementReady());
-            ads.ShowUnityAds(results.Add);
-            BFAdsController.ShowUnityAds(results.Add);
-            Assert.Equal(new[] { false, false, true, true }, results);
-        }
-        finally { Advertisement.TestAd = null; }
+        var results = new List<bool>();
+        Assert.False(ads.IsAdvertisementReady());
+        ads.ShowUnityAds(results.Add);
+        Advertisement.TestAd = ShowResult.Skipped;
+        BFAdsController.ShowUnityAds(results.Add);
+        Advertisement.TestAd = ShowResult.Finished;
+        Assert.True(BFAdsController.IsAdvertisementReady());
+        ads.ShowUnityAds(results.Add);
+        BFAdsController.ShowUnityAds(results.Add);
+        Assert.Equal(new[] { false, false, true, true }, results);
 
         var item = new GameObject("AdsItem").AddComponent<BFAdsItem>();
         var text = Add<UILabel>("Description");

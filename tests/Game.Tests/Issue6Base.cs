@@ -11,7 +11,6 @@ public abstract class Issue6Test : GameTest
     protected Issue6Test()
     {
         new GameObject("Localization").AddComponent<FHLocalization>();
-        UnityEngine.Purchasing.UnityPurchasing.TestReceipt = null;
         StartServer();
         me = SignIn("Me");
         Profile.gold = me.gold;
@@ -46,7 +45,7 @@ public abstract class Issue6Test : GameTest
 
     static void Rows<T>(ShopPackContent content, int count) where T : ShopItemController
     {
-        for (int i = 0; i < count; i++) Set(Fill(Add<T>("Pack" + i, content.transform)), "giftButton", Go("Gift"));
+        for (int i = 0; i < count; i++) Fill(Add<T>("Pack" + i, content.transform));
     }
 
     // The shop dialog as the scene holds it: six tab contents (coin, heart, ruby, chest with fixed Pack rows;
@@ -80,7 +79,6 @@ public abstract class Issue6Test : GameTest
             {
                 var package = Add<BFUIPackagePack>("Package", parent);
                 package.samplePack = Fill(Add<ShopPackageItemController>("Sample", package.transform)).gameObject;
-                package.grid = Add<UIGrid>("Grid", package.transform);
                 content = Fill(package);
             }
             else
@@ -89,7 +87,6 @@ public abstract class Issue6Test : GameTest
                 var row = Fill(Add<ShopSpecialItemController>("Sample", special.transform));
                 row.icon = row.itemSprite;
                 special.samplePack = row.gameObject;
-                special.grid = Add<UIGrid>("Grid", special.transform);
                 content = Fill(special);
             }
             if (i < 3) Rows<ShopItemController>(content, 2);

@@ -69,10 +69,7 @@ public class Issue6RewardTests : Issue6Test
         open.chestAnchor = Go("Anchor").transform;
         foreach (var f in typeof(OpenChestDialogController).GetFields())
             if (f.Name.EndsWith("ChestPrefab")) f.SetValue(open, Chest(f.Name).gameObject);
-        var card = open.gunCardController = Fill(Add<GunCardController>("Card"));
-        card.gunCardController = card.gameObject.AddComponent<Animator>();
-        card.gunSliderController = Slider<SliderController>();
-        card.goldSliderController = Slider<GoldSliderController>();
+        var card = open.gunCardController = GunCard();
         Add<FHGunManager>("GunManager").gunSpriteManager = Add<SpriteManager>("Sprites");
         GuiManager.ShowPanel(box);
         RunUntil(() => box.grid.transform.childCount == 1);

@@ -136,10 +136,8 @@ public class Issue6BuyTests : Issue6Test
         Profile.isPurchased = true;
         var gui = Gui();
         MenuEffects();
-        var input = Add<BFUIGiftInputNickName>("GiftNick", null, false);
+        var input = Fill(Add<BFUIGiftInputNickName>("GiftNick", null, false));
         gui.guiBFGiftInputNickName = input;
-        Set(input, "text", Label());
-        Set(input, "nickName", Label());
         var shop = OpenShop(gui);
         var row = Row(shop, 0, 0);
         Assert.True(Get<GameObject>(row, "giftButton").activeSelf);
@@ -204,7 +202,6 @@ public class Issue6BuyTests : Issue6Test
         var gui = Gui();
         var dialog = Fill(Add<PackageEventDialogController>("PackageEvent", null, false));
         gui.guiPackageEvent = dialog;
-        dialog.dontShowToggle = Add<UIToggle>("DontShow");
         var card = Fill(Add<PackageEventItemController>("Card", dialog.transform));
         card.packageID = 2;
         Profile.level = 7;

@@ -117,16 +117,8 @@ public class Issue7GunTests : Issue7Test
     public void ChestCardFillsTheGunBarAndAddsGold()
     {
         SingletonMono<FHGunManager>.instance.gunSpriteManager = new GameObject("GunSprites").AddComponent<SpriteManager>();
-        var card = new GameObject("ChestCard").AddComponent<GunCardController>();
-        card.gunCardController = card.gameObject.AddComponent<Animator>();
-        card.cardNumber = L(card, "Number");
-        card.gunTexture = Add<UITexture>("Gun", card);
-        card.cardName = L(card, "Name");
-        card.totalTitleLabel = L(card, "Title");
-        card.goldIcon = Go("GoldIcon", card);
-        var bar = Slider<GunSliderController>(card);
-        card.gunSliderController = bar;
-        card.goldSliderController = Slider<GoldSliderController>(card);
+        var card = GunCard();
+        var bar = (GunSliderController)card.gunSliderController;
         bool shown = false;
         var gun = new GunChestData { gunPrefab = "Gun_Pow", gunNameID = 9301, gunlevel = 1, gunInvenCount = 3, gunCount = 2, gunRequire = 4, gunTypeEvent = GunTypeEvent.Normal };
         card.ShowCard(gun, 2, () => shown = true);

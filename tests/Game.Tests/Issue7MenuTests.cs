@@ -30,13 +30,7 @@ public class Issue7MenuTests : Issue7Test
         menu.SingleMode = single;
         menu.BattleMode = battle;
         menu.shopEventObject = new GameObject("ShopEvent");
-        var hud = menu.uiUser = new GameObject("Hud").AddComponent<FHPlayerHudPanel>();
-        hud.nameLabel = Label<UILabel>();
-        hud.levelLabel = Label<UILabel>();
-        hud.countryFlag = Label<UISprite>();
-        hud.progressBar = Label<UISprite>();
-        Set(hud, "avatar", Label<UITexture>());
-        Set(hud, "avatarSprite", Label<UISprite>());
+        menu.uiUser = Fill(Add<FHPlayerHudPanel>("Hud"));
         menu.eventController = new GameObject("Event").AddComponent<EventController>();
         menu.eventController.sampleUniWeb = new GameObject("Web").AddComponent<UniWebView>();
         return menu;
