@@ -110,7 +110,7 @@ public class Issue9OnlineTests : GameTest
         shown = Time.time;
         Assert.True(dialog.gameObject.activeSelf);
         Wait(() => !dialog.gameObject.activeSelf);
-        Assert.True(Time.time - shown < 1f);
+        Assert.True(Time.time - shown < FHUtils.MATCHING_TIME_OUT);
     }
 
     // Both players seated by the lobby, then the FishHuntOnline scene with its seats and result panel.
