@@ -19,7 +19,6 @@ public class Patcher : MonoBehaviour
     public string iOSAppStoreID = "YOUR_APP_STORE_ID";
 
     public static String refUrl=string.Empty;
-    List<string> notCompletedBundles;
     private bool isLoadingFinished;
     private float timeCount;
     private Coroutine timeOutCoroutine;
@@ -226,20 +225,12 @@ public class Patcher : MonoBehaviour
     {
 
         Debug.LogError("OnErrorWhenDownload");
-        // The loaders still running are stopped and their names kept, so a retry asks only for the
-        // bundles that were not finished.
-        List<string> lsLoaders = ZalteVo.AssetBundleManager.StopCurrentLoaders();
+        // The loaders still running are stopped, keeping the bundles they finished, so a retry asks
+        // only for the bundles that are not loaded.
+        ZalteVo.AssetBundleManager.StopCurrentLoaders();
         if (this.timeOutCoroutine != null)
         {
             StopCoroutine(this.timeOutCoroutine);
-        }
-        if (lsLoaders.Count > 0)
-        {
-            this.notCompletedBundles = lsLoaders;
-        }
-        else
-        {
-            this.notCompletedBundles = new List<string>();
         }
 
         this.ShowTryDownloadingDialog();
@@ -295,7 +286,7 @@ public class Patcher : MonoBehaviour
                 // here.
                 if (SingletonMono<FHSceneManager>.instance.GetCurrentSceneName() == "Intro")
                 {
-                    ZalteVo.AssetBundleManager.LoadAssetBundles(this.notCompletedBundles, this.OnLoadingAssetBundles);
+                    ZalteVo.AssetBundleManager.LoadAllAssetBundles(this.OnLoadingAssetBundles);
                 }
             }
             else

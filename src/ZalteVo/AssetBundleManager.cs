@@ -163,12 +163,18 @@ namespace ZalteVo
             List<string> need = new List<string>();
             foreach (string name in assetBundleNames)
             {
-                if (!s_LoadedAssetBundles.ContainsKey(name))
+                if (!IsLoaded(name))
                 {
                     need.Add(name);
                 }
             }
             return need;          
+        }
+        // A bundle stored as null (answered with an HTTP error, or refused by the engine) is not loaded.
+        static bool IsLoaded(string assetBundleName)
+        {
+            AssetBundle bundle;
+            return s_LoadedAssetBundles.TryGetValue(assetBundleName, out bundle) && bundle != null;
         }
         /// <summary>
         /// Mutates and returns the same list. It walks backwards so that removing an entry does not
@@ -192,7 +198,8 @@ namespace ZalteVo
 
         /// <summary>
         /// Returns the requested names of the stopped loaders, not names of loaded packages. The
-        /// running loop is stopped with them, so no onFinish follows.
+        /// running loop is stopped with them, so no onFinish follows. Bundles that finished before
+        /// the stop are kept, as the engine loads no second copy of a bundle.
         /// </summary>
         static public List<string> StopCurrentLoaders()
         {
@@ -202,6 +209,10 @@ namespace ZalteVo
             for (int i = s_Loaders.Count - 1; i >= 0; i--)
             {
                 AssetBundleLoader loader = s_Loaders[i];
+                foreach (KeyValuePair<string, UnityWebRequest> elem in loader.WWWs)
+                {
+                    if (elem.Value.isDone && !elem.Value.isError) s_LoadedAssetBundles[elem.Key] = DownloadHandlerAssetBundle.GetContent(elem.Value);
+                }
                 loader.Dispose();
                 loadedAssetBundleNames.AddRange(loader.assetBundleNames);
                 s_Loaders.Remove(loader);
@@ -486,7 +497,7 @@ namespace ZalteVo
                 downloadingAssetBundleNames = downloadingAssetBundleNames.Distinct().ToList();
                 for (int i = 0; i < downloadingAssetBundleNames.Count; i++)
                 {
-                    if (!s_LoadedAssetBundles.ContainsKey(downloadingAssetBundleNames[i]))
+                    if (!IsLoaded(downloadingAssetBundleNames[i]))
                     {
                         
                         m_Coroutines.Add( CoroutineManager.StartCoroutine(LoadingAssetBundleEnumerator(downloadingAssetBundleNames[i], m_LoadFromCache, callback)));

@@ -25,6 +25,8 @@ namespace ServerStandIn
         public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         /// <summary>Paths whose requests wait, unanswered, while they are listed (lock it to change it).</summary>
         public HashSet<string> Unanswered = new HashSet<string>();
+        /// <summary>Paths answered 404 while listed (lock it to change it).</summary>
+        public HashSet<string> Missing = new HashSet<string>();
         static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 
         public ContentHost(ServerState s)
@@ -47,7 +49,8 @@ namespace ServerStandIn
         {
             string p = req.Path, dir = "/bundles/" + BundleVersion + "/" + Platform + "/";
             Dictionary<string, BundleAsset> assets;
-            while (Listed(p)) System.Threading.Thread.Sleep(20);
+            while (Listed(Unanswered, p)) System.Threading.Thread.Sleep(20);
+            if (Listed(Missing, p)) return HttpReply.NotFound();
             if (p == "/version.json") return Json(new { gameVersion = S.Version, appStoreID = S.AppStoreID });
             if (p == "/geo") return Json(new { CountryCode = S.CountryCode, ref_url = S.RefUrl });
             if (p == "/bundles/version.txt") return HttpReply.Text(BundleVersion);
@@ -58,7 +61,7 @@ namespace ServerStandIn
             return HttpReply.NotFound();
         }
 
-        bool Listed(string p) { lock (Unanswered) return Unanswered.Contains(p); }
+        static bool Listed(HashSet<string> paths, string p) { lock (paths) return paths.Contains(p); }
 
         string Hash(string bundle)
         {

@@ -107,10 +107,17 @@ public class Issue3StartTests : GameTest
         RunUntil(() => At("MainMenu"));
     }
 
-    [Fact]
-    public void BundleFailingOnceShowsOneDialogAndRetryReachesTheMainMenu()
+    // gameresources hangs past the 30 s watchdog while a second bundle of the same loader finishes,
+    // or is answered 404: one dialog, and Retry fetches gameresources and keeps the finished bundle.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BundleFailingOnceShowsOneDialogAndRetryReachesTheMainMenu(bool notFound)
     {
-        StartGame("", "/bundles/1/Android/gameresources");
+        const string path = "/bundles/1/Android/gameresources";
+        StartGame("", notFound ? new string[0] : new[] { path });
+        server.Content.Bundles["extra"] = new();
+        if (notFound) lock (server.Content.Missing) server.Content.Missing.Add(path);
         var log = new StringWriter();
         TextWriter stdout = Console.Out;
         Console.SetOut(log);
@@ -126,10 +133,12 @@ public class Issue3StartTests : GameTest
         }
         Assert.Single(Regex.Matches(log.ToString(), Regex.Escape("Message [")));
         Assert.Equal(NoServer, Dialog.contentLabel.text);
-        Answer("/bundles/1/Android/gameresources", true);
+        Answer(path, true);
+        lock (server.Content.Missing) server.Content.Missing.Clear();
         Dialog.OnOkClick();
         RunUntil(() => At("MainMenu"));
         Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("gameresources"));
+        Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("extra"));
     }
 
     [Fact]
