@@ -79,12 +79,16 @@ public class FHHttpClient
         }, fields);
     }
 
-    /// <summary>A login reply carries the account, which goes into the profile on success.</summary>
+    /// <summary>A login reply carries the account, which goes into the profile and the main menu's header on success.</summary>
     internal static void Login<T>(string route, Action<T> callback, params object[] fields) where T : LoginResponse, new()
     {
         Request<T>(route, delegate (T response)
         {
-            if (response.resultCode == OK) SingletonMono<FHPlayerProfile>.instance.SetLoginData(response);
+            if (response.resultCode == OK)
+            {
+                SingletonMono<FHPlayerProfile>.instance.SetLoginData(response);
+                if (FHMainMenuPanel.instance != null) FHMainMenuPanel.instance.UpdateUserInfo();
+            }
             callback(response);
         }, fields);
     }

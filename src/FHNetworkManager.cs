@@ -18,7 +18,8 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
     /// <summary>
     /// Logs in with the saved login type and goes to the main menu. A guest (Normal) is found by
     /// the device; Facebook, while the SDK is signed in, by the Facebook id; the others keep the
-    /// account of the saved session. A failure offers a retry.
+    /// account of the saved session. A failure offers a retry. The first login of a run by Facebook
+    /// asks for the first-login reward.
     /// </summary>
     public static void RequestLoginToHttpServer(bool isFirstLogin)
     {
@@ -44,6 +45,7 @@ public class FHNetworkManager : SingletonMono<FHNetworkManager>
                 return;
             }
             IsDailyBonus = response.IsDailyBonus;
+            if (byFacebook) BFUIFacebook.RequestGetFacebookLoginReward(isFirstLogin);
             SingletonMono<FHLoadingManager>.instance.LoadToScene("MainMenu");
         }, "deviceId", SystemHelper.deviceUniqueID, "loginType", (int)loginType, "fbId", byFacebook ? Facebook.Unity.AccessToken.CurrentAccessToken.UserId : "");
     }

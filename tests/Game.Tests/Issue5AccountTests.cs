@@ -49,7 +49,10 @@ public class Issue5AccountTests : Issue5Test
         StartServer();
         var owner = server.State.NewAccount();
         owner.email = "bob@x.org"; owner.password = "secret1"; owner.user_name = "Bob"; owner.gold = 4321; owner.lastLoginDay = System.DateTime.UtcNow;
+        owner.level = 9;
         SignIn("Guest");
+        FHMainMenuPanel.instance = new GameObject("MainMenu").AddComponent<FHMainMenuPanel>();
+        var hud = FHMainMenuPanel.instance.uiUser = Fill(Add<FHPlayerHudPanel>("Hud"));
         var f = MakeFriendScreen();
         GuiManager.ShowPanel(f);
         var d = OpenEmailDialog(f);
@@ -65,6 +68,7 @@ public class Issue5AccountTests : Issue5Test
         RunUntil(() => !d.gameObject.activeSelf);
         var p = Profile;
         Assert.Equal((owner.memberID, 4321L, LoginType.System, "bob@x.org"), (p.memberID, p.gold, SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
+        Assert.Equal(("Bob", "9"), (hud.nameLabel.text, hud.levelLabel.text));
     }
 
     [Fact]
@@ -80,12 +84,19 @@ public class Issue5AccountTests : Issue5Test
         RunUntil(() => p.gold == eve.gold && !p.isRefreshing);
         Assert.True(FHNetworkManager.IsDailyBonus && p.memberID == eve.memberID);
 
+        // A first login by Facebook asks for the first-login reward with the sender of the newest app request.
         var fay = server.State.NewAccount();
         fay.fbId = "fb9";
+        var (old, newest) = (server.State.NewAccount(), server.State.NewAccount());
+        (old.fbId, newest.fbId) = ("fbOld", "fbNew");
+        Facebook.Unity.FB.TestGraph["/me/apprequests?fields=id,created_time,from"] = "{\"data\":["
+            + "{\"id\":\"r1\",\"created_time\":\"2026-01-02T10:00:00+0000\",\"from\":{\"id\":\"fbOld\",\"name\":\"Old\"}},"
+            + "{\"id\":\"r2\",\"created_time\":\"2026-01-02T12:00:00+0000\",\"from\":{\"id\":\"fbNew\",\"name\":\"New\"}}]}";
         SignInFacebook("fb9", "Fay", true);
         p.sig = "";
-        FHNetworkManager.RequestLoginToHttpServer(false);
-        RunUntil(() => p.memberID == fay.memberID);
+        FHNetworkManager.RequestLoginToHttpServer(true);
+        RunUntil(() => p.memberID == fay.memberID && fay.firstRewardTaken);
+        Assert.Equal((1, 0), (newest.gifts.Count, old.gifts.Count));
 
         SavedSettings.instance.loginType = LoginType.Normal;
         FHNetworkManager.RequestLoginToHttpServer(false);
