@@ -167,6 +167,12 @@ public class ConfigGunProperties : ConfigTable<ConfigGunPropertiesRecord>
     {
         return rows.Find(r => r.id == id);
     }
+
+    /// <summary>The row of a gun kind (gun info id) at a level; null when there is none.</summary>
+    public ConfigGunPropertiesRecord GetGunPropertiesByLevel(int guninfoid, int level)
+    {
+        return rows.Find(r => r.guninfoid == guninfoid && r.level == level);
+    }
 }
 
 [Serializable]

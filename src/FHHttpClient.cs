@@ -287,5 +287,17 @@ public class FHHttpClient
                 callback(response);
             });
         }
+
+        /// <summary>Makes an owned gun the current one on the server, so that a later list or login keeps it.</summary>
+        public static void ChooseGun(int gunID)
+        {
+            Send("chooseGun", delegate (string text) { }, "gunID", gunID);
+        }
+
+        /// <summary>Upgrades an owned gun with its cards; the reply holds the next level's gun id and the cards left.</summary>
+        public static void UpgradeGun(int gunID, Action<UpgradeGunResponse> callback)
+        {
+            Request("upgradeGun", callback, "gunID", gunID);
+        }
     }
 }

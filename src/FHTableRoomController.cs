@@ -14,12 +14,17 @@ public class FHTableRoomController : MonoBehaviour {
     [HideInInspector]
     public bool isStarted;
 
+    /// <summary>The table tutorial and the room its arrow points at.</summary>
+    public TableTutorialController tableTutorial;
+    public GameObject tutorialRoom;
+
     /// <summary>Zone joined again on arrival (the result screen's retry sets it).</summary>
     public static int rejoinZone;
 
     private Coroutine timeOut;
 
     void Start() {
+        tableTutorial.SetTutorialRoom(tutorialRoom);
         IClient client = FHNetworkManager.client;
         FHNetworkManager.ConnectRoomServer();
         client.RegisterHandlerWithCallback(MessagesFromServer.OtherPlayerJoin, null, onSeats);

@@ -61,6 +61,7 @@ public class GunInventoryController : UIBaseDialogHandler
     public void ChooseGun()
     {
         SingletonMono<FHPlayerProfile>.instance.currentGunID = selectedItem.gunUpgradeData.data.gunid;
+        FHHttpClient.GunRequest.ChooseGun(selectedItem.gunUpgradeData.data.gunid);
         OnClose();
     }
 

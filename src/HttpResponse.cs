@@ -35,6 +35,14 @@ public class GemResponse : HttpResponse
     public double timeRemain;
 }
 
+/// <summary>An upgraded gun: its next level's gun id and the cards left.</summary>
+[Serializable]
+public class UpgradeGunResponse : HttpResponse
+{
+    public int gunID;
+    public int gunCount;
+}
+
 [Serializable]
 public class NoticeResponse : HttpResponse
 {

@@ -66,6 +66,8 @@ namespace ServerStandIn
             Route("receiveGift", ReceiveGift);
             Route("miniGameResult", MiniGameRound);
             Route("getListGun", c => { S.RemoveExpiredGuns(c.Me); return new { resultCode = OK, c.Me.currentGunID, c.Me.guns }; });
+            Route("chooseGun", c => { bool owned = c.Me.guns.Any(g => g.id == c.Int("gunID")); if (owned) c.Me.currentGunID = c.Int("gunID"); return new { resultCode = owned ? OK : NotFound }; });
+            Route("upgradeGun", UpgradeGun);
         }
 
         void Open(string name, Func<Call, object> h) { routes[name] = h; open.Add(name); }
@@ -197,6 +199,20 @@ namespace ServerStandIn
         }
 
         /// <summary>Once per account; the inviter (by Facebook id) gets the same gold as a gift.</summary>
+        /// <summary>An owned gun becomes its next level's gun when it has the cards that level needs (by rarity), which it gives up.</summary>
+        object UpgradeGun(Call c)
+        {
+            var gun = c.Me.guns.FirstOrDefault(g => g.id == c.Int("gunID"));
+            if (gun == null || !S.GunProperties.TryGetValue(gun.id, out var p)) return new { resultCode = NotFound };
+            var next = S.GunProperties.FirstOrDefault(x => x.Value == (p.info, p.level + 1));
+            if (next.Key == 0 || !S.GunUpgrade.TryGetValue((S.GunRarity[p.info], p.level + 1), out int need)) return new { resultCode = NotFound };
+            if (gun.count < need) return new { resultCode = Conflict };
+            gun.count -= need;
+            if (c.Me.currentGunID == gun.id) c.Me.currentGunID = next.Key;
+            gun.id = next.Key;
+            return new { resultCode = OK, gunID = gun.id, gunCount = gun.count };
+        }
+
         object FirstLoginReward(Call c)
         {
             if (c.Me.firstRewardTaken) return new { resultCode = Conflict };

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the in-memory state (accounts with profile, gold, ruby, hearts, guns and gift box; board; shop; logs)
-// and the game's gun property table, read from its config.
+// and the game's gun tables, read from its config.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,6 +71,10 @@ namespace ServerStandIn
         /// <summary>The game's gun property table: a gun id's kind (gun info id) and level.</summary>
         public Dictionary<int, (int info, int level)> GunProperties = ConfigRows("GunProperties.json")
             .ToDictionary(r => r.GetProperty("id").GetInt32(), r => (r.GetProperty("guninfoid").GetInt32(), r.GetProperty("level").GetInt32()));
+        /// <summary>The game's gun info and gun upgrade tables: a gun kind's rarity; the cards a rarity's level needs.</summary>
+        public Dictionary<int, int> GunRarity = ConfigRows("GunInfo.json").ToDictionary(r => r.GetProperty("guninfoid").GetInt32(), r => r.GetProperty("gunrarityid").GetInt32());
+        public Dictionary<(int rarity, int level), int> GunUpgrade = ConfigRows("GunUpgrade.json")
+            .ToDictionary(r => (r.GetProperty("rarity").GetInt32(), r.GetProperty("level").GetInt32()), r => r.GetProperty("upgraderequire").GetInt32());
         int nextId = 100;
 
         public int NextId() { return nextId++; }

@@ -83,16 +83,36 @@ public class Issue7GunTests : Issue7Test
         Click(Card(inventory, 4).chooseButton.GetComponent<UIButton>());
         Assert.Equal(4, Profile.currentGunID);
         Assert.False(inventory.gameObject.activeSelf);
+        // The choice reaches the server, so the next gun list keeps it.
+        var account = server.State.Accounts[Profile.memberID];
+        RunUntil(() => account.currentGunID == 4);
+        bool listed = false;
+        FHHttpClient.GunRequest.GetListGun(r => listed = true);
+        RunUntil(() => listed);
+        Assert.Equal(4, Profile.currentGunID);
         FrameLoop.Step();
         Assert.NotSame(powIcon, panel.icon.mainTexture);
     }
 
-    [Fact]
-    public void GunCardUpgradesOnceEnoughCardsAreOwned()
+    // The gun detail dialog as the scene holds it: each property row with its label and up icon.
+    static GunDetailDialogController Detail(GuiManager gui)
     {
-        SignIn(a => a.guns = new List<Gun> { new Gun { id = 1, count = 5 }, new Gun { id = 4, count = 1 } });
+        var detail = Fill(Add<GunDetailDialogController>("GunDetail", null, false));
+        detail.nameLabel.gameObject.AddComponent<UILabel>();
+        foreach (var row in new[] { detail.gunRate, detail.powerRate, detail.maxHits, detail.betBonus }) Fill(row);
+        gui.guiBFGunDetail = detail;
+        return detail;
+    }
+
+    static string[] Rows(GunDetailDialogController d) => new[] { d.gunRate, d.powerRate, d.maxHits, d.betBonus }.Select(r => r.propLabel.text).ToArray();
+
+    [Fact]
+    public void GunCardUpgradesThroughTheDetailDialogOnceEnoughCardsAreOwned()
+    {
+        var account = SignIn(a => a.guns = new List<Gun> { new Gun { id = 1, count = 5 }, new Gun { id = 4, count = 1 } });
         var gui = Gui();
         var inventory = Inventory(gui);
+        var detail = Detail(gui);
         Profile.tutorialGun = true;
         GuiManager.ShowPanel(inventory);
         var card = Card(inventory, 1);
@@ -100,17 +120,31 @@ public class Issue7GunTests : Issue7Test
         Assert.Equal("5/4", card.gunsliderController.countLabel.text);
         Assert.Equal("Lv.1", card.levelLabel.text);
         Click(Card(inventory, 4).upgradeButton);
-        Assert.False(gui.guiBFGunDetail.gameObject.activeSelf);
+        Assert.False(detail.gameObject.activeSelf);
         Click(card.upgradeButton);
-        Assert.Same(card, ((ShownDialog)gui.guiBFGunDetail).parameter);
+        Assert.True(detail.gameObject.activeSelf);
+        Assert.Equal(("Power Gun", "Lv.1"), (detail.nameLabel.GetComponent<UILabel>().text, detail.levelLabel.text));
+        Assert.Equal(new[] { "1 + 1", "15 + 5", "1", "0 + 1" }, Rows(detail));
 
-        card.FinishUpgrade(2, 1);
-        Assert.Equal("Lv.2", card.levelLabel.text);
-        Assert.Equal("1/6", card.gunsliderController.countLabel.text);
+        // The server counts the cards itself: short of them, the upgrade shows its error.
+        account.guns[0].count = 3;
+        Click(Button(detail, "OnUpgradeClick"));
+        RunUntil(() => GUIMessageDialog.isShowing);
+        Assert.Equal(Text(1037) + " (409)", GUIMessageDialog.content);
+        GUIMessageDialog.Close(FH.MessageBox.DialogResult.Ok);
+
+        account.guns[0].count = 5;
+        Click(Button(detail, "OnUpgradeClick"));
+        RunUntil(() => card.levelLabel.text == "Lv.2");
+        Assert.Equal(("1/6", "Lv.2"), (card.gunsliderController.countLabel.text, detail.levelLabel.text));
         Assert.False(card.upgradeTutorial.activeSelf || Profile.tutorialGun);
         Assert.True(Profile.finishTutorialGun);
         Assert.Equal(2, Profile.currentGunID);
         Assert.Equal(new[] { 2, 4 }, Profile.gunDicts.Keys.OrderBy(k => k));
+        Assert.Equal((2, 1, 2), (account.guns[0].id, account.guns[0].count, account.currentGunID));
+        RunUntil(() => Rows(detail).SequenceEqual(new[] { "2", "20", "1", "1" }));
+        Click(Button(detail, "OnCloseClick"));
+        Assert.False(detail.gameObject.activeSelf);
     }
 
     [Fact]
@@ -134,13 +168,5 @@ public class Issue7GunTests : Issue7Test
         Assert.Equal(1500, Profile.gold);
         Assert.Equal("+500", card.cardNumber.text);
         RunUntil(() => card.goldSliderController.countLabel.text == "1500");
-
-        var prop = new GameObject("Prop").AddComponent<GunPropertiesChange>();
-        prop.propLabel = L(prop, "Label");
-        prop.upIcon = Add<UISprite>("Up", prop);
-        prop.SetGunProp(40, 5);
-        Assert.Equal("40 + 5", prop.propLabel.text);
-        prop.updateGunProp(40, 45);
-        RunUntil(() => prop.propLabel.text == "45");
     }
 }

@@ -39,14 +39,8 @@ public class Issue7LobbyTests : Issue7Test
         Profile.playStage = 3;
         Profile.trophy = 0;
         var lobby = LobbyTutorial();
-        var table = new GameObject("TableTutorial").AddComponent<TableTutorialController>();
-        (table.RoomArrow = Arrow()).AddComponent<ArrowController>();
-        var room = new GameObject("Room");
-        room.transform.position = new Vector3(3, 2, 0);
-        table.SetTutorialRoom(room);
         FrameLoop.Step();
-        Assert.True(!lobby.missionArrow.activeSelf && lobby.backArrow.activeSelf && table.RoomArrow.activeSelf);
-        Assert.Equal(room.transform.position, table.RoomArrow.transform.position);
+        Assert.True(!lobby.missionArrow.activeSelf && lobby.backArrow.activeSelf);
     }
 
     [Fact]

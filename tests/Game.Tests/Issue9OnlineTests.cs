@@ -45,6 +45,9 @@ public class Issue9OnlineTests : GameTest
         dialog.btnCancel = Go("Cancel", dialog);
         gui.guiBFWaitingRoom = dialog;
         var lobby = Add<FHTableRoomController>("Lobby");
+        Fill(lobby.tableTutorial = Add<TableTutorialController>("TableTutorial")).RoomArrow.AddComponent<ArrowController>();
+        lobby.tutorialRoom = Go("Room", lobby);
+        lobby.tutorialRoom.transform.position = new Vector3(3, 2, 0);
         FrameLoop.Step();
         return lobby;
     }
@@ -65,7 +68,17 @@ public class Issue9OnlineTests : GameTest
     [Fact]
     public void WaitingRoomFollowsTheTableUntilTheMatchStarts()
     {
+        // The table arrow points at the room for a player with a stage played and no trophy.
+        Profile.trophy = 0;
+        Profile.playStage = 1;
         var lobby = Lobby();
+        var arrow = lobby.tableTutorial.RoomArrow;
+        FrameLoop.Step();
+        Assert.True(arrow.activeSelf);
+        Assert.Equal(lobby.tutorialRoom.transform.position, arrow.transform.position);
+        Profile.trophy = 5;
+        FrameLoop.Step();
+        Assert.False(arrow.activeSelf);
         lobby.JoinZone(1);
         Wait(() => lobby.joinPlayers == 1);
         Assert.True(dialog.gameObject.activeSelf);
