@@ -296,11 +296,11 @@ namespace ServerStandIn
             return Buy(c, to);
         }
 
-        /// <summary>A store purchase with its receipt: the rubies and a package's chest go to the gift box.</summary>
+        /// <summary>A store purchase with a receipt the state allows (used up): the rubies and a package's chest go to the gift box.</summary>
         object VerifyPurchase(Call c)
         {
             var e = S.Shop.FirstOrDefault(x => x.IAPid != "" && x.IAPid == c.Str("iap"));
-            if (e == null || c.Str("receipt") == "") return new { resultCode = NoItem };
+            if (e == null || !S.Receipts.Remove(c.Str("receipt"))) return new { resultCode = NoItem };
             c.Me.gifts.Add(new Gift { id = S.NextId(), type = 2, value = e.value + e.bonus });
             if (e.chest > 0) c.Me.gifts.Add(new Gift { id = S.NextId(), type = e.chest });
             c.Me.isPurchased = true;

@@ -59,6 +59,8 @@ namespace ServerStandIn
         public HashSet<int> EventShopTypes = new HashSet<int>();
         public List<LogEntry> Logs = new List<LogEntry>();
         public List<string> Notices = new List<string>();
+        /// <summary>Store receipts the purchase check accepts, each once; only a test's own call puts one here.</summary>
+        public HashSet<string> Receipts = new HashSet<string>();
         public string Version = "1.0";
         public string AppStoreID = "";
         public string CountryCode = "US";

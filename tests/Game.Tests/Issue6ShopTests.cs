@@ -168,14 +168,20 @@ public class Issue6BuyTests : Issue6Test
         var gui = Gui();
         var total = MenuEffects();
         var shop = OpenShop(gui, BFShopContentType.SelectRubyPack);
-        Row(shop, 2, 0).OnItemClick();
-        RunUntil(() => GUIMessageDialog.isShowing);
-        Assert.Equal(Text(1002), GUIMessageDialog.content);
-        Assert.True(shop.main.activeSelf && shop.gameObject.activeSelf);
-        Assert.Empty(me.gifts);
+        // Unpaid by the store; then paid with a receipt the server was not given, which it refuses.
+        foreach (string receipt in new[] { null, "receipt" })
+        {
+            UnityEngine.Purchasing.UnityPurchasing.TestReceipt = receipt;
+            GUIMessageDialog.isShowing = false;
+            Row(shop, 2, 0).OnItemClick();
+            RunUntil(() => GUIMessageDialog.isShowing);
+            Assert.Equal(Text(1002), GUIMessageDialog.content);
+            Assert.True(shop.main.activeSelf && shop.gameObject.activeSelf);
+            Assert.Empty(me.gifts);
+        }
 
         GUIMessageDialog.isShowing = false;
-        UnityEngine.Purchasing.UnityPurchasing.TestReceipt = "receipt";
+        lock (server.State.Lock) server.State.Receipts.Add("receipt");
         var package = (ShopPackageItemController)Row(shop, 4, 0);
         Assert.Equal(Text(9401), package.itemName.text);
         package.OnItemClick();

@@ -1,15 +1,8 @@
+// Stand-in for the device's local-notification plug-in, by the name the game calls it
+// (BFNotificationManager): keeps the scheduled notifications in a list.
 using System;
 using System.Collections.Generic;
 
-public enum BFNotificationType
-{
-    DailyGift,
-    Fullheart
-}
-
-/// <summary>
-/// Stand-in for the device's local notifications: keeps the scheduled ones in a list.
-/// </summary>
 public static class LocalNotificationManager
 {
     public class Notification

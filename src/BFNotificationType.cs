@@ -1,0 +1,5 @@
+public enum BFNotificationType
+{
+    DailyGift,
+    Fullheart
+}
