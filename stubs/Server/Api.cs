@@ -198,7 +198,6 @@ namespace ServerStandIn
             return new { resultCode = OK, data = new { c.Me.user_name } };
         }
 
-        /// <summary>Once per account; the inviter (by Facebook id) gets the same gold as a gift.</summary>
         /// <summary>An owned gun becomes its next level's gun when it has the cards that level needs (by rarity), which it gives up.</summary>
         object UpgradeGun(Call c)
         {
@@ -213,6 +212,7 @@ namespace ServerStandIn
             return new { resultCode = OK, gunID = gun.id, gunCount = gun.count };
         }
 
+        /// <summary>Once per account; the inviter (by Facebook id) gets the same gold as a gift.</summary>
         object FirstLoginReward(Call c)
         {
             if (c.Me.firstRewardTaken) return new { resultCode = Conflict };
