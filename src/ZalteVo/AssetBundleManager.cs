@@ -82,6 +82,7 @@ namespace ZalteVo
                 fs.Load<AssetBundleManifest>("AssetBundleManifest", delegate (AssetBundleManifest result)
                 {
                     s_AssetBundleManifest = result;
+                    loader.Dispose();
                     isInitialized = true;
                     if(s_OnInitCompleted != null) s_OnInitCompleted();
                 });
@@ -365,8 +366,9 @@ namespace ZalteVo
                 }
             }
             /// <summary>
-            /// With no requests the loader counts as done. Requests are only added once their
-            /// coroutine has passed the cache wait.
+            /// Requests are only added once their coroutine has passed the cache wait, so the
+            /// loader is not done while a started coroutine has yet to add its request. A loader
+            /// that started none counts as done.
             /// </summary>
             public bool isDone
             {
@@ -375,6 +377,7 @@ namespace ZalteVo
 
                     if (m_WWWs != null)
                     {
+                        if (m_WWWs.Count < m_Coroutines.Count) return false;
                         foreach (KeyValuePair<string, UnityWebRequest> elem in m_WWWs)
                         {
                             if (!elem.Value.isDone)
@@ -397,7 +400,7 @@ namespace ZalteVo
                 get
                 {
                     float p = 0;
-                    if (m_WWWs != null)
+                    if (m_WWWs != null && m_WWWs.Count > 0)
                     {
                         foreach (KeyValuePair<string, UnityWebRequest> elem in m_WWWs)
                         {
@@ -542,7 +545,7 @@ namespace ZalteVo
             }
 
             /// <summary>
-            /// Coroutines are stopped before the requests are disposed. Clearing m_WWWs makes
+            /// Coroutines are stopped before the requests are disposed. Clearing both lists makes
             /// isDone true and isError false afterwards.
             /// </summary>
             public void Dispose()
@@ -551,6 +554,7 @@ namespace ZalteVo
                 {
                     CoroutineManager.StopCoroutine(c);
                 }
+                m_Coroutines.Clear();
                 foreach (KeyValuePair<string, UnityWebRequest> elem in m_WWWs)
                 {
                     elem.Value.Dispose();

@@ -108,6 +108,7 @@ namespace UnityEngine
 
     public static class Caching
     {
-        public static bool ready => true;
+        // Ready unless a test holds it back, as the engine does while its cache starts up.
+        public static bool ready { get; set; } = true;
     }
 }

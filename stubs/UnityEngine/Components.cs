@@ -27,16 +27,18 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object { public float length { get; set; } }
     public class AudioSource : Behaviour
     {
         bool playing;
+        float playedAt;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool isPlaying => playing && clip != null && enabled && gameObject.activeInHierarchy;
-        public void Play() => playing = true;
+        // A clip that does not loop ends after its length; a placeholder clip, with no length set, plays on.
+        public bool isPlaying => playing && clip != null && enabled && gameObject.activeInHierarchy && (loop || clip.length == 0 || Time.time < playedAt + clip.length);
+        public void Play() { playing = true; playedAt = Time.time; }
         public void Stop() => playing = false;
     }
     public class AudioListener : Behaviour { }

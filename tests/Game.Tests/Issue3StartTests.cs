@@ -141,6 +141,29 @@ public class Issue3StartTests : GameTest
         Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("extra"));
     }
 
+    // Asked for before the cache is ready, a bundle counts as loaded only once it is.
+    [Fact]
+    public void BundleAskedForBeforeTheCacheIsReadyLoadsOnceItIs()
+    {
+        StartServer();
+        bool initialized = false, finished = false;
+        float progress = -1;
+        AssetBundleManager.onFinish = () => finished = true;
+        AssetBundleManager.Init(server.BaseUrl + "/bundles", () => initialized = true);
+        RunUntil(() => initialized);
+        Caching.ready = false;
+        try
+        {
+            AssetBundleManager.LoadAssetBundle("gameresources", l => progress = l.progress);
+            for (int i = 0; i < 10; i++) FrameLoop.Step();
+            Assert.False(finished);
+            Assert.Equal(0f, progress);
+        }
+        finally { Caching.ready = true; }
+        RunUntil(() => finished);
+        Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("gameresources"));
+    }
+
     [Fact]
     public void AutoIntroLoadsTheIntroOnlyWithoutTheSceneManagerObject()
     {

@@ -64,6 +64,7 @@ public class Issue4FrameworkTests : GameTest
         Assert.True(images.isDone);
 
         var assets = new AssetLoader(bundle);
+        Assert.Equal(0f, assets.progress);
         string text = null;
         assets.Load<TextAsset>("intro", a => text = a.text);
         Assert.False(assets.isDone);
@@ -158,7 +159,7 @@ public class Issue4FrameworkTests : GameTest
         sound.volumnSFX = 0.3f;
         sound.muteSFX = true;
         var effect = new GameObject("Coin").AddComponent<SoundEffect>();
-        effect.clip = new AudioClip { name = "coin" };
+        effect.clip = new AudioClip { name = "coin", length = 0.2f };
         effect.delay = 0.5f;
         for (int i = 0; i < 12; i++) FrameLoop.Step();
         Assert.Null(sound.transform.Find("SFX_coin"));
@@ -168,7 +169,9 @@ public class Issue4FrameworkTests : GameTest
         sound.muteSFX = false;
         Assert.False(played.mute);
         for (int i = 0; i < 30; i++) FrameLoop.Step();
-        Assert.Equal(1, sound.transform.childCount);
+        sound.PlaySFX("coin");
+        sound.PlaySFX("coin");
+        Assert.Equal(2, sound.transform.childCount);
     }
 
     [Fact]

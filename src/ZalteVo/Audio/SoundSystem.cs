@@ -148,11 +148,19 @@ namespace ZalteVo.Audio
         }
 
         /// <summary>
-        /// Each play gets its own child GameObject with the current volume and mute, tracked in
-        /// m_PlayingSfxClips so later changes reach it.
+        /// Each play gets a child source whose effect has ended, or else a new child GameObject
+        /// with the current volume and mute, tracked in m_PlayingSfxClips so later changes reach it.
         /// </summary>
         AudioSource InitSfx(Transform container, string name)
         {
+            foreach (AudioSource sfx in m_PlayingSfxClips)
+            {
+                if (!sfx.isPlaying)
+                {
+                    sfx.name = "SFX_" + name;
+                    return sfx;
+                }
+            }
             var source = new GameObject("SFX_" + name);
             source.transform.SetParent(container.transform);
             var newSFX = source.AddComponent<AudioSource>();

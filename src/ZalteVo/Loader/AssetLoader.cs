@@ -49,14 +49,13 @@ namespace ZalteVo.Loader
             {
                 var currentProgress = 0f;
 
-                if (m_AssetBundleRequests != null)
+                if (m_AssetBundleRequests != null && m_AssetBundleRequests.Count > 0)
                 {
                     foreach (AssetBundleRequest abr in m_AssetBundleRequests) {
                             currentProgress += abr.progress;
                     }
 
-                    // Mean of pending requests' progress; with an empty list this is 0/0, giving
-                    // NaN.
+                    // Mean of pending requests' progress; with an empty list the result is 0.
                     return currentProgress / m_AssetBundleRequests.Count;
                 }
 
