@@ -20,7 +20,7 @@ namespace ZalteVo
 
         public void CallStatic(string method, params object[] args)
         {
-            Log.Instance.WriteLog("call android native : " + method + "===" + DateTime.Now.AddSeconds(10), BFLogType.Error);
+            Log.Instance.WriteLog("call android native : " + method + "===" + DateTime.Now, BFLogType.Error);
             // The static call is posted to the Android UI thread, so it can run after this method
             // returns.
             m_CurrentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>

@@ -106,23 +106,25 @@ namespace ZalteVo
 
             if (loopType == MainLoop.Update)
             {
-                // Returns early when nothing is registered on this loop. Every matching list entry
-                // is removed, not just the first.
+                // Returns early when nothing is registered on this loop. Every matching entry is
+                // removed, from the list and the delegate alike, not just the first.
                 if (m_OnMainUpdate == null) return;
                 targetObjects = m_UpdateObjects;
-                m_OnMainUpdate -= callback;
             }
             if (loopType == MainLoop.FixedUpdate)
             {
                 if (m_OnMainFixedUpdate == null) return;
                 targetObjects = m_FixedUpdateObjects;
-                m_OnMainFixedUpdate -= callback;
             }
             for(int i = targetObjects.Count-1; i >= 0; i--)
             {
                 ActionObject obj = targetObjects[i];
                 if(obj.callback == callback)
                 {
+                    if (loopType == MainLoop.Update)
+                        m_OnMainUpdate -= obj.callback;
+                    if (loopType == MainLoop.FixedUpdate)
+                        m_OnMainFixedUpdate -= obj.callback;
                     targetObjects.Remove(obj);
                 }
             }

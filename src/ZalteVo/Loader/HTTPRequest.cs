@@ -93,7 +93,8 @@ namespace ZalteVo.Loader
 				{
 					onError(m_WWW.error);
 				}
-				// On error the callbacks are skipped and the request is left undisposed.
+				// On error the callbacks are skipped and the request is disposed.
+				m_WWW.Dispose();
 				yield break;
 			}
 
@@ -150,6 +151,7 @@ namespace ZalteVo.Loader
 				{
 					onError(m_WWW.error);
 				}
+				m_WWW.Dispose();
 				yield break;
 			}
 			

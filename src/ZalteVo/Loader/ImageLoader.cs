@@ -48,14 +48,13 @@ namespace ZalteVo.Loader
             {
                 var currentProgress = 0f;
 
-                if (m_WWWs != null)
+                if (m_WWWs != null && m_WWWs.Count > 0)
                 {
                     foreach (UnityWebRequest www in m_WWWs)
                     {
                         currentProgress += www.downloadProgress;
                     }
 
-                    // With no requests this divides zero by zero, giving NaN.
                     return currentProgress / m_WWWs.Count;
                 }
 

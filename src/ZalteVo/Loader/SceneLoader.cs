@@ -46,14 +46,13 @@ namespace ZalteVo.Loader
             {
                 var currentProgress = 0f;
 
-                if (m_AsyncOperations != null)
+                if (m_AsyncOperations != null && m_AsyncOperations.Count > 0)
                 {
                     foreach (var ao in m_AsyncOperations)
                     {
                         currentProgress += ao.progress;
                     }
 
-                    // NaN before any load, since the list is empty.
                     return currentProgress / m_AsyncOperations.Count;
                 }
 
