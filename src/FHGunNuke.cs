@@ -8,7 +8,7 @@ public class FHGunNuke : FHGun {
         int betMultiplier = controller.GetCurrentBetMultiplier();
 
         FHBullet bullet = bulletPool.Spawn(bulletPrefab.transform).GetComponent<FHBullet>();
-        bullet.BFSetup(this, gunProperties.bulletspeed, gunProperties.radius, 1, null);
+        bullet.BFSetup(this, gunProperties.bulletspeed, gunProperties.radius, betMultiplier, null);
 
         SingletonMono<FHAudioManager>.instance.PlaySound("sound_fire_megavolt");
         barrelSprite.PlayAnim(0);

@@ -10,7 +10,7 @@ public class FHGunPowerup : FHGun {
         int betMultiplier = controller.GetCurrentBetMultiplier();
 
         FHBullet bullet = bulletPool.Spawn(bulletPrefab.transform).GetComponent<FHBullet>();
-        bullet.BFSetup(this, gunProperties.bulletspeed, gunProperties.radius, betMultiplier, null);
+        bullet.BFSetup(this, gunProperties.bulletspeed, gunProperties.radius, betMultiplier, target);
         SingletonMono<FHAudioManager>.instance.PlaySound("sound_fire_powerup");
         barrelSprite.PlayAnim(0);
     }

@@ -157,19 +157,19 @@ public class Issue8GunTests : Issue8Test
         FHFish dead = Fish(0, -5, FHFishState.Dead), live = Fish(0.5f, -4);
         gun.BFOnFireBullet(1, true, null);
         RunUntil(() => live.hitCount == 1, 10);
-        Assert.Equal(1, live.betMultiplier);
+        Assert.Equal(5, live.betMultiplier);
         Assert.Equal(0, dead.hitCount);
         RunUntil(() => cam.transform.localPosition != Vector3.zero, 5);
         RunUntil(() => cam.transform.localPosition == Vector3.zero, 60);
     }
 
     [Fact]
-    public void PowerupBulletFliesAtTheSeatsBetAndHits()
+    public void PowerupBulletFliesAtTheSeatsBetAndHitsTheLockedFish()
     {
         var gun = Gun<FHGunPowerup>(new Vector3(0, 0, -5), typeof(FHBullet));
         gun.controller.CurrentBet = 4;
-        FHFish fish = Fish(0, 0);
-        gun.BFOnFireBullet(1, true, null);
+        FHFish fish = Fish(6, 3);
+        gun.BFOnFireBullet(1, true, fish);
         FHBullet b = LastBullet(gun);
         RunUntil(() => fish.hitCount == 1, 100);
         Assert.Equal(4, fish.betMultiplier);
