@@ -186,10 +186,11 @@ public class Patcher : MonoBehaviour
     /// <summary>
     /// This counts seconds of no progress. timeCount is reset in OnLoadingAssetBundles whenever the
     /// shown percent changes. After 30 seconds with no change and no finish, it reports a download
-    /// error. timeCount is never reset here, so a later watchdog run starts from the old count.
+    /// error. Each watchdog run starts counting from zero.
     /// </summary>
     IEnumerator startTimeOutCounting()
     {
+        this.timeCount = 0;
         while (this.timeCount < 30)
         {
             yield return new WaitForSeconds(1);
@@ -282,10 +283,10 @@ public class Patcher : MonoBehaviour
         {
             if (r == FH.MessageBox.DialogResult.Retry)
             {
-                // The retry only acts if still in the Intro scene. The watchdog is not restarted
-                // here.
+                // The retry only acts if still in the Intro scene, and restarts the watchdog.
                 if (SingletonMono<FHSceneManager>.instance.GetCurrentSceneName() == "Intro")
                 {
+                    this.timeOutCoroutine = StartCoroutine(startTimeOutCounting());
                     ZalteVo.AssetBundleManager.LoadAllAssetBundles(this.OnLoadingAssetBundles);
                 }
             }

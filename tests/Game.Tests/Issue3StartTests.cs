@@ -108,7 +108,8 @@ public class Issue3StartTests : GameTest
     }
 
     // gameresources hangs past the 30 s watchdog while a second bundle of the same loader finishes,
-    // or is answered 404: one dialog, and Retry fetches gameresources and keeps the finished bundle.
+    // or is answered 404: one dialog; a Retry that fails the same way shows it again, and a Retry
+    // once it is answered fetches gameresources and keeps the finished bundle.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -133,6 +134,9 @@ public class Issue3StartTests : GameTest
         }
         Assert.Single(Regex.Matches(log.ToString(), Regex.Escape("Message [")));
         Assert.Equal(NoServer, Dialog.contentLabel.text);
+        Dialog.OnOkClick();
+        Assert.False(GUIMessageDialog.isShowing);
+        RunSeconds(() => GUIMessageDialog.isShowing);
         Answer(path, true);
         lock (server.Content.Missing) server.Content.Missing.Clear();
         Dialog.OnOkClick();
