@@ -15,7 +15,7 @@ public class FHFishIconManager : SingletonMono<FHFishIconManager> {
             ConfigFishRecord _record = ConfigManager.configFish.GetFishByID(id);
 
             GameObject go = GameResources.Load<GameObject>("Prefabs/Fish/" + _record.name);
-            // The spawned fish is used only to read its spriteManagerName.
+            // The spawned fish is used only to read its spriteManagerName, then goes back to the pool.
             FHFish fish   = fishPool.Spawn(go.transform).GetComponent<FHFish>();
             
             PackedSprite packedSprite = go.GetComponent<PackedSprite>();
@@ -28,9 +28,10 @@ public class FHFishIconManager : SingletonMono<FHFishIconManager> {
                     break;
                 }
             }
+            fishPool.Despawn(fish.transform);
             return packedSprite;
-        } catch (Exception) {
-            Debug.LogError ("Get FishSprite Error");
+        } catch (Exception e) {
+            Debug.LogError ("Get FishSprite Error: " + e);
             return null;
         }
     }
