@@ -37,8 +37,11 @@ public class SliderController : MonoBehaviour {
             timeUpdate = timeUpdate * space / 5;
         }
         // The shake period is the duration divided by the change, giving roughly one shake per
-        // unit; a change of 0 divides by zero.
-        doAnimationIncrease(timeUpdate/space);
+        // unit; a change of 0 has no shake.
+        if (space > 0)
+        {
+            doAnimationIncrease(timeUpdate/space);
+        }
         Hashtable ht = new Hashtable();
         ht.Add("from", this.count);
         ht.Add("to", count);

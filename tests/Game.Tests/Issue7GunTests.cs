@@ -163,6 +163,8 @@ public class Issue7GunTests : Issue7Test
         card.AfterShowCard();
         Assert.True(shown);
 
+        card.ShowGold(0, null);
+        Assert.Null(card.goldSliderController.backgroundObject.GetComponent<iTween>());
         Profile.gold = 1000;
         card.ShowGold(500, null);
         Assert.Equal(1500, Profile.gold);
