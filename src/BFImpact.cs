@@ -23,7 +23,10 @@ public class BFImpact : MonoBehaviour {
                 target);
         float distance = Vector3.Distance(gun.barrelAnchor.position, target);
 
-        packed.height = distance;
+        if (packed != null)
+        {
+            packed.height = distance;
+        }
 
         gameObject.SetActive(true);
         if (packed != null && packed.animations.Length > 0)

@@ -13,9 +13,8 @@ public class EventController : MonoBehaviour
 
     public void ShowEvent()
     {
-		// The don't-show flag stores only the day of the month, so it also matches the same day of
-		// any later month.
-		if(isShowEvent || System.DateTime.Now.Day == SavedSettings.instance.dontShowEventDay) return;
+		// The don't-show flag stores the date as a count of days, so it matches only that date.
+		if(isShowEvent || (System.DateTime.Today - System.DateTime.MinValue).Days == SavedSettings.instance.dontShowEventDay) return;
 
         string link = string.Format(EVENT_LINK, FHUtils.GetlanguagesLink(ManualSingletonMono<FHLocalization>.instance.currLang), SingletonMono<FHPlayerProfile>.instance.memberID);
         Debug.LogWarning("event link : " + link);
@@ -45,7 +44,7 @@ public class EventController : MonoBehaviour
         if (message.path == "close")
         {
             //NOTE: close
-            Object.Destroy(uniWebView);
+            Object.Destroy(uniWebView.gameObject);
             uniWebView = null;
             onWebViewClose(uniWebView);
             if (message.args.ContainsKey("dontshow"))
@@ -54,7 +53,7 @@ public class EventController : MonoBehaviour
                 // the event handling below.
                 dontShowEventAnyMore = bool.Parse(message.args["dontshow"]);
                 if(dontShowEventAnyMore){
-                    SavedSettings.instance.dontShowEventDay = System.DateTime.Now.Day;
+                    SavedSettings.instance.dontShowEventDay = (System.DateTime.Today - System.DateTime.MinValue).Days;
                     SavedSettings.Save();
                 }
             }

@@ -40,7 +40,7 @@ public class GuideController : MonoBehaviour {
         if (message.path == "close")
         {
             //NOTE: close
-            Object.Destroy(uniWebView);
+            Object.Destroy(uniWebView.gameObject);
             uniWebView = null;
             onWebViewClose(uniWebView);
         }

@@ -46,8 +46,9 @@ public class ShopItemController : MonoBehaviour
 			}
 		}
 
-		// If the price is empty, retries every 0.5 s at most four more times. trycount is never
-		// reset, so later Setup calls on the same controller get fewer retries.
+		// If the price is empty, retries every 0.5 s at most four more times; each Setup starts
+		// with all four.
+		trycount = 0;
 		tryGetPrice();
 
 		if( giftButton != null ) giftButton.SetActive( FHPlayerProfile.instance.isPurchased );

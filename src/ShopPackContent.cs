@@ -109,7 +109,7 @@ public class ShopPackContent : MonoBehaviour
 
 	virtual protected string doOnSetupPrice( ShopItem item )
 	{
-		// Group separator comes from the current culture; in en-US, 1500 gives "1,500".
-		return item.price.ToString("0,0");
+		// Group separator comes from the current culture; in en-US, 1500 gives "1,500" and 5 gives "5".
+		return item.price.ToString("#,0");
 	}
 }

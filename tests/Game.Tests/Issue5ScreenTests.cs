@@ -119,7 +119,7 @@ public class Issue5ScreenTests : Issue5Test
         view.RaiseLoadComplete(true);
         Assert.True(view.isShowing);
         view.RaiseMessage("uniwebview://close?dontshow=true&event=weekly_ranking");
-        Assert.Equal((false, System.DateTime.Now.Day), (GuiManager.instance.waitingObject.activeSelf, SavedSettings.instance.dontShowEventDay));
+        Assert.Equal((false, (System.DateTime.Today - System.DateTime.MinValue).Days), (GuiManager.instance.waitingObject.activeSelf, SavedSettings.instance.dontShowEventDay));
         RunUntil(() => Rows(ranking).Length == 1);
         FHNetworkManager.IsShowEvent = false;
         panel.ShowEventWebView();
