@@ -569,14 +569,18 @@ public class BFUIFacebook : UIBaseDialogHandler
     
     private void LoadFriendData(Action callback = null)
     {
-        // Fresh lists replace the old ones before any request returns. Results from an earlier
-        // load therefore never mix into this one.
+        // Fresh lists replace the old ones before any request returns. A reply to an earlier load
+        // finds its lists replaced and is dropped, so it never mixes into this one or its count.
         this.m_GameFriends = new List<FBFriendInfo>();
-        this.m_InviteFriends = new List<FBFriendInfo>();
+        List<FBFriendInfo> inviteFriends = this.m_InviteFriends = new List<FBFriendInfo>();
         this.m_ProgressLoading = 0;
         this.ShowLoadingPanel(true);
         UnityEngine.Debug.LogWarning("get friend data: ");
         FBGraph.GetInvitableFriends(delegate (GraphData<FBUserData> friendData) {
+            if (inviteFriends != this.m_InviteFriends)
+            {
+                return;
+            }
             this.pagingInvitableFriend = friendData;
             List<FBUserData> list = friendData.data;
             this.m_ProgressLoading++;
@@ -607,6 +611,10 @@ public class BFUIFacebook : UIBaseDialogHandler
             }
         }, 70, 70);
         FBGraph.GetPlayingGameFriends(delegate (GraphData<FBUserData> friendData) {
+            if (inviteFriends != this.m_InviteFriends)
+            {
+                return;
+            }
             this.pagingPlayingFriends = friendData;
             List<FBUserData> list = friendData.data;
             if (list.Count == 0)
@@ -631,6 +639,10 @@ public class BFUIFacebook : UIBaseDialogHandler
                 this.m_ProgressLoading++;
                 UnityEngine.Debug.Log("GetPlayingGameFriends: " + this.m_ProgressLoading);
                 FHHttpClient.GetFBFriendNickNames(this.m_GameFriends, delegate (List<FBFriendInfo> nickNames) {
+                    if (inviteFriends != this.m_InviteFriends)
+                    {
+                        return;
+                    }
                     this.m_ProgressLoading++;
                     UnityEngine.Debug.Log("GetPlayingGameFriends->After: " + this.m_ProgressLoading + " Count: " + this.m_GameFriends.Count);
                     if ((callback != null) && (this.m_ProgressLoading == 0x3))

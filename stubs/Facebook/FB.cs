@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): answers from data a test sets (FB.TestAccessToken for log-in,
-// FB.TestGraph for Graph answers); default not signed in, and log-in without test data is cancelled. Records requests and posts.
+// FB.TestGraph for Graph answers; while FB.TestHeld is set, Graph answers wait there until the test runs them, as the SDK
+// answers later); default not signed in, and log-in without test data is cancelled. Records requests and posts.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -39,6 +40,7 @@ namespace Facebook.Unity
         // Test data: the account a log-in signs into (null: the user cancels) and Graph answers (query -> JSON).
         public static AccessToken TestAccessToken;
         public static readonly Dictionary<string, string> TestGraph = new Dictionary<string, string>();
+        public static List<System.Action> TestHeld;
         // App requests the game sent (message, recipients).
         public static readonly List<KeyValuePair<string, string[]>> SentRequests = new List<KeyValuePair<string, string[]>>();
         // Graph posts the game made while signed in (query, form).
@@ -68,7 +70,8 @@ namespace Facebook.Unity
             if (IsLoggedIn && method == HttpMethod.POST) Posts.Add(new KeyValuePair<string, IDictionary<string, string>>(query, formData));
             if (IsLoggedIn && TestGraph.TryGetValue(query, out json)) r.RawResult = json;
             else r.Error = "no answer for " + query;
-            if (callback != null) callback(r);
+            if (callback != null && TestHeld != null) TestHeld.Add(() => callback(r));
+            else if (callback != null) callback(r);
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)

@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
         FB.LogOut();
         FB.TestAccessToken = null;
         FB.TestGraph.Clear();
+        FB.TestHeld = null;
         FB.SentRequests.Clear();
         FB.Posts.Clear();
         FBGraph.errorHandler = null;

@@ -58,9 +58,17 @@ public class Issue5FacebookTests : Issue5Test
         var linked = SignIn("AnnL");
         linked.fbId = "fb1";
         SignInFacebook("fb1", "Ann Lee", true);
+        Users("/me/invitable_friends", "", "i1", "i2");
         var f = MakeFriendScreen();
+        // Graph answers come after the show, which has started a second friend load before the first returned.
+        var answers = FB.TestHeld = new System.Collections.Generic.List<System.Action>();
         GuiManager.ShowPanel(f);
+        FB.TestHeld = null;
+        answers.ForEach(a => a());
         RunUntil(() => !f.loadingPanel.activeSelf);
+        f.OnClose();
+        GuiManager.ShowPanel(f);
+        Assert.Equal(new[] { "i1", "i2" }, Friends(f).Select(i => i.userData.id));
         f.OnFacebookLogout();
         f.confirmLogoutDialog.confirmInput.value = "logout";
         f.confirmLogoutDialog.OnOKClick();
