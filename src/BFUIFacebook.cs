@@ -279,6 +279,11 @@ public class BFUIFacebook : UIBaseDialogHandler
                     callback(true);
                 }
             }
+            else
+            {
+                // Any non-200 response counts as declined.
+                callback(false);
+            }
         });
     }
 
@@ -993,14 +998,14 @@ public class BFUIFacebook : UIBaseDialogHandler
         // URL-escaped mb_email.
         if (message.path == "close")
         {
-            UnityEngine.Object.Destroy(uniWebView);
+            UnityEngine.Object.Destroy(uniWebView.gameObject);
             uniWebView = null;
         }
         if (message.path == "add")
         {
             mb_id = message.args["mb_id"];
             email = WWW.UnEscapeURL(message.args["mb_email"]);
-            UnityEngine.Object.Destroy(uniWebView);
+            UnityEngine.Object.Destroy(uniWebView.gameObject);
             uniWebView = null;
         }
         // Always called. With an empty mb_id it only clears the background and the open flag.
@@ -1019,8 +1024,8 @@ public class BFUIFacebook : UIBaseDialogHandler
                 {
                     this.ShowLoadingPanel(true);
                     this.loginKJClub(mb_id, email, delegate {
-                        // Runs whatever the server result code was, because loginKJClub always
-                        // calls back.
+                        // Runs only after the server login succeeded; loginKJClub shows a failure
+                        // itself and does not call back.
                         SavedSettings.instance.loginType = LoginType.KJClub;
                         SavedSettings.instance.loginEmail = email;
                         SavedSettings.Save();
@@ -1047,6 +1052,9 @@ public class BFUIFacebook : UIBaseDialogHandler
             }
             else
             {
+                this.ShowLoadingPanel(false);
+                SingletonMono<GuiManager>.instance.ShowError(response.resultCode, null, string.Empty, MessageBoxButtons.OK, null);
+                return;
             }
             callback();
         });

@@ -102,5 +102,13 @@ public class Issue5FacebookTests : Issue5Test
         f.OnLogoutKJClubButtonClick();
         RunUntil(() => Profile.memberID != me.memberID && Profile.memberID != "");
         Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
+        // A partner login the server does not answer is shown as failed and saves no login.
+        f.OnLoginKJClubButtonClick();
+        f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj7&mb_email=kim%40x.org");
+        RunUntil(() => GUIMessageDialog.isShowing);
+        ZalteVo.ZalteVoSettings.instance.serverURL = "http://127.0.0.1:1";
+        GUIMessageDialog.Close(FH.MessageBox.DialogResult.Ok);
+        RunUntil(() => !f.loadingPanel.activeSelf);
+        Assert.Equal((LoginType.Normal, "", Text(1037) + " (500)"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail, GUIMessageDialog.content));
     }
 }
