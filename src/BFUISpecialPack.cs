@@ -21,15 +21,16 @@ public class BFUISpecialPack : BFUIChestPack
 		descriptionLabel.gameObject.SetActive(true);
 		descriptionLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(3049);
 
-		if (shopItems == null || shopHandler == null || shopItems.Count <= 0)
-			return;
-		
-		descriptionLabel.gameObject.SetActive(false);
 		// This loop ends only if each destroy lowers the grid's child count at once.
 		while (grid.transform.childCount > 0)
 		{
 			NGUITools.Destroy(grid.GetChild(0).gameObject);
 		}
+
+		if (shopItems == null || shopHandler == null || shopItems.Count <= 0)
+			return;
+		
+		descriptionLabel.gameObject.SetActive(false);
 
 		shopController = shopHandler;
 		

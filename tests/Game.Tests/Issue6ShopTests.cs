@@ -30,6 +30,10 @@ public class Issue6ShopTests : Issue6Test
         var tabs = shop.tabs.GetComponentsInChildren<UIShopTabController>();
         Assert.Equal(new[] { false, false, false, false, false, true }, tabs.Select(t => t.eventObject.activeSelf));
         Assert.Equal(new[] { true, false, false, false, false, false }, shop.packContents.Select(c => c.gameObject.activeSelf));
+        var special = (BFUISpecialPack)shop.packContents[5];
+        Assert.Equal(1, special.grid.transform.childCount);
+        special.Setup(shop, new System.Collections.Generic.List<ShopItem>());
+        Assert.Equal((0, true), (special.grid.transform.childCount, special.descriptionLabel.gameObject.activeSelf));
 
         tabs[1].OnTabClick();
         Assert.Equal(new[] { false, true, false, false, false, false }, shop.packContents.Select(c => c.gameObject.activeSelf));
