@@ -170,6 +170,7 @@ public class BFUIShopController : UIBaseDialogHandler
         // Tab i is paired with packContents[i], so the tabs object needs children Tab0, Tab1 and
         // so on, one for each pack content. A type with no loaded list passes null to
         // content.Setup.
+        tabControllers.Clear();
         for (int i = 0; i < packContents.Count; i++)
         {
             ShopPackContent content = packContents[i];
