@@ -9,6 +9,8 @@ public class BFUILanguage : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
+        // OK without a pick keeps the current language.
+        nSelectLanguage = (int)FHLocalization.instance.currLang;
         for (int i = 0; i < selectLanguage.Length; ++i)
         {
             // Assumes the order of selectLanguage matches the values of FHLocalization.Language.
@@ -52,8 +54,8 @@ public class BFUILanguage : MonoBehaviour
     public void OnOK()
     {
 		FHLocalization.Language currentSelectedlanguage = FHLocalization.Language.English;
-		// An index with no selection since the dialog was opened stays 0, which may not be the
-		// current language.
+		// With no selection since the dialog was opened, Init has set the index to the current
+		// language.
 		currentSelectedlanguage = (FHLocalization.Language)nSelectLanguage;
 
         // Closing starts before the change, so the reverse tween begins before the new language is

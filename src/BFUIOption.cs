@@ -65,6 +65,7 @@ public class BFUIOption : UIBaseDialogHandler
         dialogLanguage.SetActive(false);
         dialogNickname.SetActive(false);
         dialogAvatar.SetActive(false);
+        dialogCountry.SetActive(false);
         selectOption.Init();
     }
 

@@ -57,6 +57,12 @@ public class Issue5OptionTests : Issue5Test
         lang.OnOK();
         Assert.Equal((FHLocalization.Language.Korean, FHLocalization.Language.Korean), (FHLocalization.instance.currLang, SavedSettings.instance.language));
         RunUntil(() => !o.dialogLanguage.activeSelf);
+        FHLocalization.instance.ChangeLanguage(FHLocalization.Language.Japanese);
+        o.OnLanguage();
+        RunUntil(() => lang.selectLanguage[4].transform.FindChild("checked").gameObject.activeSelf);
+        lang.OnOK();
+        Assert.Equal(FHLocalization.Language.Japanese, FHLocalization.instance.currLang);
+        RunUntil(() => !o.dialogLanguage.activeSelf);
 
         o.OnAvatar();
         var avatar = o.dialogAvatar.GetComponent<BFAvatarDialog>();
