@@ -105,7 +105,7 @@ public class BFUIMiniGame : UIBaseDialogHandler
         objMarkWin.SetActive(false);
         objMarkLose.SetActive(false);
         isRandCardStop = true;
-        betMoney.text = startGold.ToString("0,0");
+        betMoney.text = startGold.ToString("#,0");
      
         BtnStop.gameObject.SetActive(true);
         BtnBigSmall[0].state = UIButtonColor.State.Normal;
@@ -183,9 +183,9 @@ public class BFUIMiniGame : UIBaseDialogHandler
 
         yield return new WaitForSeconds(0.1f);
 
-        // The int overload of Random.Range excludes its upper bound, so this picks indices 0 to 10
-        // and the king sprite never appears while spinning.
-        int randNum = Random.Range(0, 11);
+        // The int overload of Random.Range excludes its upper bound, so this picks any index 0 to 11,
+        // king included.
+        int randNum = Random.Range(0, cardName.Length);
         sprRandCard.spriteName = cardName[randNum];
 
         yield return StartCoroutine(randCardProcess());
@@ -193,9 +193,13 @@ public class BFUIMiniGame : UIBaseDialogHandler
 
     IEnumerator CheckCardProcessTime()
     {
-        // The server reply in OnGo must set finalCardNum within randTime seconds, or the stale
-        // card from the previous round is judged.
+        // The card spins at least randTime seconds, and on until the server reply in OnGo has set
+        // finalCardNum, so the round is judged on its own card.
         yield return new WaitForSeconds(randTime);
+        while (finalCardNum < 0)
+        {
+            yield return null;
+        }
         SingletonMono<FHAudioManager>.instance.StopSoundLoop("mini_run");
 
         isRandCardStop = true;
@@ -238,7 +242,7 @@ public class BFUIMiniGame : UIBaseDialogHandler
         {
             objwinStars[i].SetActive(true);
         }
-        betMoney.text = startGold.ToString("0,0");
+        betMoney.text = startGold.ToString("#,0");
         // A loss ends the round immediately without the 2 s pause.
         if (objMarkLose.activeSelf)
         {
@@ -294,7 +298,7 @@ public class BFUIMiniGame : UIBaseDialogHandler
                 // The profile gold is only updated here, from the server total.
                 finishGold = (long)json["data"]["total_gold"].AsDouble;
                 startGold = (int)json["data"]["gold"].AsDouble;
-                betMoney.text = startGold.ToString("0,0");
+                betMoney.text = startGold.ToString("#,0");
                 winCount = json["data"]["count"].AsInt;
                 SingletonMono<FHPlayerProfile>.instance.gold = finishGold;
                 if (objUIResult != null)
@@ -306,6 +310,7 @@ public class BFUIMiniGame : UIBaseDialogHandler
             else
             {
                 Debug.LogError("RequestMiniGameResult - Error");
+                OnClose();
             }
         });
     }
@@ -333,10 +338,18 @@ public class BFUIMiniGame : UIBaseDialogHandler
         objMarkLose.SetActive(false);
 
         isRandCardStop = false;
+        finalCardNum = -1;
         StartCoroutine(randCardProcess());    
         StartCoroutine(CheckCardProcessTime());
         FHHttpClient.RequestMiniGameResult(giftID, stateBigSmall, (int result, SimpleJSON.JSONNode json) =>
         {
+            // A failed bet has no card to show, so the game closes.
+            if (result != 200)
+            {
+                SingletonMono<FHAudioManager>.instance.StopSoundLoop("mini_run");
+                OnClose();
+                return;
+            }
             finishGold = (long)json["data"]["total_gold"].AsDouble;
             startGold = (int)json["data"]["gold"].AsDouble;
             winCount = json["data"]["count"].AsInt;

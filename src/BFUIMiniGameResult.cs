@@ -38,7 +38,7 @@ public class BFUIMiniGameResult : MonoBehaviour
     /// </summary>
     public void SetResultMoney(int _gold)
     {
-        goldLabel.text = _gold.ToString("0,0");
+        goldLabel.text = _gold.ToString("#,0");
         Debug.LogWarning("set result : " + _gold+"==="+goldLabel.text);
         if (_gold > 0)
         {

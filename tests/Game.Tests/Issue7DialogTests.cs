@@ -65,7 +65,12 @@ public class Issue7DialogTests : Issue7Test
         GuiManager.ShowPanel(gui.guiBFMiniGame, "7$$1000");
         Assert.Equal("5", game.countDownLabel.text);
         Assert.Equal(0.8f, gui.blackBorder.GetComponent<UISprite>().alpha);
-        Click(game.BtnBigSmall[0]);
+        lock (server.State.Lock)
+        {
+            // The server answers after the spin time.
+            Click(game.BtnBigSmall[0]);
+            FrameLoop.Step(5f);
+        }
         RunUntil(() => game.objMarkWin.activeSelf);
         Assert.Equal("2,000", game.betMoney.text);
         Assert.True(game.objwinStars[0].activeSelf && !game.objwinStars[1].activeSelf);
@@ -80,6 +85,12 @@ public class Issue7DialogTests : Issue7Test
         Assert.Equal(account.gold, Profile.gold);
         Assert.Empty(account.gifts);
         RunUntil(() => !game.gameObject.activeSelf);
+
+        // The spent gift is played again: the server refuses the bet and the game closes without a result.
+        GuiManager.ShowPanel(gui.guiBFMiniGame, "7$$1000");
+        Click(game.BtnBigSmall[0]);
+        RunUntil(() => !game.gameObject.activeSelf);
+        Assert.Equal((false, "1,000"), (game.objUIResult.activeSelf, game.betMoney.text));
     }
 
     [Fact]
