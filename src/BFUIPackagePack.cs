@@ -17,7 +17,14 @@ public class BFUIPackagePack : ShopPackContent
         samplePack.SetActive(false);
         descriptionText.text = FHLocalization.instance.GetString(3048);
 
-        // With no items or no handler, only the default description is set, old grid entries stay
+        // Relies on NGUITools.Destroy detaching the child at once; a deferred Destroy would keep
+        // childCount unchanged and never end the loop.
+        while (this.grid.transform.childCount > 0)
+        {
+            NGUITools.Destroy(grid.GetChild(0).gameObject);
+        }
+
+        // With no items or no handler, the grid stays empty, only the default description is set
         // and shopController is not replaced.
         if (shopItems == null || shopHandler == null || shopItems.Count <= 0)
         {
@@ -27,13 +34,6 @@ public class BFUIPackagePack : ShopPackContent
 
 		// String 3047 takes the player's level as its {0} argument.
 		descriptionText.text = String.Format(FHLocalization.instance.GetString(3047), FHPlayerProfile.instance.level);
-
-        // Relies on NGUITools.Destroy detaching the child at once; a deferred Destroy would keep
-        // childCount unchanged and never end the loop.
-        while (this.grid.transform.childCount > 0)
-        {
-            NGUITools.Destroy(grid.GetChild(0).gameObject);
-        }
 
         for (int i = 0; i < shopItems.Count; i++)
         {
