@@ -94,6 +94,16 @@ public class Issue5FacebookTests : Issue5Test
         f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://close");
         Assert.False(Active(f, "loginGreyBG"));
         FrameLoop.Step();
+        // A partner login the server does not answer is shown as failed and saves no login.
+        server.State.NewAccount().kjId = "kj9";
+        f.OnLoginKJClubButtonClick();
+        f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj9&mb_email=lee%40x.org");
+        RunUntil(() => GUIMessageDialog.isShowing);
+        ZalteVo.ZalteVoSettings.instance.serverURL = "http://127.0.0.1:1";
+        GUIMessageDialog.Close(FH.MessageBox.DialogResult.Ok);
+        RunUntil(() => !f.loadingPanel.activeSelf);
+        Assert.Equal((LoginType.Normal, "", Text(1037) + " (500)"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail, GUIMessageDialog.content));
+        ZalteVo.ZalteVoSettings.instance.serverURL = server.BaseUrl;
         f.OnLoginKJClubButtonClick();
         f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj7&mb_email=kim%40x.org");
         RunUntil(() => SavedSettings.instance.loginType == LoginType.KJClub);
@@ -102,13 +112,5 @@ public class Issue5FacebookTests : Issue5Test
         f.OnLogoutKJClubButtonClick();
         RunUntil(() => Profile.memberID != me.memberID && Profile.memberID != "");
         Assert.Equal((LoginType.Normal, ""), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail));
-        // A partner login the server does not answer is shown as failed and saves no login.
-        f.OnLoginKJClubButtonClick();
-        f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj7&mb_email=kim%40x.org");
-        RunUntil(() => GUIMessageDialog.isShowing);
-        ZalteVo.ZalteVoSettings.instance.serverURL = "http://127.0.0.1:1";
-        GUIMessageDialog.Close(FH.MessageBox.DialogResult.Ok);
-        RunUntil(() => !f.loadingPanel.activeSelf);
-        Assert.Equal((LoginType.Normal, "", Text(1037) + " (500)"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail, GUIMessageDialog.content));
     }
 }
