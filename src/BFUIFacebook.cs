@@ -279,6 +279,11 @@ public class BFUIFacebook : UIBaseDialogHandler
                     callback(true);
                 }
             }
+            else
+            {
+                // Any non-200 response counts as declined.
+                callback(false);
+            }
         });
     }
 
@@ -569,14 +574,18 @@ public class BFUIFacebook : UIBaseDialogHandler
     
     private void LoadFriendData(Action callback = null)
     {
-        // Fresh lists replace the old ones before any request returns. Results from an earlier
-        // load therefore never mix into this one.
+        // Fresh lists replace the old ones before any request returns. A reply to an earlier load
+        // finds its lists replaced and is dropped, so it never mixes into this one or its count.
         this.m_GameFriends = new List<FBFriendInfo>();
-        this.m_InviteFriends = new List<FBFriendInfo>();
+        List<FBFriendInfo> inviteFriends = this.m_InviteFriends = new List<FBFriendInfo>();
         this.m_ProgressLoading = 0;
         this.ShowLoadingPanel(true);
         UnityEngine.Debug.LogWarning("get friend data: ");
         FBGraph.GetInvitableFriends(delegate (GraphData<FBUserData> friendData) {
+            if (inviteFriends != this.m_InviteFriends)
+            {
+                return;
+            }
             this.pagingInvitableFriend = friendData;
             List<FBUserData> list = friendData.data;
             this.m_ProgressLoading++;
@@ -607,6 +616,10 @@ public class BFUIFacebook : UIBaseDialogHandler
             }
         }, 70, 70);
         FBGraph.GetPlayingGameFriends(delegate (GraphData<FBUserData> friendData) {
+            if (inviteFriends != this.m_InviteFriends)
+            {
+                return;
+            }
             this.pagingPlayingFriends = friendData;
             List<FBUserData> list = friendData.data;
             if (list.Count == 0)
@@ -631,6 +644,10 @@ public class BFUIFacebook : UIBaseDialogHandler
                 this.m_ProgressLoading++;
                 UnityEngine.Debug.Log("GetPlayingGameFriends: " + this.m_ProgressLoading);
                 FHHttpClient.GetFBFriendNickNames(this.m_GameFriends, delegate (List<FBFriendInfo> nickNames) {
+                    if (inviteFriends != this.m_InviteFriends)
+                    {
+                        return;
+                    }
                     this.m_ProgressLoading++;
                     UnityEngine.Debug.Log("GetPlayingGameFriends->After: " + this.m_ProgressLoading + " Count: " + this.m_GameFriends.Count);
                     if ((callback != null) && (this.m_ProgressLoading == 0x3))
@@ -981,14 +998,14 @@ public class BFUIFacebook : UIBaseDialogHandler
         // URL-escaped mb_email.
         if (message.path == "close")
         {
-            UnityEngine.Object.Destroy(uniWebView);
+            UnityEngine.Object.Destroy(uniWebView.gameObject);
             uniWebView = null;
         }
         if (message.path == "add")
         {
             mb_id = message.args["mb_id"];
             email = WWW.UnEscapeURL(message.args["mb_email"]);
-            UnityEngine.Object.Destroy(uniWebView);
+            UnityEngine.Object.Destroy(uniWebView.gameObject);
             uniWebView = null;
         }
         // Always called. With an empty mb_id it only clears the background and the open flag.
@@ -1007,8 +1024,8 @@ public class BFUIFacebook : UIBaseDialogHandler
                 {
                     this.ShowLoadingPanel(true);
                     this.loginKJClub(mb_id, email, delegate {
-                        // Runs whatever the server result code was, because loginKJClub always
-                        // calls back.
+                        // Runs only after the server login succeeded; loginKJClub shows a failure
+                        // itself and does not call back.
                         SavedSettings.instance.loginType = LoginType.KJClub;
                         SavedSettings.instance.loginEmail = email;
                         SavedSettings.Save();
@@ -1035,6 +1052,9 @@ public class BFUIFacebook : UIBaseDialogHandler
             }
             else
             {
+                this.ShowLoadingPanel(false);
+                SingletonMono<GuiManager>.instance.ShowError(response.resultCode, null, string.Empty, MessageBoxButtons.OK, null);
+                return;
             }
             callback();
         });

@@ -58,9 +58,17 @@ public class Issue5FacebookTests : Issue5Test
         var linked = SignIn("AnnL");
         linked.fbId = "fb1";
         SignInFacebook("fb1", "Ann Lee", true);
+        Users("/me/invitable_friends", "", "i1", "i2");
         var f = MakeFriendScreen();
+        // Graph answers come after the show, which has started a second friend load before the first returned.
+        var answers = FB.TestHeld = new System.Collections.Generic.List<System.Action>();
         GuiManager.ShowPanel(f);
+        FB.TestHeld = null;
+        answers.ForEach(a => a());
         RunUntil(() => !f.loadingPanel.activeSelf);
+        f.OnClose();
+        GuiManager.ShowPanel(f);
+        Assert.Equal(new[] { "i1", "i2" }, Friends(f).Select(i => i.userData.id));
         f.OnFacebookLogout();
         f.confirmLogoutDialog.confirmInput.value = "logout";
         f.confirmLogoutDialog.OnOKClick();
@@ -86,6 +94,16 @@ public class Issue5FacebookTests : Issue5Test
         f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://close");
         Assert.False(Active(f, "loginGreyBG"));
         FrameLoop.Step();
+        // A partner login the server does not answer is shown as failed and saves no login.
+        server.State.NewAccount().kjId = "kj9";
+        f.OnLoginKJClubButtonClick();
+        f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj9&mb_email=lee%40x.org");
+        RunUntil(() => GUIMessageDialog.isShowing);
+        ZalteVo.ZalteVoSettings.instance.serverURL = "http://127.0.0.1:1";
+        GUIMessageDialog.Close(FH.MessageBox.DialogResult.Ok);
+        RunUntil(() => !f.loadingPanel.activeSelf);
+        Assert.Equal((LoginType.Normal, "", Text(1037) + " (500)"), (SavedSettings.instance.loginType, SavedSettings.instance.loginEmail, GUIMessageDialog.content));
+        ZalteVo.ZalteVoSettings.instance.serverURL = server.BaseUrl;
         f.OnLoginKJClubButtonClick();
         f.webViewAnchor.GetComponentInChildren<UniWebView>().RaiseMessage("uniwebview://add?mb_id=kj7&mb_email=kim%40x.org");
         RunUntil(() => SavedSettings.instance.loginType == LoginType.KJClub);
