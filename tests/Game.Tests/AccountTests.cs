@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue5AccountTests : Issue5Test
+public class AccountTests : AccountScreenTest
 {
     static LoginSystemController OpenEmailDialog(BFUIFacebook f)
     {

@@ -2,7 +2,7 @@ using FH.MessageBox;
 using UnityEngine;
 using Xunit;
 
-public class Issue7LobbyTests : Issue7Test
+public class LobbyTests : MainMenuTest
 {
     static GameObject Arrow() { return new GameObject("Arrow"); }
 

@@ -7,8 +7,8 @@ using UnityEngine.Advertisements;
 using Xunit;
 using ZalteVo;
 
-// Issue 4, jobs 6-11: error log and its dialog, gun statistics, sound switches, notifications, ads, stage banner.
-public class Issue4ServicesTests : GameTest
+// Error log and its dialog, gun statistics, sound switches, notifications, ads, stage banner.
+public class ServicesTests : GameTest
 {
     [Fact]
     public void ErrorLogsReachTheServerAndTheLogDialogShowsThemByTab()

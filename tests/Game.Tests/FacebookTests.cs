@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using ZalteVo.Facebook;
 
-public class Issue5FacebookTests : Issue5Test
+public class FacebookTests : AccountScreenTest
 {
     static void Users(string query, string next, params string[] ids)
     {

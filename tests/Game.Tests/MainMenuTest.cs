@@ -1,9 +1,9 @@
 using UnityEngine;
 
-// Shared scene-building helpers of the issue 7 tests (main menu, lobby, dialogs, guns).
-public abstract class Issue7Test : GameTest
+// Shared scene-building helpers of the main menu tests (main menu, lobby, dialogs, guns).
+public abstract class MainMenuTest : GameTest
 {
-    protected Issue7Test()
+    protected MainMenuTest()
     {
         new GameObject("Localization").AddComponent<FHLocalization>();
     }

@@ -5,7 +5,7 @@ using ServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class Issue7GunTests : Issue7Test
+public class GunPanelTests : MainMenuTest
 {
     static UILabel L(Component parent, string name) => Add<UILabel>(name, parent);
 

@@ -9,8 +9,8 @@ using ZalteVo.Audio;
 using ZalteVo.Data;
 using ZalteVo.Loader;
 
-// Issue 4, jobs 1-5: the ZalteVo framework services.
-public class Issue4FrameworkTests : GameTest
+// The ZalteVo framework services.
+public class FrameworkTests : GameTest
 {
     [Serializable]
     public class SavedRecord { public int level; public string name; }

@@ -8,12 +8,12 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using ZalteVo;
 
-// Issue 3: the start (the host's Intro scene and Patcher) through to the main menu, and the staged scene transitions.
-public class Issue3StartTests : GameTest
+// The start (the host's Intro scene and Patcher) through to the main menu, and the staged scene transitions.
+public class IntroTests : GameTest
 {
     const string Korean = "다운 로딩중...", NoServer = "서버에 연결할 수 없습니다, 나중에 다시 시도하십시오";
 
-    public Issue3StartTests()
+    public IntroTests()
     {
         // As in a fresh process: no content package loaded.
         const BindingFlags s = BindingFlags.NonPublic | BindingFlags.Static;

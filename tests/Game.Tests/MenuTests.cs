@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Issue7MenuTests : Issue7Test
+public class MenuTests : MainMenuTest
 {
     [Fact]
     public void StartButtonLogsInAndOpensTheMainMenu()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Issue5OptionTests : Issue5Test
+public class OptionTests : AccountScreenTest
 {
     static T Dialog<T>(string name, Transform parent) where T : Component
     {

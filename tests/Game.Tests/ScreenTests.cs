@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using ZalteVo.Facebook;
 
-public class Issue5ScreenTests : Issue5Test
+public class ScreenTests : AccountScreenTest
 {
     // The ranking dialog with its three tabs and the row prefab.
     static BFUIRanking MakeRanking()

@@ -2,10 +2,10 @@ using Facebook.Unity;
 using UnityEngine;
 using ZalteVo.Facebook;
 
-// Issue 5 tests: objects are built as the scenes would.
-public abstract class Issue5Test : GameTest
+// Tests of the account, friends, board, option and menu screens: objects are built as the scenes would.
+public abstract class AccountScreenTest : GameTest
 {
-    protected Issue5Test()
+    protected AccountScreenTest()
     {
         new GameObject("Localization").AddComponent<FHLocalization>();
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Issue7ToggleTests : Issue7Test
+public class ToggleTests : MainMenuTest
 {
     [Fact]
     public void OpeningGoldPacksClosesThemOnTheOtherCircleMenus()

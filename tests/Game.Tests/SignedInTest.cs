@@ -3,12 +3,12 @@ using System.Reflection;
 using ServerStandIn;
 using UnityEngine;
 
-// Scene-building helpers of the issue 6 tests (shop, gift box, chests, hearts, free gem, daily gift).
-public abstract class Issue6Test : GameTest
+// Scene-building helpers of the tests that start signed in (shop, gift box, chests, hearts, free gem, daily gift).
+public abstract class SignedInTest : GameTest
 {
     protected Account me;
 
-    protected Issue6Test()
+    protected SignedInTest()
     {
         new GameObject("Localization").AddComponent<FHLocalization>();
         StartServer();

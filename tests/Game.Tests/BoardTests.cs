@@ -3,7 +3,7 @@ using ServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class Issue5BoardTests : Issue5Test
+public class BoardTests : AccountScreenTest
 {
     static BoardController MakeBoard()
     {

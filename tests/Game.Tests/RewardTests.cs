@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class Issue6RewardTests : Issue6Test
+public class RewardTests : SignedInTest
 {
     static BFUIBox Box(GuiManager gui)
     {

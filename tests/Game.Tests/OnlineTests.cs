@@ -7,8 +7,8 @@ using SocketIOClient.Messages;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the online rooms through the room client and the room server stand-in.
-public class Issue9OnlineTests : GameTest
+// The online rooms through the room client and the room server stand-in.
+public class OnlineTests : GameTest
 {
     Account me;
     GuiManager gui;
@@ -20,7 +20,7 @@ public class Issue9OnlineTests : GameTest
 
     static void Send(IMessage m) { FHNetworkManager.SendMessageToServer(m); }
 
-    public Issue9OnlineTests()
+    public OnlineTests()
     {
         FHNetworkManager.client.MakeDisconnect();
         StartServer();
@@ -308,7 +308,7 @@ public class Issue9OnlineTests : GameTest
     }
 }
 
-public class Issue9ControlTests : GameTest
+public class ControlTests : GameTest
 {
     [Fact]
     public void SlidersCountUpOverTimeShakeAndFinishOnce()

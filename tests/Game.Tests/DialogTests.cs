@@ -2,7 +2,7 @@ using ServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class Issue7DialogTests : Issue7Test
+public class DialogTests : MainMenuTest
 {
     [Fact]
     public void MissionDialogListsItsItemsAndLevelUpHidesAfterThreeSeconds()

@@ -3,10 +3,10 @@ using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: a seat's gun and its bullets on a table built as the battle scene would (play area -10..10 x, -6..6 z).
-public abstract class Issue8Test : GameTest
+// A seat's gun and its bullets on a table built as the battle scene would (play area -10..10 x, -6..6 z).
+public abstract class TableTest : GameTest
 {
-    protected Issue8Test()
+    protected TableTest()
     {
         var sys = SingletonMono<FHSystem>.instance;
         sys.boundLeft = -10; sys.boundRight = 10; sys.boundBottom = -6; sys.boundTop = 6;
@@ -15,7 +15,7 @@ public abstract class Issue8Test : GameTest
     // A prefab: a blank placeholder asset with the components its art would carry.
     protected static GameObject Prefab(params Type[] components)
     {
-        var go = Resources.Load<GameObject>("Prefabs/i8/" + Guid.NewGuid());
+        var go = Resources.Load<GameObject>("Prefabs/Test/" + Guid.NewGuid());
         foreach (var t in components) go.AddComponent(t);
         return go;
     }
@@ -56,7 +56,7 @@ public abstract class Issue8Test : GameTest
     }
 }
 
-public class Issue8GunTests : Issue8Test
+public class GunTests : TableTest
 {
     [Fact]
     public void BulletHomesOnLockedFishAndItsHitTellsTheFishAround()

@@ -3,7 +3,7 @@ using FH.MessageBox;
 using UnityEngine;
 using Xunit;
 
-public class Issue6ShopTests : Issue6Test
+public class ShopTests : SignedInTest
 {
     static void Frames(int n) { for (int i = 0; i < n; i++) FrameLoop.Step(); }
 
@@ -52,7 +52,7 @@ public class Issue6ShopTests : Issue6Test
     }
 }
 
-public class Issue6BuyTests : Issue6Test
+public class BuyTests : SignedInTest
 {
     [Fact]
     public void BuyingCoinsAndHeartsWithRubyConfirmsAndShowsTheResult()
