@@ -16,17 +16,17 @@ public class BFAdsController: UIBaseDialogHandler
     {
         var options = new ShowOptions();
         options.resultCallback = delegate(ShowResult result) {
-            bool ruby = false;
+            bool isFinished = false;
             switch (result)
             {
                 case ShowResult.Finished:
-                    ruby = true;
+                    isFinished = true;
                     break;
                 case ShowResult.Skipped:
-                    ruby = false;
+                    isFinished = false;
                     break;
                 case ShowResult.Failed:
-                    ruby = false;
+                    isFinished = false;
                     break;
 
             }
@@ -34,7 +34,7 @@ public class BFAdsController: UIBaseDialogHandler
             // The callback is optional.
             if (callback != null)
             {
-                callback(ruby);
+                callback(isFinished);
             }
         };
 

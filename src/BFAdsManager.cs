@@ -44,24 +44,24 @@ public class BFAdsManager : SingletonMono<BFAdsManager>
         // Only a Finished result grants the reward. Skipped and Failed both give false, the same
         // mapping as BFAdsController.
         options.resultCallback = delegate(ShowResult result) {
-            bool ruby = false;
+            bool isFinished = false;
             switch (result)
             {
                 case ShowResult.Finished:
-                    ruby = true;
+                    isFinished = true;
                     break;
                 case ShowResult.Skipped:
-                    ruby = false;
+                    isFinished = false;
                     break;
                 case ShowResult.Failed:
-                    ruby = false;
+                    isFinished = false;
                     break;
 
             }
 
             if (callback != null)
             {
-                callback(ruby);
+                callback(isFinished);
             }
         };
         Advertisement.Show(options);
