@@ -92,10 +92,10 @@ public class BFUIFacebook : UIBaseDialogHandler
         this.m_TabControllers.Clear();
         // Children must be named Tab0 and Tab1, the same names OnClick switches on. The count
         // equals TotalTab.
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < TotalTab; i++)
         {
-            UIShopTabController component = this.tabs.transform.FindChild("Tab" + i).gameObject.GetComponent<UIShopTabController>();
-            this.m_TabControllers.Add(component);
+            UIShopTabController tabController = this.tabs.transform.FindChild("Tab" + i).gameObject.GetComponent<UIShopTabController>();
+            this.m_TabControllers.Add(tabController);
         }
     }        
 
@@ -379,11 +379,11 @@ public class BFUIFacebook : UIBaseDialogHandler
 
     private void OnClickTab(GameObject tab)
     {
-        UIShopTabController component = tab.GetComponent<UIShopTabController>();
+        UIShopTabController tabController = tab.GetComponent<UIShopTabController>();
         // Clicking the tab already selected does nothing, which avoids rebinding the list.
-        if (this.m_CurrentTabSelectedID != component.dataIndex)
+        if (this.m_CurrentTabSelectedID != tabController.dataIndex)
         {
-            this.m_CurrentTabSelectedID = component.dataIndex;
+            this.m_CurrentTabSelectedID = tabController.dataIndex;
             this.OnTabChanged();
         }
     }
@@ -392,25 +392,25 @@ public class BFUIFacebook : UIBaseDialogHandler
     {
         UnityEngine.Debug.LogWarning("on tab changed ");
         // The last tab index in the window is start + TotalTab - 1. With start 0 this covers tabs
-        // 0 and 1. i is the tab's data index and num2 is its slot in m_TabControllers, and the two
+        // 0 and 1. i is the tab's data index and slot is its index in m_TabControllers, and the two
         // coincide while start is 0.
-        int num = (this.m_CurrentTabStartID + 2) - 1;
-        int num2 = 0;
-        for (int i = this.m_CurrentTabStartID; i <= num; i++)
+        int lastTabIndex = (this.m_CurrentTabStartID + TotalTab) - 1;
+        int slot = 0;
+        for (int i = this.m_CurrentTabStartID; i <= lastTabIndex; i++)
         {
             this.m_TabControllers[i].SetActive(true);
             if (i == this.m_CurrentTabSelectedID)
             {
-                this.m_TabControllers[num2].SetState(true);
+                this.m_TabControllers[slot].SetState(true);
             }
             else
             {
-                this.m_TabControllers[num2].SetState(false);
+                this.m_TabControllers[slot].SetState(false);
             }
             // Each slot is given the data index it shows. OnClickTab reads this back, so a click
             // selects whatever tab the slot currently holds.
-            this.m_TabControllers[num2].dataIndex = i;
-            num2++;
+            this.m_TabControllers[slot].dataIndex = i;
+            slot++;
         }
         this.SetDataForTab((Tab)this.m_CurrentTabSelectedID);
     }        
