@@ -264,13 +264,12 @@ public class BFUIFacebook : UIBaseDialogHandler
             {
                 // A data object means the id is already tied to a game account. Its name and level
                 // are shown, and only OK continues. With no data the login goes ahead directly.
-                JSONClass asObject = json["data"].AsObject;
-                if (asObject != null)
+                JSONClass accountData = json["data"].AsObject;
+                if (accountData != null)
                 {
                     string message = ManualSingletonMono<FHLocalization>.instance.GetString(8019, new object[] { json["data"]["user_name"].Value, json["data"]["properties"]["level"].Value });  
                     GUIMessageDialog.Show(delegate (FH.MessageBox.DialogResult result) {
-                        bool obj = result == FH.MessageBox.DialogResult.Ok;
-                        callback(obj);
+                        callback(result == FH.MessageBox.DialogResult.Ok);
                         return true;
                     }, message, ManualSingletonMono<FHLocalization>.instance.GetString(8003, new object[0]), FH.MessageBox.MessageBoxButtons.OKCancel);                    
                 }
@@ -335,14 +334,14 @@ public class BFUIFacebook : UIBaseDialogHandler
     public void OnFacebookInvite()
     {
         List<string> invitedIds = new List<string>();
-        List<string> item = new List<string>();
+        List<string> pictureUrls = new List<string>();
         for (int i = 0; i < this.m_InviteFriends.Count; i++)
         {
             FBFriendInfo info = this.m_InviteFriends[i];
             if (info.isInvited)
             {
                 invitedIds.Add(info.userData.id);
-                item.Add(info.userData.picture.url);
+                pictureUrls.Add(info.userData.picture.url);
             }
         }
         // Nothing is sent when no friend is checked.
@@ -486,8 +485,7 @@ public class BFUIFacebook : UIBaseDialogHandler
         }
         // NGUI color markup wraps the name and closes with [-]. Example: greeting G and name "Ann"
         // give "G,[D1FF00FF]Ann![-]".
-        string str = string.Format("{0},[{1}]{2}![-]", ManualSingletonMono<FHLocalization>.instance.GetString(3017, new object[0]), ColorName,  name);
-        return str;
+        return string.Format("{0},[{1}]{2}![-]", ManualSingletonMono<FHLocalization>.instance.GetString(3017, new object[0]), ColorName,  name);
     }
 
     public static void RequestGetFacebookLoginReward(bool isFirstLogin)
@@ -501,13 +499,12 @@ public class BFUIFacebook : UIBaseDialogHandler
     private static void RequestGetFirstLoginReward()
     {
         FBGraph.GetAppRequests(delegate (List<FBAppRequestData> appRequests) {
-            List<string> list = new List<string>();
             string uid = string.Empty;
             string name = string.Empty;
             // Starts at the default DateTime, so any parsed time is later. The loop keeps the
             // newest request, not the oldest. Example: requests at 10:00 and 12:00 give the 12:00
             // sender. With no requests, uid and name stay empty and are still sent.
-            DateTime minValue = new DateTime();
+            DateTime newestTime = new DateTime();
             for (int i = 0; i < appRequests.Count; i++)
             {
                 UnityEngine.Debug.LogWarning("date request : " + appRequests[i].createdTime);
@@ -515,9 +512,9 @@ public class BFUIFacebook : UIBaseDialogHandler
                 // before the reward request.
                 DateTime time = System.DateTime.Parse(appRequests[i].createdTime);
                 UnityEngine.Debug.LogWarning("time : " + time.ToString("G"));
-                if (time.CompareTo(minValue) > 0)
+                if (time.CompareTo(newestTime) > 0)
                 {
-                    minValue = time;
+                    newestTime = time;
                     uid = appRequests[i].from.id;
                     name = appRequests[i].from.name;
                 }
@@ -545,12 +542,12 @@ public class BFUIFacebook : UIBaseDialogHandler
     private static void ShowRewardDialog(JSONNode json)
     {
         int joinBonous = json["data"]["bonus"].AsInt;
-        long num2 = (long)json["data"]["gold"].AsDouble;
+        long gold = (long)json["data"]["gold"].AsDouble;
         // Gold is set to the server's value, not added to. Nothing happens without a positive
         // bonus.
         if (joinBonous > 0)
         {
-            SingletonMono<FHPlayerProfile>.instance.gold = num2;
+            SingletonMono<FHPlayerProfile>.instance.gold = gold;
             if (UIBaseDialogHandler.currentDialog == null)
             {
                 GUIMessageDialog.Show(delegate (FH.MessageBox.DialogResult result) {
@@ -587,20 +584,20 @@ public class BFUIFacebook : UIBaseDialogHandler
                 return;
             }
             this.pagingInvitableFriend = friendData;
-            List<FBUserData> list = friendData.data;
+            List<FBUserData> users = friendData.data;
             this.m_ProgressLoading++;
             // An empty first page hides the loading panel at once, but still counts toward the 3.
-            if (list.Count == 0)
+            if (users.Count == 0)
             {
                 this.ShowLoadingPanel(false);
                 UnityEngine.Debug.Log("GetInvitableFriends: " + this.m_ProgressLoading);
             }
             else
             {
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < users.Count; i++)
                 {
                     FBFriendInfo item = new FBFriendInfo();
-                    item.userData = list[i];
+                    item.userData = users[i];
                     this.m_InviteFriends.Add(item);
                 }
             }
@@ -621,8 +618,8 @@ public class BFUIFacebook : UIBaseDialogHandler
                 return;
             }
             this.pagingPlayingFriends = friendData;
-            List<FBUserData> list = friendData.data;
-            if (list.Count == 0)
+            List<FBUserData> users = friendData.data;
+            if (users.Count == 0)
             {
                 // An empty playing list skips the nickname request, so both of its steps are
                 // counted here to keep the target at 3.
@@ -635,10 +632,10 @@ public class BFUIFacebook : UIBaseDialogHandler
             }
             else
             {
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < users.Count; i++)
                 {
                     FBFriendInfo item = new FBFriendInfo();
-                    item.userData = list[i];
+                    item.userData = users[i];
                     this.m_GameFriends.Add(item);
                 }
                 this.m_ProgressLoading++;
@@ -732,22 +729,22 @@ public class BFUIFacebook : UIBaseDialogHandler
                 // The paging cursor advances even on an empty page, and an empty page adds
                 // nothing.
                 this.pagingInvitableFriend = friendData;
-                List<FBUserData> list = friendData.data;
-                if (list.Count == 0)
+                List<FBUserData> users = friendData.data;
+                if (users.Count == 0)
                 {
                     this.ShowLoadingPanel(false);
                 }
                 else
                 {
-                    List<FBFriendInfo> list2 = new List<FBFriendInfo>();
-                    for (int i = 0; i < list.Count; i++)
+                    List<FBFriendInfo> newFriends = new List<FBFriendInfo>();
+                    for (int i = 0; i < users.Count; i++)
                     {
                         FBFriendInfo item = new FBFriendInfo();
-                        item.userData = list[i];
-                        list2.Add(item);
+                        item.userData = users[i];
+                        newFriends.Add(item);
                         this.m_InviteFriends.Add(item);
                     }
-                    base.StartCoroutine(this.LoadAvatarList(list2));
+                    base.StartCoroutine(this.LoadAvatarList(newFriends));
                     // The whole list is rebound with the scroll position kept at startIndex.
                     // Avatars were started only for the new page.
                     this.infiniteList.InitTableView(new ArrayList(this.m_InviteFriends), null, startIndex);
@@ -765,24 +762,24 @@ public class BFUIFacebook : UIBaseDialogHandler
             this.ShowLoadingPanel(true);
             FBGraph.GetPagingFriends<FBUserData>(this.pagingPlayingFriends, FBGraph.Navigation.Next, delegate (GraphData<FBUserData> friendData) {
                 this.pagingPlayingFriends = friendData;
-                List<FBUserData> list = friendData.data;
-                if (list.Count == 0)
+                List<FBUserData> users = friendData.data;
+                if (users.Count == 0)
                 {
                     this.ShowLoadingPanel(false);
                 }
                 else
                 {
-                    List<FBFriendInfo> list2 = new List<FBFriendInfo>();
-                    for (int i = 0; i < list.Count; i++)
+                    List<FBFriendInfo> newFriends = new List<FBFriendInfo>();
+                    for (int i = 0; i < users.Count; i++)
                     {
                         FBFriendInfo item = new FBFriendInfo();
-                        item.userData = list[i];
-                        list2.Add(item);
+                        item.userData = users[i];
+                        newFriends.Add(item);
                     }
-                    base.StartCoroutine(this.LoadAvatarList(list2));
+                    base.StartCoroutine(this.LoadAvatarList(newFriends));
                     // Nicknames are fetched before the page is appended, so m_GameFriends only
                     // ever gains entries that passed through this call.
-                    FHHttpClient.GetFBFriendNickNames(list2, delegate (List<FBFriendInfo> moreFriendsWithNickName) {
+                    FHHttpClient.GetFBFriendNickNames(newFriends, delegate (List<FBFriendInfo> moreFriendsWithNickName) {
                         this.m_GameFriends.AddRange(moreFriendsWithNickName);
                         this.infiniteList.InitTableView(new ArrayList(this.m_GameFriends), null, startIndex);
                         this.ShowLoadingPanel(false);
@@ -853,11 +850,11 @@ public class BFUIFacebook : UIBaseDialogHandler
         // Every id is compared with every invitable friend. Blocks are set and never cleared here.
         for (int i = 0; i < fbIDList.Count; i++)
         {
-            string str = fbIDList[i];
+            string fbID = fbIDList[i];
             for (int j = 0; j < this.m_InviteFriends.Count; j++)
             {
                 FBFriendInfo info = this.m_InviteFriends[j];
-                if (info.userData.id == str)
+                if (info.userData.id == fbID)
                 {
                     info.isBlockInvite = true;
                 }
@@ -1067,13 +1064,12 @@ public class BFUIFacebook : UIBaseDialogHandler
             this.ShowLoadingPanel(false);
             if (code == 200)
             {
-                JSONClass asObject = json["data"].AsObject;
-                if (asObject != null)
+                JSONClass accountData = json["data"].AsObject;
+                if (accountData != null)
                 {
                     string message = ManualSingletonMono<FHLocalization>.instance.GetString(8019, new object[] { json["data"]["user_name"].Value, json["data"]["properties"]["level"].Value });
                     GUIMessageDialog.Show(delegate (DialogResult result) {
-                        bool obj = result == DialogResult.Ok;
-                        callback(obj);
+                        callback(result == DialogResult.Ok);
                         return true;
                     }, message, ManualSingletonMono<FHLocalization>.instance.GetString(8003, new object[0]), MessageBoxButtons.OKCancel);
                 }
