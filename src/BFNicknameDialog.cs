@@ -44,7 +44,7 @@ public class BFNicknameDialog : MonoBehaviour
 
         FHHttpClient.UserInfor.CheckNickName(input.value, (CheckNickNameResponse response) =>
         {
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 if (response.isAvail)
                 {
@@ -74,7 +74,7 @@ public class BFNicknameDialog : MonoBehaviour
         {
             FHHttpClient.ChangeNickName(SingletonMono<FHPlayerProfile>.instance.memberID, validNickName, (int status, SimpleJSON.JSONNode json) =>
             {
-                if (status == 200)
+                if (status == FHHttpClient.OK)
                 {
                     // The counter is incremented locally so that reopening the dialog locks
                     // editing. The name shown is the one returned by the server.

@@ -29,7 +29,7 @@ public class BFUIBox : UIBaseDialogHandler
         {
             // The spinner is hidden on both success and failure.
             ShowWaiting(false);
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 List<BoxItemInfo> list = response.listItem;
                 for (int ii = 0; ii < list.Count; ++ii)

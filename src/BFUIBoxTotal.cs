@@ -27,7 +27,7 @@ public class BFUIBoxTotal : MonoBehaviour
     {
         FHHttpClient.BoxItem.RequestGetTotalGift(response =>
         {
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 total = response.total;
             }

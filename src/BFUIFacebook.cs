@@ -260,7 +260,7 @@ public class BFUIFacebook : UIBaseDialogHandler
     {
         FHHttpClient.CheckFBConnection(fbID, delegate (int code, JSONNode json) {
             this.ShowLoadingPanel(false);
-            if (code == 200)
+            if (code == FHHttpClient.OK)
             {
                 // A data object means the id is already tied to a game account. Its name and level
                 // are shown, and only OK continues. With no data the login goes ahead directly.
@@ -453,7 +453,7 @@ public class BFUIFacebook : UIBaseDialogHandler
     private void RequestLoginByFacebook(FBUserData fbUserData)
     {
         FHHttpClient.LoginRequest.LoginByFacebook(fbUserData, delegate (LoginByFacebookResponse response) {
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 // A Facebook login clears the saved email, so only one account kind stays
                 // recorded.
@@ -520,7 +520,7 @@ public class BFUIFacebook : UIBaseDialogHandler
                 }
             }
             FHHttpClient.GetFirstLoginReward(SingletonMono<FHPlayerProfile>.instance.memberID, uid, name, delegate (int code, JSONNode json) {
-                if (code != 200)
+                if (code != FHHttpClient.OK)
                 {
                     UnityEngine.Debug.LogError("get fist login invite reward error :");
                 }
@@ -532,7 +532,7 @@ public class BFUIFacebook : UIBaseDialogHandler
     {
         UnityEngine.Debug.LogWarning("request invitation Reward");
         FHHttpClient.GetInvitationReward(SingletonMono<FHPlayerProfile>.instance.memberID, delegate (int code, JSONNode json) {
-            if (code != 200)
+            if (code != FHHttpClient.OK)
             {
                 UnityEngine.Debug.LogError("get invitation reward error");
             }
@@ -1042,7 +1042,7 @@ public class BFUIFacebook : UIBaseDialogHandler
     private void loginKJClub(string kjID, string email, Action callback)
     {
         FHHttpClient.LoginRequest.LoginByKJClub(kjID, email, delegate (LoginByKJClubResponse response) {
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 SavedSettings.instance.loginEmail = email;
                 SavedSettings.Save();
@@ -1062,7 +1062,7 @@ public class BFUIFacebook : UIBaseDialogHandler
         // The account check uses the same connection endpoint as Facebook, passing the partner id.
         FHHttpClient.CheckFBConnection(kjID, delegate (int code, JSONNode json) {
             this.ShowLoadingPanel(false);
-            if (code == 200)
+            if (code == FHHttpClient.OK)
             {
                 JSONClass accountData = json["data"].AsObject;
                 if (accountData != null)
