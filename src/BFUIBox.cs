@@ -31,35 +31,35 @@ public class BFUIBox : UIBaseDialogHandler
             ShowWaiting(false);
             if (response.resultCode == FHHttpClient.OK)
             {
-                List<BoxItemInfo> list = response.listItem;
-                for (int ii = 0; ii < list.Count; ++ii)
+                List<BoxItemInfo> items = response.listItem;
+                for (int ii = 0; ii < items.Count; ++ii)
                 {
-                    BoxItemInfo item = list[ii];
+                    BoxItemInfo item = items[ii];
                     Debug.LogWarning("box item :"+ item.expireTime);
-                    GameObject obj = null;
+                    GameObject itemObject = null;
                     if(isChestBox(item.type))
                     {
-                        obj = GameObject.Instantiate(chestGiftPrefab) as GameObject;
+                        itemObject = GameObject.Instantiate(chestGiftPrefab) as GameObject;
                     }
                     else
                     {
-                        obj = GameObject.Instantiate(itemPrefab) as GameObject;
+                        itemObject = GameObject.Instantiate(itemPrefab) as GameObject;
                     }
-                    itemlist.Add(obj);
-                    obj.SetActive(true);
-                    obj.GetComponent<BFUIBoxItemController>().Setup(this, item);
+                    itemlist.Add(itemObject);
+                    itemObject.SetActive(true);
+                    itemObject.GetComponent<BFUIBoxItemController>().Setup(this, item);
                     // The tutorial arrow follows only the first gift, and only while the gift
                     // tutorial is unfinished.
                     if(ii == 0 && !SavedSettings.instance.finishGiftTutorial)
                     {
-                        arrowController.followObject = obj.GetComponent<BFUIBoxItemController>().getButton;
+                        arrowController.followObject = itemObject.GetComponent<BFUIBoxItemController>().getButton;
                         arrowController.gameObject.SetActive(true);
-                        obj.GetComponent<BFUIBoxItemController>().ActiveTutorial(true);
+                        itemObject.GetComponent<BFUIBoxItemController>().ActiveTutorial(true);
                     }
                     // Resetting the scale after parenting keeps items at prefab size under the
                     // grid. The reposition and scroll reset then lay the list out again.
-                    obj.transform.parent = grid.transform;
-                    obj.transform.localScale = new Vector3(1, 1, 1);
+                    itemObject.transform.parent = grid.transform;
+                    itemObject.transform.localScale = new Vector3(1, 1, 1);
                     grid.Reposition();
                     scrollView.ResetPosition();
                 }
@@ -104,16 +104,16 @@ public class BFUIBox : UIBaseDialogHandler
         base.OnBeginHide(parameter);
     }
 
-    public void RemoveBoxItem(BFUIBoxItemController obj)
+    public void RemoveBoxItem(BFUIBoxItemController item)
     {
         // The item is destroyed only if it is a direct child of the grid. The grid is repositioned
         // either way.
         for(int ii=0; ii < grid.GetChildList().Count; ++ii)
         {
-            if(obj.transform == grid.GetChildList()[ii])
+            if(item.transform == grid.GetChildList()[ii])
             {
-                grid.RemoveChild(obj.transform);
-                GameObject.DestroyImmediate(obj.transform.gameObject);
+                grid.RemoveChild(item.transform);
+                GameObject.DestroyImmediate(item.transform.gameObject);
                 break;
             }
         }
