@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class BFImpact : MonoBehaviour {
     private const float DEFAULT_HEIGHT = 12;
-    private float timeExits;
+    private float lifeTime;
 		private FHGun gun;
         private float startTime;
 		public void Setup (FHGun gun, Vector3 target, Vector3 forward, FHFish fishTarget) {
-				timeExits = gun.gunProperties.gunspeed;
+				lifeTime = gun.gunProperties.gunspeed;
 				this.gun = gun;
                 startTime = Time.realtimeSinceStartup;
         // The beam is placed at the midpoint and given the full length. A target 10 units from the
@@ -36,7 +36,7 @@ public class BFImpact : MonoBehaviour {
     }
     void Update() {
         // Uses real time, so Time.timeScale does not change the lifetime.
-        if (Time.realtimeSinceStartup - startTime >=timeExits)
+        if (Time.realtimeSinceStartup - startTime >=lifeTime)
         {
         gameObject.SetActive(false);
     }
