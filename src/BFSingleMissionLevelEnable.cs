@@ -34,10 +34,10 @@ public class BFSingleMissionLevelEnable : MonoBehaviour
             SingletonMono<GuiManager>.instance.ShowHeartPurchaseSuggest(ManualSingletonMono<FHLocalization>.instance.GetString(3076));
             return;            
         }
-        int gold = ConfigManager.configMission.GetTicketPrice(level);
-        if (SingletonMono<FHPlayerProfile>.instance.gold < gold)
+        int ticketPrice = ConfigManager.configMission.GetTicketPrice(level);
+        if (SingletonMono<FHPlayerProfile>.instance.gold < ticketPrice)
         {
-            SingletonMono<GuiManager>.instance.ShowGoldPurchaseSuggest(ManualSingletonMono<FHLocalization>.instance.GetString(3077, (int)gold));
+            SingletonMono<GuiManager>.instance.ShowGoldPurchaseSuggest(ManualSingletonMono<FHLocalization>.instance.GetString(3077, ticketPrice));
             return;
         }
 
