@@ -35,11 +35,11 @@ public class BFUILanguage : MonoBehaviour
     /// </summary>
     public void SelectLanguage()
     {
-        string strTxt = UICamera.selectedObject.name;
+        string selectedName = UICamera.selectedObject.name;
 
         for (int i=0; i<selectLanguage.Length; i++)
         {
-            if(selectLanguage[i].name == strTxt)
+            if(selectLanguage[i].name == selectedName)
             {
                 nSelectLanguage = i;
                 selectLanguage[i].transform.FindChild("checked").transform.gameObject.SetActive(true);
