@@ -67,10 +67,10 @@ public class BFNotificationManager : SingletonMono<BFNotificationManager>
             }
         }
     }
-    public void OnTokenReceived(object sender, TokenReceivedEventArgs token)
+    public void OnTokenReceived(object sender, TokenReceivedEventArgs e)
     {
-        Debug.Log("Received Registration Token: " + token.Token);
-        SingletonMono<FHPlayerProfile>.instance.notificationToken = token.Token;
+        Debug.Log("Received Registration Token: " + e.Token);
+        SingletonMono<FHPlayerProfile>.instance.notificationToken = e.Token;
     }
 
     public void SubcribeTopic(string topicName)
@@ -102,8 +102,7 @@ public class BFNotificationManager : SingletonMono<BFNotificationManager>
             dateTime = dateTime.AddDays(1);
         }
         string dateString = dateTime.ToString("yyyy-MM-dd");
-        System.DateTime scheduletime = System.DateTime.Parse(string.Format("{0} 13:00:00", dateString));
-        return scheduletime;
+        return System.DateTime.Parse(string.Format("{0} 13:00:00", dateString));
     }
 
     void ScheduleDailyBonousNotification()
