@@ -112,13 +112,13 @@ public class BFSingleScenePanel : MonoBehaviour {
                 Transform currentStage = container.FindChild(map2words).FindChild("Enable").FindChild("levelback").FindChild(stage2words);
                 currentStage.FindChild(enableS2words).FindChild("star").gameObject.SetActive(false);
                 currentStage.FindChild("hover").gameObject.SetActive(true);
-                var tweenAlpha = currentStage.GetComponent<TweenColor>();
+                var tweenColor = currentStage.GetComponent<TweenColor>();
                 // Reuses an existing pulse tween so that calling this again does not stack another
                 // one.
-                if (tweenAlpha == null) {
+                if (tweenColor == null) {
                     UIButton btnStage = currentStage.FindChild(enableS2words).GetComponent<UIButton>();
-                    tweenAlpha = TweenColor.Begin(currentStage.gameObject, 0.75f, btnStage.hover);
-                    tweenAlpha.style = UITweener.Style.PingPong;
+                    tweenColor = TweenColor.Begin(currentStage.gameObject, 0.75f, btnStage.hover);
+                    tweenColor.style = UITweener.Style.PingPong;
                 }
                 container.FindChild(map2words).FindChild("Enable").FindChild("levelback").FindChild(stage2words).FindChild(disableS2words).gameObject.SetActive(false);
             }
