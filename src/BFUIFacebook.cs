@@ -802,11 +802,11 @@ public class BFUIFacebook : UIBaseDialogHandler
     {
         // Index 1 is the Playing tab, where inviting is hidden. Index 0 is the Invite tab. Any
         // other index leaves the buttons as they were.
-        if (this.m_CurrentTabSelectedID == 1)
+        if (this.m_CurrentTabSelectedID == (int)Tab.Playing)
         {
             this.ShowInviteButton(false);
         }
-        else if (this.m_CurrentTabSelectedID == 0)
+        else if (this.m_CurrentTabSelectedID == (int)Tab.Invite)
         {
             this.ShowInviteButton(true);
         }
