@@ -16,14 +16,14 @@ public class CFChestGunCardController : MonoBehaviour
 
     private List<CFChestGunItemChestController> listChestGuns;
 
-    private int tempCurrentID=0;
-    private int framrateCount;
+    private int currentGunIndex=0;
+    private int frameCount;
     private int changeCount=10;
 
     public void Setup(ChestData chestData)
     {
 		// Reset because the new gun list may be shorter than the previous one.
-		tempCurrentID=0;
+		currentGunIndex=0;
 		nonGunImage.SetActive(true);
 		sampleItemController.gameObject.SetActive(false);
         // Destroys the clones from an earlier Setup before building the new list.
@@ -67,13 +67,13 @@ public class CFChestGunCardController : MonoBehaviour
 	void changeGunImage(){
 		if(nonGunImage.activeSelf){
 			nonGunImage.SetActive(false);
-			listChestGuns[tempCurrentID].Active(true);
+			listChestGuns[currentGunIndex].Active(true);
 			changeCount=50;
 		} else {
-			listChestGuns[tempCurrentID].Active(false);
+			listChestGuns[currentGunIndex].Active(false);
 			nonGunImage.SetActive(true);
-			tempCurrentID++;
-			tempCurrentID = tempCurrentID >= listChestGuns.Count?0:tempCurrentID;
+			currentGunIndex++;
+			currentGunIndex = currentGunIndex >= listChestGuns.Count?0:currentGunIndex;
 			changeCount=10;
 		}
 	}
@@ -84,9 +84,9 @@ public class CFChestGunCardController : MonoBehaviour
 			return;
 		}
 		
-		framrateCount++;
-		if(framrateCount	> changeCount){
-			framrateCount=0;
+		frameCount++;
+		if(frameCount	> changeCount){
+			frameCount=0;
 			changeGunImage ();
 		}
 	}
