@@ -36,12 +36,12 @@ public class CFChestGunItemChestController : MonoBehaviour
             
         }
 
-        ConfigGunInfoRecord tempconfigGunInfoRecord = ConfigManager.configGunInfo.GetGunInfoByID(gunID);
+        ConfigGunInfoRecord gunInfo = ConfigManager.configGunInfo.GetGunInfoByID(gunID);
 
         // An unknown gun info ID leaves the icon as it was.
-        if (tempconfigGunInfoRecord !=null)
+        if (gunInfo !=null)
         {
-            FHGun gunSample = FHGunManager.instance.LoadGunSamplePrefab(tempconfigGunInfoRecord.gunprefabname);
+            FHGun gunSample = FHGunManager.instance.LoadGunSamplePrefab(gunInfo.gunprefabname);
 
             PackedSprite gunSprite = gunSample.barrelSprite.transform.GetComponent<PackedSprite>();
 
