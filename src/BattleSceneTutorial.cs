@@ -15,12 +15,12 @@ public class BattleSceneTutorial : SingletonMono<BattleSceneTutorial> {
 		
 		// Main-camera world point to screen, raised 100 pixels, then mapped into UI-camera world
 		// space.
-		Vector3 chestScreenPoint = Camera.main.WorldToScreenPoint(worldPos);
+		Vector3 screenPoint = Camera.main.WorldToScreenPoint(worldPos);
 		
-		chestScreenPoint.z = 0f;
-		chestScreenPoint.y += 100f;
+		screenPoint.z = 0f;
+		screenPoint.y += 100f;
 
-		return GuiManager.instance.uiCamera.ScreenToWorldPoint(chestScreenPoint);
+		return GuiManager.instance.uiCamera.ScreenToWorldPoint(screenPoint);
 	}
 
 	void Update(){
