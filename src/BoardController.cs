@@ -27,7 +27,7 @@ public class BoardController : MonoBehaviour
         {
             waiting.SetActive(false);
             // On any code other than 200 the list stays empty and no error is shown.
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 setup(response.boardDatas);
             }
@@ -41,14 +41,14 @@ public class BoardController : MonoBehaviour
         {
             // Items are cloned from a template object, which may itself be inactive, hence the
             // explicit SetActive(true).
-            GameObject b = Instantiate(boardItemController) as GameObject;
-            b.SetActive(true);
+            GameObject boardItem = Instantiate(boardItemController);
+            boardItem.SetActive(true);
             // Scale and position are reset after parenting, so the grid lays out each clone from a
             // clean local transform.
-            b.transform.parent = suggestGrid.transform;
-            b.transform.localScale = Vector3.one;
-            b.transform.localPosition = Vector3.zero;
-            b.GetComponent<BoardItemController>().Setup(data,this);
+            boardItem.transform.parent = suggestGrid.transform;
+            boardItem.transform.localScale = Vector3.one;
+            boardItem.transform.localPosition = Vector3.zero;
+            boardItem.GetComponent<BoardItemController>().Setup(data,this);
         }
         suggestGrid.Reposition();
         suggestScrollview.ResetPosition();
