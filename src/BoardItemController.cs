@@ -31,7 +31,7 @@ public class BoardItemController : MonoBehaviour
         
         statusSprite.gameObject.SetActive(false);
         
-        getSpriteName();
+        pickSpriteName();
         // Titles longer than 15 characters are cut to 14 plus "...", e.g. 20 characters become 17.
         string content = boardData.content.Length <= 15 ? boardData.content : boardData.content.Substring(0, 14) + "...";
         titleLabel.text = content;
@@ -70,7 +70,7 @@ public class BoardItemController : MonoBehaviour
         }
     }
 
-    private void getSpriteName()
+    private void pickSpriteName()
     {
         // Sprite 02 marks a suggestion that has a reply; everything else uses 01.
         if (data.boardType == BoardType.Suggest && !string.IsNullOrEmpty(data.reply))
