@@ -38,8 +38,8 @@ public class BFUIOption : UIBaseDialogHandler
         tabControllers.Clear();
         for (int i = 0; i < 2; i++)
         {
-            UIShopTabController sc = tabs.transform.FindChild("Tab" + i).gameObject.GetComponent<UIShopTabController>();
-            tabControllers.Add(sc);
+            UIShopTabController tabController = tabs.transform.FindChild("Tab" + i).gameObject.GetComponent<UIShopTabController>();
+            tabControllers.Add(tabController);
         }
         // Applies the initial selection (tab 0) so the settings panel shows and the board stays
         // hidden.
@@ -97,12 +97,12 @@ public class BFUIOption : UIBaseDialogHandler
 
     private void OnClickTab(GameObject tab)
     {
-        UIShopTabController sc = tab.GetComponent<UIShopTabController>();
+        UIShopTabController tabController = tab.GetComponent<UIShopTabController>();
         // Reselecting the current tab does nothing, so the board is not reloaded by a repeated
         // click.
-        if (currentTabSelectedID != sc.dataIndex)
+        if (currentTabSelectedID != tabController.dataIndex)
         {
-            currentTabSelectedID = sc.dataIndex;
+            currentTabSelectedID = tabController.dataIndex;
             OnTabChanged();
         }
     }
