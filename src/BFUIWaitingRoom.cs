@@ -9,7 +9,7 @@ public class BFUIWaitingRoom : UIBaseDialogHandler {
     public  GameObject btnCancel;
 
     private FHTableRoomController battleLobby;
-    private int players;
+    private int joinedCount;
 
     public override void OnInit()
     {
@@ -50,13 +50,13 @@ public class BFUIWaitingRoom : UIBaseDialogHandler {
 
     public void RefreshDialog()
     {
-        players = battleLobby.joinPlayers;
+        joinedCount = battleLobby.joinPlayers;
 
         // Slots below the joined count are shown; for example with 2 players, slots 0 and 1 are on
         // and the rest are off.
         for (int i = 0; i < objPlayers.Length; i++)
         {
-            if (i < players)
+            if (i < joinedCount)
                 objPlayers[i].SetActive(true);
             else
                 objPlayers[i].SetActive(false);
