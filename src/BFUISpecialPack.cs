@@ -44,7 +44,7 @@ public class BFUISpecialPack : BFUIChestPack
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale = Vector3.one;
 
-			ShopItemController packController = go.GetComponent<ShopItemController>() as ShopItemController;
+			ShopItemController packController = go.GetComponent<ShopItemController>();
 			if (packController == null)
 			{
 				Debug.LogError("cannot find shop item handler: Pack" + i.ToString());
