@@ -32,7 +32,7 @@ public class BFUITime : MonoBehaviour
     /// </summary>
     private void updateHeartInfor(HeartInfo heartInfor)
     {
-        if (heartInfor.resultCode == 200) { 
+        if (heartInfor.resultCode == FHHttpClient.OK) { 
             isUpdating = false;
 		    SingletonMono<FHPlayerProfile>.instance.heart = heartInfor.heart;
 		    timeCoolDown = heartInfor.timeCoolDown;
@@ -82,8 +82,7 @@ public class BFUITime : MonoBehaviour
 				return;
 			}
 
-			double timePass = Time.deltaTime;
-			timeCoolDown -= timePass;
+			timeCoolDown -= Time.deltaTime;
 			if (timeCoolDown <= 0)
 			{
                 isUpdating = true;
