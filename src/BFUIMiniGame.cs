@@ -293,7 +293,7 @@ public class BFUIMiniGame : UIBaseDialogHandler
         
         FHHttpClient.RequestMiniGameResult(giftID, stateBigSmall, (int result, SimpleJSON.JSONNode json) =>
         {
-            if (result == 200)
+            if (result == FHHttpClient.OK)
             {
                 // The profile gold is only updated here, from the server total.
                 finishGold = (long)json["data"]["total_gold"].AsDouble;
@@ -344,7 +344,7 @@ public class BFUIMiniGame : UIBaseDialogHandler
         FHHttpClient.RequestMiniGameResult(giftID, stateBigSmall, (int result, SimpleJSON.JSONNode json) =>
         {
             // A failed bet has no card to show, so the game closes.
-            if (result != 200)
+            if (result != FHHttpClient.OK)
             {
                 SingletonMono<FHAudioManager>.instance.StopSoundLoop("mini_run");
                 OnClose();
