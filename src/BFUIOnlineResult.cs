@@ -113,7 +113,7 @@ public class BFUIOnlineResult : MonoBehaviour, ICollectibleTarget
         });
 
         // Only the top-ranked row gets the table money. This throws if no player was collected.
-        listResult[0].bonus = (long)tableMoney;
+        listResult[0].bonus = tableMoney;
 
         //check share score
         if (FHPlayerProfile.instance.IsLoggedByFB()) {
@@ -234,7 +234,7 @@ public class BFUIOnlineResult : MonoBehaviour, ICollectibleTarget
         // reply still shows. A non-200 reply keeps the previous total.
         FHHttpClient.BoxItem.RequestGetTotalGift(response =>
         {
-            if (response.resultCode == 200) {
+            if (response.resultCode == FHHttpClient.OK) {
                 totalGift = response.total;
             }
             return;
