@@ -93,7 +93,7 @@ public class BFUIShopController : UIBaseDialogHandler
             {
                 // The first non-200 response stops loading, discards what has already arrived, and
                 // offers a retry through the error dialog. The retry reloads all six lists.
-                if (response.resultCode != 200)
+                if (response.resultCode != FHHttpClient.OK)
                 {
                     isLoading = false;
                     if (this.dictShopItems != null)
@@ -178,9 +178,9 @@ public class BFUIShopController : UIBaseDialogHandler
             tabControllers.Add(tabController);
             tabController.Setup(this, content.ShopType, this.eventsList.Contains(content.ShopType));
 
-            List<ShopItem> list = null;
-            this.dictShopItems.TryGetValue(content.ShopType, out list);
-            content.Setup(this, list);
+            List<ShopItem> shopItems = null;
+            this.dictShopItems.TryGetValue(content.ShopType, out shopItems);
+            content.Setup(this, shopItems);
         }
 		// reset ui
 		resetGUI();
