@@ -24,17 +24,17 @@ public class Request_BF_GetRooms : BaseRequest
     public string uid;
     public string sig;
     /// <summary>
-    /// rid is sent as zoneId. The signature and device id are read from the profile and device when
+    /// The signature and device id are read from the profile and device when
     /// the request is built, so the profile must already hold sig.
     /// </summary>
-    public Request_BF_GetRooms(string uid, int rid)
+    public Request_BF_GetRooms(string uid, int zoneId)
     {
         Debug.LogWarning("uid : " + uid);
         sig = SingletonMono<FHPlayerProfile>.instance.sig;
         this.type = 103;
         deviceId = SystemHelper.deviceUniqueID;
         this.uid = uid;
-        zoneId = rid;
+        this.zoneId = zoneId;
         Debug.LogWarning("request room id :" + type + "===" + deviceId + "=== " + zoneId);
     }
 }
@@ -48,12 +48,12 @@ public class Request_BF_InWaitingRoom : BaseRequest
     public int zoneId;
 
     /// <summary>
-    /// rid is stored as zoneId, and no uid or signature is sent with this request.
+    /// No uid or signature is sent with this request.
     /// </summary>
-    public Request_BF_InWaitingRoom(int rid)
+    public Request_BF_InWaitingRoom(int zoneId)
     {
         this.type = 104;
-        zoneId = rid;
+        this.zoneId = zoneId;
     }
 }
 public class Response_BF_InWaitingRoom : BaseResponse
