@@ -33,8 +33,7 @@ public class BoardItemController : MonoBehaviour
         
         pickSpriteName();
         // Titles longer than 15 characters are cut to 14 plus "...", e.g. 20 characters become 17.
-        string content = boardData.content.Length <= 15 ? boardData.content : boardData.content.Substring(0, 14) + "...";
-        titleLabel.text = content;
+        titleLabel.text = boardData.content.Length <= 15 ? boardData.content : boardData.content.Substring(0, 14) + "...";
         if (data.boardType == BoardType.Notice)
         {
             noticeSprite.gameObject.SetActive(true);
