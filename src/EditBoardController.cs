@@ -127,7 +127,7 @@ public class EditBoardController : MonoBehaviour
         UtilityRequest.SubmitSuggest(contentInput.value, (response) =>
         {
             boardController.waiting.SetActive(false);
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 Debug.LogWarning("submit success");
             }
@@ -148,7 +148,7 @@ public class EditBoardController : MonoBehaviour
             UtilityRequest.DeleteSuggest( boardData.id ,(response) =>
             {
                 boardController.waiting.SetActive(false);
-                if (response.resultCode == 200)
+                if (response.resultCode == FHHttpClient.OK)
                 {
                     Debug.LogWarning("delete success");
                 }
