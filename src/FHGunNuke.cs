@@ -39,7 +39,7 @@ public class FHGunNuke : FHGun {
     /// </summary>
     protected override List<FHFish> CheckExplodeHitTargets(Vector3 impactPosition, FHFish impactTarget) {
 
-      FHCameraEffect cameraEffect =  Camera.main.gameObject.GetComponent<FHCameraEffect>() as FHCameraEffect;
+      FHCameraEffect cameraEffect =  Camera.main.gameObject.GetComponent<FHCameraEffect>();
       cameraEffect.Shake();
       return base.CheckExplodeHitTargets(impactPosition, impactTarget);
 
