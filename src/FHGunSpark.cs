@@ -53,19 +53,19 @@ public class FHGunSpark : FHGun {
         for (int i=1;i<fishes.Count;i++)
         {
             float distance = (fishes[i]._transform.position - fishes[0]._transform.position).magnitude;
-            GameObject obj = Instantiate<GameObject>(impactEffectPrefab);
+            GameObject boltObject = Instantiate<GameObject>(impactEffectPrefab);
             // Parented at the fish's origin so the bolt moves with that fish. The bolt is also
             // stored in the fish's particle field.
-            obj.transform.parent = fishes[i].transform;
-            obj.transform.localPosition = Vector3.zero;
-            FHLightningBolt lighting = obj.GetComponent<FHLightningBolt>();
+            boltObject.transform.parent = fishes[i].transform;
+            boltObject.transform.localPosition = Vector3.zero;
+            FHLightningBolt bolt = boltObject.GetComponent<FHLightningBolt>();
             // Five zigs per unit of distance, truncated. A fish 4 units away gets 20 zigs, and one
             // 0.1 units away gets 0.
-            lighting.zigs = (int)(distance * 50f / 10);
-            lighting.target = fishes[0]._transform;
-            lighting.lifeTime = LIGHTNING_LIFE_TIME;
-            lighting.Init();
-            fishes[i].particle = obj;
+            bolt.zigs = (int)(distance * 50f / 10);
+            bolt.target = fishes[0]._transform;
+            bolt.lifeTime = LIGHTNING_LIFE_TIME;
+            bolt.Init();
+            fishes[i].particle = boltObject;
         }
     }
 }
