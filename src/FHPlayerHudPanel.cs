@@ -97,8 +97,8 @@ public class FHPlayerHudPanel : MonoBehaviour
         }
         else
         {
-            ImageLoader spr = new ImageLoader();
-            spr.Load(SingletonMono<FHPlayerProfile>.instance.avatar, delegate(Texture avatarTexture)
+            ImageLoader loader = new ImageLoader();
+            loader.Load(SingletonMono<FHPlayerProfile>.instance.avatar, delegate(Texture avatarTexture)
             {
                 SingletonMono<FHPlayerProfile>.instance.user_avatar = avatarTexture;
 
