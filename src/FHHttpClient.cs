@@ -39,8 +39,8 @@ public class FHHttpClient
         body["sig"] = profile.sig;
         for (int i = 0; i < fields.Length; i += 2)
         {
-            List<string> list = fields[i + 1] as List<string>;
-            body[(string)fields[i]] = list != null ? "[" + string.Join(",", list.ConvertAll(id => "\"" + id + "\"")) + "]" : Convert.ToString(fields[i + 1], CultureInfo.InvariantCulture);
+            List<string> ids = fields[i + 1] as List<string>;
+            body[(string)fields[i]] = ids != null ? "[" + string.Join(",", ids.ConvertAll(id => "\"" + id + "\"")) + "]" : Convert.ToString(fields[i + 1], CultureInfo.InvariantCulture);
         }
         new ZalteVo.Loader.HTTPRequest(ZalteVoSettings.instance.serverURL + "/api/" + route, done) { onError = delegate { done(null); } }.Post(body);
     }
@@ -48,12 +48,12 @@ public class FHHttpClient
     /// <summary>Sends and reads the reply into T; an unreadable or missing reply gives NETWORK_ERROR.</summary>
     internal static void Request<T>(string route, Action<T> callback, params object[] fields) where T : HttpResponse, new()
     {
-        Send(route, delegate (string text)
+        Send(route, delegate (string reply)
         {
             T response = null;
             try
             {
-                if (text != null) response = JsonUtility.FromJson<T>(text);
+                if (reply != null) response = JsonUtility.FromJson<T>(reply);
             }
             catch (Exception)
             {
@@ -65,12 +65,12 @@ public class FHHttpClient
     /// <summary>Sends and hands the reply on as a JSON tree with its resultCode.</summary>
     static void RequestJson(string route, Action<int, JSONNode> callback, params object[] fields)
     {
-        Send(route, delegate (string text)
+        Send(route, delegate (string reply)
         {
             JSONNode json = null;
             try
             {
-                if (text != null) json = JSONNode.Parse(text);
+                if (reply != null) json = JSONNode.Parse(reply);
             }
             catch (Exception)
             {
