@@ -117,10 +117,10 @@ public class FHRoomClient : IClient
     /// </summary>
     public void RegisterHandlerWithCallback(MessagesFromServer type, Type responseType, Action<object> callBack, bool removeAfterCallBack = false)
     {
-        List<Handler> list;
-        if (!handlers.TryGetValue(type, out list))
-            handlers[type] = list = new List<Handler>();
-        list.Add(new Handler { type = responseType, callBack = callBack, once = removeAfterCallBack });
+        List<Handler> typeHandlers;
+        if (!handlers.TryGetValue(type, out typeHandlers))
+            handlers[type] = typeHandlers = new List<Handler>();
+        typeHandlers.Add(new Handler { type = responseType, callBack = callBack, once = removeAfterCallBack });
     }
 
     public void SendRequest(BaseRequest req, Type respType, Action<BaseResponse> respCallback)
@@ -180,13 +180,13 @@ public class FHRoomClient : IClient
             return;
         }
         MessagesFromServer code = (MessagesFromServer)header.type;
-        List<Handler> list;
-        if (!handlers.TryGetValue(code, out list))
+        List<Handler> typeHandlers;
+        if (!handlers.TryGetValue(code, out typeHandlers))
             return;
-        foreach (Handler h in list.ToArray())
+        foreach (Handler h in typeHandlers.ToArray())
         {
             if (h.once)
-                list.Remove(h);
+                typeHandlers.Remove(h);
             Type type = h.type;
             if (type == null && !handlerTypes.TryGetValue(code, out type))
                 type = typeof(string);
