@@ -52,7 +52,7 @@ public class FreeGemController : MonoBehaviour
             FHHttpClient.UserInfor.GetGem((response) =>
             {
                 // A failed request leaves the timer and state unchanged.
-                if(response.resultCode != 200){
+                if(response.resultCode != FHHttpClient.OK){
                     return;
                 }
                 if(response.success){

@@ -88,7 +88,7 @@ public class GunItemController : MonoBehaviour
 		// This happens only on result code 200.
 		expireTimeClock.SetTime(expire, delegate() {
 			FHHttpClient.GunRequest.GetListGun(delegate(GetGunsResponse response) {
-				if (response.resultCode == 200)
+				if (response.resultCode == FHHttpClient.OK)
 					controller.OnBeginShow(null);
 			});
 		});

@@ -124,7 +124,7 @@ public class LoginSystemController : MonoBehaviour
         {
             isLoading = false;
 
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 // A 200 result without registerSuccess shows no error and leaves the dialog open.
                 if (response.registerSuccess)
@@ -175,7 +175,7 @@ public class LoginSystemController : MonoBehaviour
         {
             isLoading = false;
 
-            if (response.resultCode == 200)
+            if (response.resultCode == FHHttpClient.OK)
             {
                 errorLabel.gameObject.SetActive(false);
                 SavedSettings.instance.loginEmail = userMail;
