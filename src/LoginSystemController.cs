@@ -96,7 +96,7 @@ public class LoginSystemController : MonoBehaviour
 
         if (string.IsNullOrEmpty(userMail) || string.IsNullOrEmpty(userPass))
         {
-            showError (5013);
+            showError (FHStringConst.FILL_FIELD_ERROR);
             return;
         }
         // Checks run in order and only the first failure is shown. For example, "abcde" typed
@@ -104,17 +104,17 @@ public class LoginSystemController : MonoBehaviour
         // minimum.
         if (!userPass.Equals(userConformPass))
         {
-            showError (5014);
+            showError (FHStringConst.REGISTER_ERROR_NOTSAME);
             return;
         }
         if (!userMail.Contains("@"))
         {
-            showError (5009);
+            showError (FHStringConst.REGISTER_ERROR_EMAIL_FORMAT);
             return;
         }
         if (userPass.Length < 6)
         {
-            showError (5008);
+            showError (FHStringConst.REGISTER_ERROR_SHORTPASS);
             return;
         }
 
@@ -137,7 +137,7 @@ public class LoginSystemController : MonoBehaviour
             }
             else
             {
-                showError (5007);
+                showError (FHStringConst.REGISTER_ERROR_SERVER);
             }
         });
     }
@@ -160,7 +160,7 @@ public class LoginSystemController : MonoBehaviour
         // registration.
         if (string.IsNullOrEmpty(userMail) || string.IsNullOrEmpty(userPass))
         {
-            showError (5013);
+            showError (FHStringConst.FILL_FIELD_ERROR);
             return;
         }
 
@@ -186,7 +186,7 @@ public class LoginSystemController : MonoBehaviour
             {
                 // The email is kept after a failed login so the player can retry.
                 passInput.text = string.Empty;
-                showError (5006);
+                showError (FHStringConst.LOGIN_ERROR);
             }
         });
     }
