@@ -47,7 +47,7 @@ public class MainMenuTutorialController : MonoBehaviour {
 			return false;
 		}
 		
-		GunData data= null;
+		GunData currentGun= null;
 		
 		foreach( GunData d in FHPlayerProfile.instance.gunDicts.Values ) {
 			
@@ -59,7 +59,7 @@ public class MainMenuTutorialController : MonoBehaviour {
 			}
 			
 			if( d.gunid ==  FHPlayerProfile.instance.currentGunID) {
-				data = d;
+				currentGun = d;
 			}
 		}
 		
@@ -67,7 +67,7 @@ public class MainMenuTutorialController : MonoBehaviour {
 		
 		// The current gun must be in gunDicts. Example: count 2, gold 5001, stage 1, trophy 1
 		// shows it; gold of exactly 5000 does not.
-		if(data.count >= 2
+		if(currentGun.count >= 2
 		   && FHPlayerProfile.instance.gold > 5000
 		   && FHPlayerProfile.instance.playStage > 0
 		   && FHPlayerProfile.instance.trophy > 0 // battle 1회 이상
