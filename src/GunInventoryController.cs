@@ -24,9 +24,9 @@ public class GunInventoryController : UIBaseDialogHandler
         FHPlayerProfile profile = SingletonMono<FHPlayerProfile>.instance;
         foreach (GunData data in profile.gunDicts.Values)
         {
-            GameObject obj = Instantiate(itemPrefab, grid.transform);
-            obj.SetActive(true);
-            GunItemController item = obj.GetComponent<GunItemController>();
+            GameObject itemObject = Instantiate(itemPrefab, grid.transform);
+            itemObject.SetActive(true);
+            GunItemController item = itemObject.GetComponent<GunItemController>();
             item.Setup(this, data);
             bool isCurrent = data.gunid == profile.currentGunID;
             item.SetCurrentGun(isCurrent);
