@@ -36,10 +36,10 @@ public class FHSceneOnlineController : MonoBehaviour {
     }
 
     public void OnFinalResult(string json) {
-        FinalResult r = JsonUtility.FromJson<FinalResult>(json);
-        resultPanel.tableGoldController.goldLabel.text = r.tableMoney.ToString();
-        resultPanel.SetupResult(r.trophy, r.getscore, r.tableMoney, r.playergold, r.boss, resultPanel.tableGoldTarget.transform.position);
-        StartCoroutine(updateRank(r.rankCountry, r.rankGlobal));
+        FinalResult result = JsonUtility.FromJson<FinalResult>(json);
+        resultPanel.tableGoldController.goldLabel.text = result.tableMoney.ToString();
+        resultPanel.SetupResult(result.trophy, result.getscore, result.tableMoney, result.playergold, result.boss, resultPanel.tableGoldTarget.transform.position);
+        StartCoroutine(updateRank(result.rankCountry, result.rankGlobal));
     }
 
     /// <summary>The ranks go to the result once its rows are shown (the player's row is marked then).</summary>
