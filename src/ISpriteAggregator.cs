@@ -2,11 +2,10 @@ using UnityEngine;
 
 
 /// <summary>
-/// The parameter names are swapped relative to the delegate names. Go by the delegate name: this
-/// one takes a GUID and returns a path.
+/// Takes a GUID and returns a path.
 /// </summary>
-public delegate string PathFromGUIDDelegate(string path);
-public delegate string GUIDFromPathDelegate(string guid);
+public delegate string PathFromGUIDDelegate(string guid);
+public delegate string GUIDFromPathDelegate(string path);
 /// <summary>
 /// Object here is UnityEngine.Object, because UnityEngine is imported.
 /// </summary>
