@@ -88,13 +88,13 @@ public class GunItemController : MonoBehaviour
 		// This happens only on result code 200.
 		expireTimeClock.SetTime(expire, delegate() {
 			FHHttpClient.GunRequest.GetListGun(delegate(GetGunsResponse response) {
-				if (response.resultCode == 200)
+				if (response.resultCode == FHHttpClient.OK)
 					controller.OnBeginShow(null);
 			});
 		});
 
 		nameLabel.StringID = data.guninfo.nameid;
-		levelLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(6000,data.Gunproperties.level);
+		levelLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.LEVEL_TITLE,data.Gunproperties.level);
 		gunTypeLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(data.guninfo.typeDescript);
 		gunRateLabel.text = data.Gunproperties.gunrate.ToString();
 		powerRateLabel.text = data.Gunproperties.GetPowerRate().ToString();
