@@ -85,8 +85,8 @@ public class Patcher : MonoBehaviour
             latestVersionInfo.appStoreID = ZalteVo.ZalteVoSettings.instance.gameIdentifier;
         }
 
-        string text = SimpleLocalizeText.Get("The latest version is {0}. Please update to play");
-        string content = string.Format(text, latestVersionInfo.gameVersion);
+        string messageFormat = SimpleLocalizeText.Get("The latest version is {0}. Please update to play");
+        string content = string.Format(messageFormat, latestVersionInfo.gameVersion);
         string caption = SimpleLocalizeText.Get("Notice");
         // Any result from the dialog opens the store and quits, so the player cannot continue on
         // an old version.
@@ -160,8 +160,7 @@ public class Patcher : MonoBehaviour
     {
         // This needs at least one dot in gameVersion, or splits[1] throws.
         string[] splits = gameVersion.Split('.');
-        string current = splits[0] + "." + splits[1];
-        return current;
+        return splits[0] + "." + splits[1];
     }
 
     /// <summary>
@@ -239,11 +238,11 @@ public class Patcher : MonoBehaviour
 
     void OnLoadingAssetBundles(ZalteVo.AssetBundleManager.AssetBundleLoader bundleLoader)
     {
-        string value = (((int)(bundleLoader.progress * 100)) + " %") + "";
+        string percentText = (((int)(bundleLoader.progress * 100)) + " %") + "";
 
         // The timer resets only when the whole-number percent changes. A gain smaller than 1% does
         // not count as progress.
-        if (!SingletonMono<FHLoadingManager>.instance.progressPanel.percent.text.Equals(value))
+        if (!SingletonMono<FHLoadingManager>.instance.progressPanel.percent.text.Equals(percentText))
         {
             this.timeCount = 0;
         }
