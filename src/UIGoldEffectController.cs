@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 public class UIGoldEffectController : MonoBehaviour {
 
-    int uiGoldEffectCount = 0;
+    int nextSlot = 0;
 
     public GameObject[] uigoldEffects;
 
     int getCoinEffectCount = 7;
-    List<GoldValue> UIgoldEffectNumList = new List<GoldValue>();
+    List<GoldValue> goldQueue = new List<GoldValue>();
 
     class GoldValue
     {
@@ -38,8 +38,8 @@ public class UIGoldEffectController : MonoBehaviour {
 
     public void AddSpawUIGoldEffect(int value ,int bet)
     {
-        GoldValue pValue = new GoldValue(value , bet);
-        UIgoldEffectNumList.Add(pValue);
+        GoldValue goldValue = new GoldValue(value , bet);
+        goldQueue.Add(goldValue);
     }
 
     public void UpdateSpawUIGoldEffect()
@@ -51,58 +51,58 @@ public class UIGoldEffectController : MonoBehaviour {
 
         // Only spawns when the next slot in rotation is idle; otherwise queued wins wait. At most
         // one leaves the queue per frame.
-        if (UIgoldEffectNumList.Count > 0 && uigoldEffects[uiGoldEffectCount].GetComponent<BFGetCoinEffect>().CurrState == getGoldState.None)
+        if (goldQueue.Count > 0 && uigoldEffects[nextSlot].GetComponent<BFGetCoinEffect>().CurrState == getGoldState.None)
         {
-            SpawnUIGoldEffect(UIgoldEffectNumList[0].value , UIgoldEffectNumList[0].bet);
+            SpawnUIGoldEffect(goldQueue[0].value , goldQueue[0].bet);
             
 
-            UIgoldEffectNumList.RemoveAt(0);
+            goldQueue.RemoveAt(0);
         }
     }
 
-    int nActive = 4;
+    int spawnPos = 4;
     public void SpawnUIGoldEffect(int value , int bet)
     {   
-        int nMaxIngredient = 0;
-        int nCntWorking = 0;
+        int maxActivePos = 0;
+        int workingCount = 0;
         for (int i = 0; i < uigoldEffects.Length; ++i)
         {
             if (uigoldEffects[i].GetComponent<BFGetCoinEffect>().CurrState != getGoldState.None)
             {
-                ++nCntWorking;
-                if (uigoldEffects[i].GetComponent<BFGetCoinEffect>().nActivePos > nMaxIngredient)
-                    nMaxIngredient = uigoldEffects[i].GetComponent<BFGetCoinEffect>().nActivePos;
+                ++workingCount;
+                if (uigoldEffects[i].GetComponent<BFGetCoinEffect>().nActivePos > maxActivePos)
+                    maxActivePos = uigoldEffects[i].GetComponent<BFGetCoinEffect>().nActivePos;
             }
         }
 
         // A new popup stacks one above the highest active position. With none active it starts at
         // 4.
-        if (nCntWorking > 0)
-            nActive = nMaxIngredient + 1;
+        if (workingCount > 0)
+            spawnPos = maxActivePos + 1;
         else
-            nActive = nCntWorking + 4;
+            spawnPos = workingCount + 4;
 
         // Positions cap at 7. Example: highest active is 7, so the new one would be 8; it is
         // clamped to 7 and every other slot is pushed by one.
-        if (nActive > getCoinEffectCount)
+        if (spawnPos > getCoinEffectCount)
         {
-            nActive = getCoinEffectCount;
+            spawnPos = getCoinEffectCount;
             for (int i = 0; i < uigoldEffects.Length; ++i)
             {
-                if (uiGoldEffectCount != i)
+                if (nextSlot != i)
                 {
-                    BFGetCoinEffect ed = uigoldEffects[i].GetComponent<BFGetCoinEffect>();
-                    ed.pushGetGold(1);
+                    BFGetCoinEffect effect = uigoldEffects[i].GetComponent<BFGetCoinEffect>();
+                    effect.pushGetGold(1);
                 }
             }
         }
         
 
-        uigoldEffects[uiGoldEffectCount].GetComponent<BFGetCoinEffect>().Setup(uiGoldEffectCount, value, bet, nActive);
-        uiGoldEffectCount++;
+        uigoldEffects[nextSlot].GetComponent<BFGetCoinEffect>().Setup(nextSlot, value, bet, spawnPos);
+        nextSlot++;
         // Slots cycle 0 to 7 and then wrap to 0.
-        if (uiGoldEffectCount > getCoinEffectCount)
-            uiGoldEffectCount = 0;
+        if (nextSlot > getCoinEffectCount)
+            nextSlot = 0;
 
         // Every spawn restarts all idle timers, so the one-second push-out counts from the latest
         // popup.
@@ -117,8 +117,8 @@ public class UIGoldEffectController : MonoBehaviour {
     {
         for (int i = 0; i < uigoldEffects.Length; ++i)
         {
-            BFGetCoinEffect ed = uigoldEffects[i].GetComponent<BFGetCoinEffect>();
-            switch (ed.CurrState)
+            BFGetCoinEffect effect = uigoldEffects[i].GetComponent<BFGetCoinEffect>();
+            switch (effect.CurrState)
             {
                 case getGoldState.None:
                     break;
@@ -134,13 +134,13 @@ public class UIGoldEffectController : MonoBehaviour {
                     {
                         
                         workingTime[i] = 0;
-                        ed.pushGetGold(1);
+                        effect.pushGetGold(1);
                         for (int j = 0; j < uigoldEffects.Length; ++j)
                         {
                             if (i != j)
                             {
-                                BFGetCoinEffect ed1 = uigoldEffects[j].GetComponent<BFGetCoinEffect>();
-                                ed1.pushGetGold(1); 
+                                BFGetCoinEffect otherEffect = uigoldEffects[j].GetComponent<BFGetCoinEffect>();
+                                otherEffect.pushGetGold(1); 
                                 workingTime[j] = 0;
                             }
                         }
@@ -157,13 +157,13 @@ public class UIGoldEffectController : MonoBehaviour {
                     if (workingTime[i] > 1.0f)
                     {
                         workingTime[i] = 0;
-                        ed.pushGetGold(1);
+                        effect.pushGetGold(1);
                         for (int j = 0; j < uigoldEffects.Length; ++j)
                         {
                             if (i != j)
                             {
-                                BFGetCoinEffect ed1 = uigoldEffects[j].GetComponent<BFGetCoinEffect>();
-                                ed1.pushGetGold(1);
+                                BFGetCoinEffect otherEffect = uigoldEffects[j].GetComponent<BFGetCoinEffect>();
+                                otherEffect.pushGetGold(1);
                                 workingTime[j] = 0;
                             }
                         }
@@ -173,7 +173,7 @@ public class UIGoldEffectController : MonoBehaviour {
                 // Returning skips the remaining slots until the next frame.
                 case getGoldState.Removed:
                     workingTime[i] = 0;
-                    ed.Remove();
+                    effect.Remove();
                     return;
             }
         }
