@@ -14,14 +14,14 @@ public class ResultRankingController : MonoBehaviour
     private ResultItemController parentController;
     public void Setup(ResultItemController parent, int rank, ResultRankType type) {
         // Must be read before the caller overwrites the stored ranking with the new value.
-        var currentRank = type == ResultRankType.Local ? FHPlayerProfile.instance.ranking : FHPlayerProfile.instance.global_ranking;
+        var previousRank = type == ResultRankType.Local ? FHPlayerProfile.instance.ranking : FHPlayerProfile.instance.global_ranking;
         parentController = parent;
         var spriteName = "FB_ui_result_red";
-        Debug.LogWarning("update ranking :" + type + "===" + currentRank + "===" + rank);
+        Debug.LogWarning("update ranking :" + type + "===" + previousRank + "===" + rank);
         // A stored rank of 0 means there is no earlier rank, so it shows as a new rank counted as
         // up. A smaller number is better: moving from 10 to 7 gives diff 3, which counts as up.
-        if (currentRank != 0) {
-            var diffRank = (double)currentRank - rank;
+        if (previousRank != 0) {
+            var diffRank = (double)previousRank - rank;
             parent.isUp = false;
             Debug.LogWarning("diff rank : " + diffRank);
             stateSprite.gameObject.SetActive(true);
@@ -43,10 +43,10 @@ public class ResultRankingController : MonoBehaviour
             parent.isUp = true;
         }
 
-        Debug.LogWarning("new rank :" + FHPlayerProfile.instance.ranking.ToString() + "=== current rank " + currentRank.ToString());
+        Debug.LogWarning("new rank :" + FHPlayerProfile.instance.ranking.ToString() + "=== current rank " + previousRank.ToString());
         rankLabel.text = "(" + rank.ToString() + ")";
         stateSprite.spriteName = spriteName;
-        rankChangeLabel.gameObject.SetActive(currentRank != 0);
-        newRankLabel.gameObject.SetActive(currentRank == 0);
+        rankChangeLabel.gameObject.SetActive(previousRank != 0);
+        newRankLabel.gameObject.SetActive(previousRank == 0);
     }
 }
