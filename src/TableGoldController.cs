@@ -20,8 +20,8 @@ public class TableGoldController : MonoBehaviour
         // Reads the current number back from the label. The label must hold plain digits with no
         // "+" or thousands separators, or int.Parse throws.
         currentGold = int.Parse(goldLabel.text);
-        Tweener b = DOTween.To(() => currentGold, x => SetTableValue(x), 0, 1);
-        b.OnComplete(() =>
+        Tweener countDown = DOTween.To(() => currentGold, x => SetTableValue(x), 0, 1);
+        countDown.OnComplete(() =>
         {
             tweenScale.enabled = true;
             // Hides the table gold once the scale tween finishes.
