@@ -124,7 +124,7 @@ public class ShopChestConformController : UIBaseDialogHandler
     {
         if(chestPrefab != null)
         {
-            chestObject = Instantiate(chestPrefab, chestAnchor) as GameObject;
+            chestObject = Instantiate(chestPrefab, chestAnchor);
             chestObject.transform.localPosition = Vector3.zero;
 			chestObject.transform.localScale = Vector3.one;
             chestObject.SetActive(true);

@@ -48,7 +48,7 @@ public class ShopPackContent : MonoBehaviour
 				Debug.LogError("cannot find item : Pack" + i.ToString());
 				continue;
 			}
-			ShopItemController packController = item.gameObject.GetComponent<ShopItemController>() as ShopItemController;
+			ShopItemController packController = item.gameObject.GetComponent<ShopItemController>();
 			if (packController == null)
 			{
 				Debug.LogError("cannot find shop item handler: Pack" + i.ToString());
