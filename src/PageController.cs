@@ -14,7 +14,7 @@ public class PageController : MonoBehaviour
     private int totalCount;
     [SerializeField]
     private float scrollViewSize;
-    private const float OFFSET = 10f;
+    private const float MIN_DRAG_DISTANCE = 10f;
     private  UIScrollView scrollView;
     private UIPanel panel;
     private int currentPage;
@@ -96,7 +96,7 @@ public class PageController : MonoBehaviour
     public void DragFinish()
     {
         // Drags shorter than 10 units are ignored, so a tap does not turn the page.
-        if (Mathf.Abs(panel.transform.localPosition.x - previousPos) < OFFSET)
+        if (Mathf.Abs(panel.transform.localPosition.x - previousPos) < MIN_DRAG_DISTANCE)
         {
             return;
         }
