@@ -74,11 +74,11 @@ public class SliderController : MonoBehaviour {
 
     protected virtual void doCompleted()
     {
-        iTween sacleAnimation = backgroundObject.GetComponent<iTween>();
-        if (sacleAnimation != null)
+        iTween shakeAnimation = backgroundObject.GetComponent<iTween>();
+        if (shakeAnimation != null)
         {
             // Stopping the loop lets the shake end after its current pass.
-            sacleAnimation.loopType = iTween.LoopType.none;
+            shakeAnimation.loopType = iTween.LoopType.none;
         }
         if (OnFinishAction != null)
         {
