@@ -118,14 +118,14 @@ namespace ZalteVo
             }
             for(int i = targetObjects.Count-1; i >= 0; i--)
             {
-                ActionObject obj = targetObjects[i];
-                if(obj.callback == callback)
+                ActionObject entry = targetObjects[i];
+                if(entry.callback == callback)
                 {
                     if (loopType == MainLoop.Update)
-                        m_OnMainUpdate -= obj.callback;
+                        m_OnMainUpdate -= entry.callback;
                     if (loopType == MainLoop.FixedUpdate)
-                        m_OnMainFixedUpdate -= obj.callback;
-                    targetObjects.Remove(obj);
+                        m_OnMainFixedUpdate -= entry.callback;
+                    targetObjects.Remove(entry);
                 }
             }
         }
@@ -149,14 +149,14 @@ namespace ZalteVo
             if (order == -1) order = targetObjects[targetObjects.Count - 1].order;
             for (int i = targetObjects.Count - 1; i >= 0; i--)
             {
-                ActionObject obj = targetObjects[i];
-                if (obj.order == order)
+                ActionObject entry = targetObjects[i];
+                if (entry.order == order)
                 {
                     if (loopType == MainLoop.Update)
-                        m_OnMainUpdate -= obj.callback;
+                        m_OnMainUpdate -= entry.callback;
                     if (loopType == MainLoop.FixedUpdate)
-                        m_OnMainFixedUpdate -= obj.callback;
-                    targetObjects.Remove(obj);
+                        m_OnMainFixedUpdate -= entry.callback;
+                    targetObjects.Remove(entry);
                 }
             }
 
@@ -180,14 +180,14 @@ namespace ZalteVo
             }
             for (int i = targetObjects.Count - 1; i >= 0; i--)
             {
-                ActionObject obj = targetObjects[i];
-                if (obj.name == name)
+                ActionObject entry = targetObjects[i];
+                if (entry.name == name)
                 {
                     if (loopType == MainLoop.Update)
-                        m_OnMainUpdate -= obj.callback;
+                        m_OnMainUpdate -= entry.callback;
                     if (loopType == MainLoop.FixedUpdate)
-                        m_OnMainFixedUpdate -= obj.callback;
-                    targetObjects.Remove(obj);
+                        m_OnMainFixedUpdate -= entry.callback;
+                    targetObjects.Remove(entry);
                 }
             }
 
