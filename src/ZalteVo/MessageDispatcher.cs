@@ -104,12 +104,12 @@ namespace ZalteVo
             {
                 // The cast needs the stored type to match exactly; a listener registered as
                 // Action<object> will not receive Broadcast<string>.
-                var callback1 = handlers as Action;
-                if (callback1 != null)
+                var callback = handlers as Action;
+                if (callback != null)
                 {
                     // Handlers run in the order they were added, and an exception in one stops the
                     // rest.
-                    callback1();
+                    callback();
                 }
                 else
                 {
@@ -124,10 +124,10 @@ namespace ZalteVo
             Delegate handlers;
             if (messageHandlers.TryGetValue(messageType, out handlers))
             {
-                var callback1 = handlers as Action<T>;
-                if (callback1 != null)
+                var callback = handlers as Action<T>;
+                if (callback != null)
                 {
-                    callback1(arg);
+                    callback(arg);
                 }
                 else
                 {
@@ -142,10 +142,10 @@ namespace ZalteVo
             Delegate handlers;
             if (messageHandlers.TryGetValue(messageType, out handlers))
             {
-                var callback1 = handlers as Action<T1, T2>;
-                if (callback1 != null)
+                var callback = handlers as Action<T1, T2>;
+                if (callback != null)
                 {
-                    callback1(arg1, arg2);
+                    callback(arg1, arg2);
                 }
                 else
                 {
@@ -160,10 +160,10 @@ namespace ZalteVo
             Delegate handlers;
             if (messageHandlers.TryGetValue(messageType, out handlers))
             {
-                var callback1 = handlers as Action<T1, T2, T3>;
-                if (callback1 != null)
+                var callback = handlers as Action<T1, T2, T3>;
+                if (callback != null)
                 {
-                    callback1(arg1, arg2, arg3);
+                    callback(arg1, arg2, arg3);
                 }
                 else
                 {
@@ -178,10 +178,10 @@ namespace ZalteVo
             Delegate handlers;
             if (messageHandlers.TryGetValue(messageType, out handlers))
             {
-                var callback1 = handlers as Action<T1, T2, T3, T4>;
-                if (callback1 != null)
+                var callback = handlers as Action<T1, T2, T3, T4>;
+                if (callback != null)
                 {
-                    callback1(arg1, arg2, arg3, arg4);
+                    callback(arg1, arg2, arg3, arg4);
                 }
                 else
                 {
