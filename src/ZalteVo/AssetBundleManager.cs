@@ -78,8 +78,8 @@ namespace ZalteVo
             loader.onError = onInitError;
             loader.Load(delegate (string bundleName, AssetBundle bundle)
             {        
-                var fs = new AssetLoader(bundle);
-                fs.Load<AssetBundleManifest>("AssetBundleManifest", delegate (AssetBundleManifest result)
+                var assetLoader = new AssetLoader(bundle);
+                assetLoader.Load<AssetBundleManifest>("AssetBundleManifest", delegate (AssetBundleManifest result)
                 {
                     s_AssetBundleManifest = result;
                     loader.Dispose();
@@ -123,8 +123,7 @@ namespace ZalteVo
                 Debug.LogError("Please init before load assest bundle");
                 return;
             }
-            string[] assets = s_AssetBundleManifest.GetAllAssetBundles();
-            LoadAssetBundles(assets, callback);
+            LoadAssetBundles(s_AssetBundleManifest.GetAllAssetBundles(), callback);
         }
 
         static public void LoadAssetBundles(IEnumerable<string> assetBundleNames, Action<AssetBundleLoader> callback)
@@ -206,7 +205,7 @@ namespace ZalteVo
         {
             if (s_LoadingLoop != null) CoroutineManager.StopCoroutine(s_LoadingLoop);
             s_LoadingLoop = null;
-            List<string> loadedAssetBundleNames = new List<string>();
+            List<string> stoppedAssetBundleNames = new List<string>();
             for (int i = s_Loaders.Count - 1; i >= 0; i--)
             {
                 AssetBundleLoader loader = s_Loaders[i];
@@ -215,10 +214,10 @@ namespace ZalteVo
                     if (elem.Value.isDone && !elem.Value.isError) s_LoadedAssetBundles[elem.Key] = DownloadHandlerAssetBundle.GetContent(elem.Value);
                 }
                 loader.Dispose();
-                loadedAssetBundleNames.AddRange(loader.assetBundleNames);
+                stoppedAssetBundleNames.AddRange(loader.assetBundleNames);
                 s_Loaders.Remove(loader);
             }
-            return loadedAssetBundleNames;
+            return stoppedAssetBundleNames;
 
         }
 
