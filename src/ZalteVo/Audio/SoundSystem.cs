@@ -161,9 +161,9 @@ namespace ZalteVo.Audio
                     return sfx;
                 }
             }
-            var source = new GameObject("SFX_" + name);
-            source.transform.SetParent(container.transform);
-            var newSFX = source.AddComponent<AudioSource>();
+            var sfxObject = new GameObject("SFX_" + name);
+            sfxObject.transform.SetParent(container.transform);
+            var newSFX = sfxObject.AddComponent<AudioSource>();
             newSFX.volume = m_VolumnSFX;
             newSFX.mute = m_IsMutedSFX;
             m_PlayingSfxClips.Add(newSFX);
