@@ -115,24 +115,24 @@ namespace ZalteVo.Loader
 
 		IEnumerator PostEnumerator(string url , IEnumerable<KeyValuePair<string , string>> data , IEnumerable<KeyValuePair<string , string>> headers)
 		{  
-			var query = new UnityEngine.WWWForm();
+			var form = new UnityEngine.WWWForm();
 
 			if(data != null)
 			{
 				foreach (var param in data) {
 					if( param.Value != null )
 					{
-						query.AddField(param.Key , param.Value );
+						form.AddField(param.Key , param.Value );
 					}
 					else
 					{
 						// Null values are sent as empty fields.
-						query.AddField(param.Key , string.Empty );
+						form.AddField(param.Key , string.Empty );
 					}
 				}
 			}
 			
-			m_WWW = UnityWebRequest.Post(url , query);
+			m_WWW = UnityWebRequest.Post(url , form);
 
 			if( headers != null )
 			{
