@@ -23,14 +23,14 @@ namespace ZalteVo.Data
 		// 등록된 카테고리 범위 내의 키로 저장/접근
 		public static void Set( string category , string key , System.Object value )
 		{
-			Dictionary<string , System.Object> cateogoryItems;
+			Dictionary<string , System.Object> categoryItems;
 
-			if (s_Items.TryGetValue (category, out cateogoryItems)) {
-				cateogoryItems[key] = value;
+			if (s_Items.TryGetValue (category, out categoryItems)) {
+				categoryItems[key] = value;
 			} else {
-				cateogoryItems = new Dictionary<string, object> ();
-				cateogoryItems [key] = value;
-				s_Items [category] = cateogoryItems;
+				categoryItems = new Dictionary<string, object> ();
+				categoryItems [key] = value;
+				s_Items [category] = categoryItems;
 			}
 		}
 
@@ -46,9 +46,9 @@ namespace ZalteVo.Data
 
 		public static T Get<T>( string category , string key , T defaultValue )
 		{
-			Dictionary<string , System.Object> cateogoryItems;
+			Dictionary<string , System.Object> categoryItems;
 			System.Object value;
-			if( s_Items.TryGetValue( category , out cateogoryItems ) && cateogoryItems.TryGetValue( key , out value ) )
+			if( s_Items.TryGetValue( category , out categoryItems ) && categoryItems.TryGetValue( key , out value ) )
 			{
 				// An unboxing cast: a stored value of another type throws InvalidCastException
 				// instead of falling back to defaultValue.
@@ -70,11 +70,11 @@ namespace ZalteVo.Data
 
 		public static void Clear( string category )
 		{
-			Dictionary<string , System.Object> cateogoryItems;
-			if( s_Items.TryGetValue( category , out cateogoryItems ) )
+			Dictionary<string , System.Object> categoryItems;
+			if( s_Items.TryGetValue( category , out categoryItems ) )
 			{
 				// Empties the category but keeps it; Remove drops it entirely.
-				cateogoryItems.Clear();
+				categoryItems.Clear();
 			}
 		}
 	}
