@@ -43,9 +43,8 @@ namespace UnityEngine
                     var ft = f.FieldType;
                     if (typeof(Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft) || typeof(IDictionary).IsAssignableFrom(ft)) continue;
                     var p = ti.CreateJsonPropertyInfo(ft, f.Name);
-                    var field = f;
-                    p.Get = o => field.GetValue(o);
-                    p.Set = (o, v) => field.SetValue(o, v);
+                    p.Get = o => f.GetValue(o);
+                    p.Set = (o, v) => f.SetValue(o, v);
                     ti.Properties.Add(p);
                 }
         }
