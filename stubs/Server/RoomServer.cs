@@ -90,8 +90,8 @@ namespace ServerStandIn
                     if (!ok) s.SendText(Json(new { type = 2, roomName = "", roomType = 0, result = false }));
                     return new { type, reqId, result = ok };
                 case 104:
-                    var w = TableOf(s);
-                    return new { type, reqId, result = w != null && !w.started && w.zone.id.ToString() == str("zoneId") };
+                    var table = TableOf(s);
+                    return new { type, reqId, result = table != null && !table.started && table.zone.id.ToString() == str("zoneId") };
                 case 100:
                     return new
                     {
