@@ -74,7 +74,7 @@ public class UIButton : UIButtonColor
 
 public class UIToggle : MonoBehaviour
 {
-    static readonly List<UIToggle> list = new List<UIToggle>();
+    static readonly List<UIToggle> enabledToggles = new List<UIToggle>();
     public static UIToggle current;
     public int group;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -87,7 +87,7 @@ public class UIToggle : MonoBehaviour
         {
             if (mIsActive == value) return;
             if (group != 0 && value)
-                foreach (UIToggle t in list.ToArray())
+                foreach (UIToggle t in enabledToggles.ToArray())
                     if (t != this && t != null && t.group == group) t.value = false;
             mIsActive = value;
             UIToggle prev = current;
@@ -96,8 +96,8 @@ public class UIToggle : MonoBehaviour
         }
     }
 
-    void OnEnable() { list.Add(this); }
-    void OnDisable() { list.Remove(this); }
+    void OnEnable() { enabledToggles.Add(this); }
+    void OnDisable() { enabledToggles.Remove(this); }
 
     void OnClick()
     {
