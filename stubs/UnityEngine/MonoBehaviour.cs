@@ -123,7 +123,7 @@ namespace UnityEngine
             try { more = routine.MoveNext(); }
             catch (Exception ex) { Debug.LogException(ex); more = false; }
             if (done) return;
-            if (!more) { Stop(); var w = waiter; if (w != null && w.waitFor == this) w.Resume(); return; }
+            if (!more) { Stop(); if (waiter != null && waiter.waitFor == this) waiter.Resume(); return; }
             var y = routine.Current;
             switch (y)
             {
