@@ -58,7 +58,7 @@ public class FreeGemController : MonoBehaviour
                 if(response.success){
                     //NOTE: give gem to user
                     FHMainMenuManager.Instance.GetGift(Vector3.zero);
-                    showTextMessage(ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.GET_GEM_SUCCESS_MSG));
+                    showTextMessage(ManualSingletonMono<FHLocalization>.instance.GetString(3210));
                     SingletonMono<FHAudioManager>.instance.PlaySound("sound_buy_heart");
                 }
                 // The server's remaining time and the sync time are applied even when success is
@@ -74,7 +74,7 @@ public class FreeGemController : MonoBehaviour
             var timeRemain = clockController.endTime;
             var span = System.TimeSpan.FromSeconds(timeRemain);
             string timeRemainString = string.Format("{0} : {1} : {2}",(int)span.TotalHours,span.Minutes,span.Seconds);
-            var message = string.Format(ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.GET_GEM_ERROR_MSG), timeRemainString);
+            var message = string.Format(ManualSingletonMono<FHLocalization>.instance.GetString(3209), timeRemainString);
             showTextMessage(message);
         }
     }

@@ -75,9 +75,9 @@ public class GuiManager : SingletonMono<GuiManager>
         FHLocalization localization = ManualSingletonMono<FHLocalization>.instance;
         if (string.IsNullOrEmpty(message))
         {
-            message = localization.GetString(FHStringConst.GAME_ERROR) + " (" + code + ")";
+            message = localization.GetString(1037) + " (" + code + ")";
         }
-        GUIMessageDialog.Show(callback, message, localization.GetString(FHStringConst.LABEL_ERROR), buttons);
+        GUIMessageDialog.Show(callback, message, localization.GetString(2070), buttons);
     }
 
     public void ShowWaiting(bool isWaiting)

@@ -39,7 +39,7 @@ public class GunCardController : MonoBehaviour
         cardName.text = ManualSingletonMono<FHLocalization>.instance.GetString(gundata.gunNameID);
         cardNumber.text = "x" + count;
         totalTitleLabel.gameObject.SetActive(true);
-        totalTitleLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.LEVEL_TITLE,gundata.gunlevel);
+        totalTitleLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(6000,gundata.gunlevel);
         Debug.LogWarning("total value : "+gundata.gunInvenCount+gundata.gunCount+ "= guninven : "+ gundata.gunInvenCount);
         // The progress bar is shown only for Normal guns, but its values are set either way.
         gunSliderController.gameObject.SetActive(gundata.gunTypeEvent == GunTypeEvent.Normal);
@@ -54,7 +54,7 @@ public class GunCardController : MonoBehaviour
     public void ShowGold(long gold, Action afterShow)
     {
         totalTitleLabel.gameObject.SetActive(false);
-        cardName.text = ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.GOLD);
+        cardName.text = ManualSingletonMono<FHLocalization>.instance.GetString(6001);
         cardNumber.text = "+" + gold;
         gunSliderController.gameObject.SetActive(false);
         gunTexture.gameObject.SetActive(false);

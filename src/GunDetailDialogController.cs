@@ -62,7 +62,7 @@ public class GunDetailDialogController : UIBaseDialogHandler
 
 	private void SetLevel(GunData data)
 	{
-		levelLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.LEVEL_TITLE, data.Gunproperties.level);
+		levelLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(6000, data.Gunproperties.level);
 	}
 
 	private GunPropertiesChange[] Rows

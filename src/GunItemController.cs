@@ -94,7 +94,7 @@ public class GunItemController : MonoBehaviour
 		});
 
 		nameLabel.StringID = data.guninfo.nameid;
-		levelLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(FHStringConst.LEVEL_TITLE,data.Gunproperties.level);
+		levelLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(6000,data.Gunproperties.level);
 		gunTypeLabel.text = ManualSingletonMono<FHLocalization>.instance.GetString(data.guninfo.typeDescript);
 		gunRateLabel.text = data.Gunproperties.gunrate.ToString();
 		powerRateLabel.text = data.Gunproperties.GetPowerRate().ToString();

@@ -96,7 +96,7 @@ public class LoginSystemController : MonoBehaviour
 
         if (string.IsNullOrEmpty(userMail) || string.IsNullOrEmpty(userPass))
         {
-            showError (FHStringConst.FILL_FIELD_ERROR);
+            showError (5013);
             return;
         }
         // Checks run in order and only the first failure is shown. For example, "abcde" typed
@@ -104,17 +104,17 @@ public class LoginSystemController : MonoBehaviour
         // minimum.
         if (!userPass.Equals(userConformPass))
         {
-            showError (FHStringConst.REGISTER_ERROR_NOTSAME);
+            showError (5014);
             return;
         }
         if (!userMail.Contains("@"))
         {
-            showError (FHStringConst.REGISTER_ERROR_EMAIL_FORMAT);
+            showError (5009);
             return;
         }
         if (userPass.Length < 6)
         {
-            showError (FHStringConst.REGISTER_ERROR_SHORTPASS);
+            showError (5008);
             return;
         }
 
@@ -137,7 +137,7 @@ public class LoginSystemController : MonoBehaviour
             }
             else
             {
-                showError (FHStringConst.REGISTER_ERROR_SERVER);
+                showError (5007);
             }
         });
     }
@@ -160,7 +160,7 @@ public class LoginSystemController : MonoBehaviour
         // registration.
         if (string.IsNullOrEmpty(userMail) || string.IsNullOrEmpty(userPass))
         {
-            showError (FHStringConst.FILL_FIELD_ERROR);
+            showError (5013);
             return;
         }
 
@@ -186,7 +186,7 @@ public class LoginSystemController : MonoBehaviour
             {
                 // The email is kept after a failed login so the player can retry.
                 passInput.text = string.Empty;
-                showError (FHStringConst.LOGIN_ERROR);
+                showError (5006);
             }
         });
     }
