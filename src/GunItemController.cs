@@ -88,7 +88,7 @@ public class GunItemController : MonoBehaviour
 		// This happens only on result code 200.
 		expireTimeClock.SetTime(expire, delegate() {
 			FHHttpClient.GunRequest.GetListGun(delegate(GetGunsResponse response) {
-				if (response.resultCode == FHHttpClient.OK)
+				if (response.resultCode == 200)
 					controller.OnBeginShow(null);
 			});
 		});

@@ -44,7 +44,7 @@ public class GunPanelController : MonoBehaviour
                 clockController.SetTime(gunData.expireTime - Singleton<TimeManager>.instance.TimeFromLogin,
                     ()=>{
                         FHHttpClient.GunRequest.GetListGun((response)=>{
-                            if(response.resultCode == FHHttpClient.OK){
+                            if(response.resultCode == 200){
                                 Debug.LogWarning("ok");
                             }
                         });
