@@ -39,11 +39,11 @@ public class BFUIBox : UIBaseDialogHandler
                     GameObject itemObject = null;
                     if(isChestBox(item.type))
                     {
-                        itemObject = GameObject.Instantiate(chestGiftPrefab) as GameObject;
+                        itemObject = GameObject.Instantiate(chestGiftPrefab);
                     }
                     else
                     {
-                        itemObject = GameObject.Instantiate(itemPrefab) as GameObject;
+                        itemObject = GameObject.Instantiate(itemPrefab);
                     }
                     itemlist.Add(itemObject);
                     itemObject.SetActive(true);

@@ -38,7 +38,7 @@ public class BFUIPackagePack : ShopPackContent
         for (int i = 0; i < shopItems.Count; i++)
         {
             //init new game object
-            GameObject itemObject = GameObject.Instantiate(samplePack) as GameObject;
+            GameObject itemObject = GameObject.Instantiate(samplePack);
             itemObject.SetActive(true);
             itemObject.transform.SetParent(grid.transform);
             itemObject.transform.localPosition = Vector3.zero;

@@ -36,7 +36,7 @@ public class BFUISpecialPack : BFUIChestPack
 		
 		for (int i = 0 ; i < shopItems.Count ; i++ )
 		{
-			GameObject go = GameObject.Instantiate(samplePack) as GameObject;
+			GameObject go = GameObject.Instantiate(samplePack);
 			go.SetActive(true);
 			// SetParent keeps the world position by default, so local position and scale are reset
 			// after it.
