@@ -15,7 +15,7 @@ public class BFUIMission : UIBaseDialogHandler
     {
         for (int i = 0; i < 10; ++i)
         {
-            GameObject go = (GameObject)Instantiate(itemPrefab);
+            GameObject go = Instantiate(itemPrefab);
             itemlist.Add(go);
             // The scale is reset after reparenting, so the item is not distorted by the grid's
             // transform.
